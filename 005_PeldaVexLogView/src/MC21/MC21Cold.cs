@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using PeldaVex.Common;
+
+namespace PeldaVex.LogView.MC21
+{
+    public class MC21Cold : Mc21Standard
+    {
+        public MC21Cold(ClsMain loggerInteraction)
+            : base(loggerInteraction, "MULTICAL® 21", "MC21", "MC21")
+        {
+            SupportedMeterTypes = new List<ushort> { (ushort)MeterFwType.MC21C };
+            Icon = "PeldaVex.Icons.Meters.MC21-cold.png";
+        }
+
+        /// <summary>
+        /// Temperatures are shown from version 13, the yearly tab from version 20.
+        /// </summary>
+        public override void UpdateMediaAndAmbientTemp()
+        {
+            if (Version01 >= 13)
+            {
+                ShowMediaTemp = true;
+                ShowAmbientTemp = true;
+            }
+            else
+            {
+                ShowMediaTemp = false;
+                ShowAmbientTemp = false;
+            }
+
+            ShowYearLog = Version01 >= 20;
+        }
+    }
+}

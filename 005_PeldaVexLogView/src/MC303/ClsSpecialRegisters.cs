@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using PeldaVex.LogView.Common;
+
+namespace PeldaVex.LogView.MC303
+{
+    class ClsSpecialRegisters : ISpecialRegisters
+    {
+        #region Implementation of ISpecialRegisters
+
+        public bool UseRegisterFilter
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// Update data row for special registers such as Hex strings etc.
+        /// </summary>
+        public void UpdateDataRow(DataRow row)
+        {
+            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            {
+                row["r000099"] = clsUtils.MC403InfoCodeToString((string)row["r000099"]);
+            }
+            if (row.Table.Columns.Contains("r000369") && row["r000369"] != null)
+            {
+                row["r000369"] = clsUtils.MC403InfoBitCodeToString((string)row["r000369"]);
+            }
+            if (row.Table.Columns.Contains("r000394") && row["r000394"] != null)
+            {
+                row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]);
+            }
+            if (row.Table.Columns.Contains("r000375") && row["r000375"] != null)
+            {
+                row["r000375"] = clsUtils.MC403SWDStatusOfOperation((string)row["r000375"]);
+            }
+            if (row.Table.Columns.Contains("r000338") && row["r000338"] != null)
+            {
+                row["r000338"] = clsUtils.MC403IntervalLoggerDataQuality((string)row["r000338"]);
+            }
+            if (row.Table.Columns.Contains("r000393") && row["r000393"] != null)
+            {
+                row["r000393"] = GetXXYYZZZ((string)row["r000393"]);
+            }
+        }
+
+        private string GetXXYYZZZ(string regValue)
+        {
+            regValue = regValue.PadLeft(7, '0');
+
+            return regValue.Substring(0, 3) + "-" + regValue.Substring(3, 2) + "-" + regValue.Substring(5);
+
+        }
+
+        public string JoinRegisters(List<decimal> values, int ruleNumber)
+        {
+            if (ruleNumber == 0)
+            {
+                return RuleNumber1(values);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Convert the JoinRegister into a string
+        /// </summary>
+        private static string RuleNumber1(List<decimal> values)
+        {
+            if (values.Count != 2)
+            {
+                return "";
+            }
+            string strMeterFunction = values[0].ToString(CultureInfo.InvariantCulture).PadLeft(8, '0') +
+                                      values[1].ToString(CultureInfo.InvariantCulture).PadLeft(8, '0');
+
+            if (strMeterFunction.Length == 16)
+            {
+                strMeterFunction = strMeterFunction.Substring(0, 1) + "-" +
+                                   strMeterFunction.Substring(1, 1) + "-" +
+                                   strMeterFunction.Substring(2, 3) + "-" +
+                                   strMeterFunction.Substring(5, 3) + "-" +
+                                   strMeterFunction.Substring(8, 1) + "-" +
+                                   strMeterFunction.Substring(9, 2) + "-" +
+                                   strMeterFunction.Substring(11, 1) + "-" +
+                                   strMeterFunction.Substring(12, 4);
+            }
+            return strMeterFunction;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using PeldaVex.LogView.Common;
+
+namespace PeldaVex.LogView.MC402
+{
+    class ClsSpecialRegisters:ISpecialRegisters
+    {
+        #region Implementation of ISpecialRegisters
+
+        public void UpdateDataRow(DataRow row)
+        {
+            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            {
+                row["r000099"] = clsUtils.InfoCodeToString((string)row["r000099"]);
+            }
+        }
+
+        public string JoinRegisters(List<decimal> values, int ruleNumber)
+        {
+            return "";
+        }
+
+        public bool UseRegisterFilter
+        {
+            get
+            {
+                return true;
+            }
+        }
+
+        #endregion
+    }
+}

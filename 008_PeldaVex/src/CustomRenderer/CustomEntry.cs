@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace PeldaVex.CustomRenderer
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.KWM
+{
+    /// <summary>
+    /// KWM2210 model with type codes 0x2605 and 0x2606. It uses the dual register version base.
+    /// </summary>
+    public class KWM2210 : ConfigViewMeterDualRegisterVersion
+    {
+        #region Private Variables
+        private ConfigurationCommunication _configurationCommunication;
+        private List<IRegisterTab> _registers;
+        #endregion
+
+        #region Public Properties
+        /// <summary>
+        /// Writing keeps the typed cache used by the setup methods. A value of another type makes
+        /// those calls throw.
+        /// </summary>
+        public override Common.MeterCommunication MeterCommunication
+        {
+            get => _loggerInteraction;
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+        #endregion
+
+        #region Constructor
+        public KWM2210(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+            MeterName = "flowIQ® 2200 (KWM2210)";
+            MeterShortName = "KWM2210";
+            SupportedMeterTypes = new List<ushort> { 0x2605, 0x2606};
+            Icon = $"{Constants.BaseName}.Icons.Meters.KWM2210.png";
+        }
+        #endregion
+
+        /// <summary>
+        /// Uses the base tab list, without the flow size and pulse tabs.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+
+        #region Public Methods     
+        /// <summary>
+        /// Requests setup mode with code 0x3F. The result and the out values come straight from the
+        /// communication object.
+        /// </summary>
+        public override bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError)
+        {
+            return _configurationCommunication.SetSetupMode(0x3F, true, out errorMessage, out stackTraceIfError);
+        }
+
+        /// <summary>
+        /// Forwards the check unchanged to the communication object.
+        /// </summary>
+        public override bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError)
+        {
+            return _configurationCommunication.IsSetupLoopPossible(out errorMessage, out stackTraceIfError);
+        }
+        #endregion
+    }
+}

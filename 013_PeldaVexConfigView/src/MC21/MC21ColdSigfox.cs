@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// Model entry for the MC21 cold sigfox variant, type code 0x2401. It uses the same icon as the
+    /// plain cold model.
+    /// </summary>
+    public class MC21ColdSigfox : ConfigViewMeter
+    {
+        #region Private Variables
+        private ConfigurationCommunication _configurationCommunication;
+        private List<IRegisterTab> _registers;
+        #endregion
+
+        #region Public Properties
+        /// <summary>
+        /// Writing keeps the typed cache in step with the base value. A value of another type
+        /// leaves the cache null.
+        /// </summary>
+        public override Common.MeterCommunication MeterCommunication
+        {
+            get => _loggerInteraction;
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+        #endregion
+
+        #region Constructor
+        public MC21ColdSigfox(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+            MeterName = "MULTICAL® 21 sigfox";
+            MeterShortName = "MC21";
+            SupportedMeterTypes = new List<ushort> { 0x2401 };
+            Icon = $"{Constants.BaseName}.Icons.Meters.MC21-cold.png";
+        }
+        #endregion
+
+        /// <summary>
+        /// The tab list is built lazily once, so every caller gets the same list instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

@@ -1,0 +1,49 @@
+using Keystone.Standard.Helper;
+using PeldaVex.Common;
+using PeldaVex.Common.Models;
+using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// flowIQ 2100 encoded output, types 0x2001 and 0x2002; same tabs as the plain 2100.
+    /// </summary>
+    public class flowIQ2100Encoded : ConfigViewMeter
+    {
+        private ConfigurationCommunication _configurationCommunication;
+
+        /// <summary>
+        /// The setter keeps the typed field in step with the base; a mismatched type leaves it
+        /// null.
+        /// </summary>
+        public override MeterCommunication MeterCommunication
+        {
+            get
+            {
+                return _loggerInteraction;
+            }
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+
+        public flowIQ2100Encoded(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+
+            MeterName = "flowIQ® 2100 Encoded output";
+            MeterShortName = "flowIQ2100";
+            SupportedMeterTypes = new List<ushort>() { 0x2001, 0x2002 };
+            Icon = "PeldaVex.Icons.Meters.flowIQ2100Encoded.png";
+        }
+
+        private List<IRegisterTab> _registers;
+        /// <summary>
+        /// Built on first access and reused for the life of this instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

@@ -1,0 +1,49 @@
+using Keystone.Standard.Helper;
+using PeldaVex.Common;
+using PeldaVex.Common.Models;
+using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// flowIQ 2101 wired M-Bus hot, type 0x2202; the cold variant has the same display name.
+    /// </summary>
+    public class flowIQ2101HotWiredMBus : ConfigViewMeter
+    {
+        private ConfigurationCommunication _configurationCommunication;
+
+        /// <summary>
+        /// The setter keeps the typed field in step with the base; a mismatched type leaves it
+        /// null.
+        /// </summary>
+        public override MeterCommunication MeterCommunication
+        {
+            get
+            {
+                return _loggerInteraction;
+            }
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+
+        public flowIQ2101HotWiredMBus(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+
+            MeterName = "flowIQ® 2101 Wired M-Bus";
+            MeterShortName = "flowIQ2101";
+            SupportedMeterTypes = new List<ushort>() { 0x2202 };
+            Icon = "PeldaVex.Icons.Meters.flowIQ2101-hot-WiredMBus.png";
+        }
+
+        private List<IRegisterTab> _registers;
+        /// <summary>
+        /// Built on first access and reused for the life of this instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

@@ -1,0 +1,49 @@
+using Keystone.Standard.Helper;
+using PeldaVex.Common;
+using PeldaVex.Common.Models;
+using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// flowIQ 2103 cold, type 0x1209; differs from the hot variant only in type code and icon.
+    /// </summary>
+    public class flowIQ2103Cold : ConfigViewMeter
+    {
+        private ConfigurationCommunication _configurationCommunication;
+
+        /// <summary>
+        /// The setter keeps the typed field in step with the base; a mismatched type leaves it
+        /// null.
+        /// </summary>
+        public override MeterCommunication MeterCommunication
+        {
+            get
+            {
+                return _loggerInteraction;
+            }
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+
+        public flowIQ2103Cold(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+
+            MeterName = "flowIQ® 2103";
+            MeterShortName = "flowIQ2103";
+            SupportedMeterTypes = new List<ushort>() { 0x1209 };
+            Icon = "PeldaVex.Icons.Meters.flowIQ2103-cold.png";
+        }
+
+        private List<IRegisterTab> _registers;
+        /// <summary>
+        /// Built on first access and reused for the life of this instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

@@ -1,0 +1,49 @@
+using Keystone.Standard.Helper;
+using PeldaVex.Common;
+using PeldaVex.Common.Models;
+using Microsoft.Extensions.Logging;
+using System.Collections.Generic;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// flowIQ 3100 covers four type codes with one view and one icon.
+    /// </summary>
+    public class flowIQ3100 : ConfigViewMeter
+    {
+        private ConfigurationCommunication _configurationCommunication;
+
+        /// <summary>
+        /// The setter keeps the typed field in step with the base; a mismatched type leaves it
+        /// null.
+        /// </summary>
+        public override MeterCommunication MeterCommunication
+        {
+            get
+            {
+                return _loggerInteraction;
+            }
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+
+        public flowIQ3100(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+
+            MeterName = "flowIQ® 3100";
+            MeterShortName = "flowIQ3100";
+            SupportedMeterTypes = new List<ushort>() { 0x1203, 0x1204, 0x120B, 0x120C };
+            Icon = "PeldaVex.Icons.Meters.flowIQ3100.png";
+        }
+
+        private List<IRegisterTab> _registers;
+        /// <summary>
+        /// Built on first access and reused for the life of this instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

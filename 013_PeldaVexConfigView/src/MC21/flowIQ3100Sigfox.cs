@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using Keystone.Standard.Helper;
+using PeldaVex.Common;
+using PeldaVex.Common.Models;
+using Microsoft.Extensions.Logging;
+
+namespace PeldaVex.ConfigView.MC21
+{
+    /// <summary>
+    /// flowIQ 3100 sigfox, types 0x2403 and 0x2404; it reuses the plain 3100 icon.
+    /// </summary>
+    public class flowIQ3100Sigfox : ConfigViewMeter
+    {
+        private ConfigurationCommunication _configurationCommunication;
+
+        /// <summary>
+        /// The setter keeps the typed field in step with the base; a mismatched type leaves it
+        /// null.
+        /// </summary>
+        public override MeterCommunication MeterCommunication
+        {
+            get
+            {
+                return _loggerInteraction;
+            }
+            set
+            {
+                _configurationCommunication = value as ConfigurationCommunication;
+                base.MeterCommunication = value;
+            }
+        }
+
+        public flowIQ3100Sigfox(ConfigurationCommunication loggerInteraction) : base(loggerInteraction)
+        {
+            _configurationCommunication = loggerInteraction;
+
+            MeterName = "flowIQ® 3100 sigfox";
+            MeterShortName = "flowIQ3100";
+            SupportedMeterTypes = new List<ushort>() { 0x2403, 0x2404 };
+            Icon = "PeldaVex.Icons.Meters.flowIQ3100.png";
+        }
+
+        private List<IRegisterTab> _registers;
+        /// <summary>
+        /// Built on first access and reused for the life of this instance.
+        /// </summary>
+        public override List<IRegisterTab> Registers { get => _registers ?? (_registers = ClsMeters.GetRegisterList()); }
+    }
+}

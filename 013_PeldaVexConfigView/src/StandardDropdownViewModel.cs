@@ -1,0 +1,13 @@
+namespace PeldaVex.ConfigView
+{
+	/// <summary>
+	/// Has no members beyond an empty constructor.
+	/// </summary>
+	class StandardDropdownViewModel
+	{
+		public StandardDropdownViewModel()
+		{
+			
+		}
+	}
+}
