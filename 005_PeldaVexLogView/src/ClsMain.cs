@@ -274,12 +274,9 @@ namespace PeldaVex.LogView
             else
             {
                 List<ushort> list;
-                byte loggerStatus, loggerConfigReg1, loggerConfigReg2;
-                ushort reserved2;
-                byte loggingMode, identifier, regCount;
 
-                isOk = base.LoggerReader.GetLogConfiguration(loggerType, out loggerStatus, out reserved2, out loggerConfigReg1, out loggerConfigReg2,
-                out loggingMode, out identifier, out regCount, out depth, out list, out errorMessage, out stackTraceIfError);
+                isOk = base.LoggerReader.GetLogConfiguration(loggerType, out _, out _, out _, out _,
+                out _, out _, out _, out _, out depth, out list, out errorMessage, out stackTraceIfError);
 
                 arrRegIDs = new List<uint>(from ri in list select (uint)ri);
                 // Where one register of a pair is present, the other id of that pair is dropped so
@@ -568,7 +565,7 @@ namespace PeldaVex.LogView
 
                 bool isOk;
 
-                isOk = base.LoggerReader.GetData("470103", ref securityRequestKey, ref securityResponse, ref securityKey);
+                isOk = base.LoggerReader.GetData("470103", out securityRequestKey, out securityResponse, out securityKey);
 
                 string garlenorKey = "", securityRequest = "";
 
@@ -586,7 +583,7 @@ namespace PeldaVex.LogView
 
                 if (isOk)
                 {
-                    isOk = base.LoggerReader.GetData(securityRequest, ref securityRequestKey, ref securityResponse, ref securityKey);
+                    isOk = base.LoggerReader.GetData(securityRequest, out securityRequestKey, out securityResponse, out securityKey);
                 }
 
                 // A short key after the exchange counts as failure, even if every step reported
@@ -621,7 +618,7 @@ namespace PeldaVex.LogView
 
             if (_protectedLogger)
             {
-                base.ReadSerialNo(basicAddress, ref _serialNo);
+                base.ReadSerialNo(basicAddress, out _serialNo);
             }
         }
 
@@ -831,7 +828,7 @@ namespace PeldaVex.LogView
             base.SetBasicAddress(basicAddress);
             
             errorMessage = "";
-            return base.LoggerReader.GetLogFromRecordIdTowardsPresent(logId, registers, noOfRecords, fromRecordId, ref lastRecordId, ref newestRecordId, ref info, ref kmpLogRegisters, ref errorMessage);
+            return base.LoggerReader.GetLogFromRecordIdTowardsPresent(logId, registers, noOfRecords, fromRecordId, ref lastRecordId, ref newestRecordId, ref info, ref kmpLogRegisters, out errorMessage);
         }
 
         /// <summary>

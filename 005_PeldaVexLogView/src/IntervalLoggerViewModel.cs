@@ -12,6 +12,7 @@ using Keystone.Utilities.Registers;
 using PeldaVex.Common;
 using PeldaVex.Interfaces;
 using PeldaVex.LogView.Common;
+using Preferences = PeldaVex.LogView.Common.Preferences;
 using Metertool.Localization;
 
 namespace PeldaVex.LogView
@@ -116,7 +117,7 @@ namespace PeldaVex.LogView
 
                     // Only integer registers get a chart series; their column values are cast
                     // straight to decimal, so a null cell in the saved data would throw.
-                    if ((int)register.RegisterType == (int)ClsRegister.EnumRegisterType.IsInteger)
+                    if ((int)register.RegisterType == (int)ClsRegister.EnumRegisterType.IsDecimal)
                     {
                         RegisterGraph graph = new RegisterGraph(register)
                         {
@@ -329,7 +330,7 @@ namespace PeldaVex.LogView
             BindableCollection<RegisterGraph> registers = new BindableCollection<RegisterGraph>();
             foreach (var register in AvailableRegisters)
             {
-                if (register.Selected && (int)register.Register.RegisterType == (int)ClsRegister.EnumRegisterType.IsInteger)
+                if (register.Selected && (int)register.Register.RegisterType == (int)ClsRegister.EnumRegisterType.IsDecimal)
                     registers.Add(new RegisterGraph(register.Register)
                     {
                         Id = register.Register.Translation + " " + clsUtils.UnitsToString((byte)_loggerDataSet.Tables["RegisterUnit"].Rows[0][register.Register.Name]),

@@ -11,6 +11,7 @@ using Caliburn.Micro;
 using PeldaVex.Common;
 using PeldaVex.Interfaces;
 using PeldaVex.LogView.Common;
+using Preferences = PeldaVex.LogView.Common.Preferences;
 
 using Metertool.Localization;
 
@@ -189,7 +190,7 @@ namespace PeldaVex.LogView
 
 					// Only standard registers get a chart series when reopening, while a live read
 					// also charts the temperature and flow types.
-					if (redisterTemp.RegisterType == ClsRegister.EnumRegisterType.IsStandard)
+					if (redisterTemp.RegisterType == ClsRegister.EnumRegisterType.IsDecimal)
 					{
 						RegisterGraph graphTemp = new RegisterGraph(redisterTemp)
 						{
@@ -751,7 +752,7 @@ namespace PeldaVex.LogView
 				{
 					if (item.Selected)
 					{
-						if (item.Register.RegisterType == ClsRegister.EnumRegisterType.IsStandard
+						if (item.Register.RegisterType == ClsRegister.EnumRegisterType.IsDecimal
 							|| item.Register.RegisterType == ClsRegister.EnumRegisterType.IsTemperatureMC21
 							|| item.Register.RegisterType == ClsRegister.EnumRegisterType.IsFlowMC21
 							|| item.Register.RegisterType == ClsRegister.EnumRegisterType.IsTemperatureMC602
@@ -831,7 +832,7 @@ namespace PeldaVex.LogView
 				while (!_readingFinished && !_connectionLost)
 				{
 					// Read as many records as possible
-					_loggerSettings.ReadSetOfEntries(_loggerDataSet, selectedRegisters, line, offsetHigh, out uint top, out _readingFinished, firstTime, out _connectionLost, out bool temp);
+					_loggerSettings.ReadSetOfEntries(_loggerDataSet, selectedRegisters, line, offsetHigh, out uint top, out _readingFinished, firstTime, out _connectionLost, out uint temp);
 					// firstTime starts false and becomes true only after a batch without
 					// connection loss, so unit suffixes are appended once, after the first batch
 					// has filled the RegisterUnit row. A lost connection on the first batch leaves

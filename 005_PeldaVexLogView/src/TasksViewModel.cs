@@ -7,6 +7,7 @@ using Caliburn.Micro;
 using PeldaVex.Common;
 using PeldaVex.Interfaces;
 using PeldaVex.LogView.Common;
+using Preferences = PeldaVex.Common.Preferences;
 using Metertool.Localization;
 
 namespace PeldaVex.LogView
@@ -221,7 +222,7 @@ namespace PeldaVex.LogView
 
                 if (r && _tabSettings.ProtectedLoggerAddress != 0)
                 {
-                    r = _loggerInteraction.ReadFlash(destinationAddress, _tabSettings.ProtectedLoggerAddress, 0x01, ref content, ref info, ref error);
+                    r = _loggerInteraction.ReadFlash(destinationAddress, _tabSettings.ProtectedLoggerAddress, 0x01, out content, out info, out error);
                     // content is assumed to be non-null after ReadFlash. The first byte 0xA3 marks
                     // the logger as protected, so a key file and authorisation are requested.
                     if (content.Count > 0 && content[0] == 0xA3)

@@ -7,7 +7,7 @@ namespace PeldaVex
     /// Navigates to an existing view model instance instead of having one created; the context
     /// overload picks a context-specific view.
     /// </summary>
-    public interface IExtendedNavigationService : Caliburn.Micro.Xamarin.Forms.INavigationService
+    public interface IExtendedNavigationService : Caliburn.Micro.Xamarin.Forms.INavigationService, Interfaces.IExtendedNavigationService
     {
         Task NavigateToViewModelAsync<T>(T viewModel, bool animated = true);
 

@@ -84,7 +84,7 @@ namespace PeldaVex.Common.ViewModels
                     string ver = null;
                     // Fills lid with the identification bytes; false means no answer from the
                     // meter.
-                    if (module.GetType(ref lid, ref comm, ref ver))
+                    if (module.GetType(out lid, out comm, out ver))
                     {
                         if (lid.Count >= 2)
                         {

@@ -241,7 +241,8 @@ namespace PeldaVex.Common.ViewModels
         public void SubmitForm()
         {
            
-            SmtpClient client = new SmtpClient("smtp.mailrelay.example");
+            // The settings PELDAVEX_SMTP_HOST and PELDAVEX_SMTP_PORT point the mail at another relay.
+            SmtpClient client = new SmtpClient(Environment.GetEnvironmentVariable("PELDAVEX_SMTP_HOST") ?? "smtp.mailrelay.example", int.Parse(Environment.GetEnvironmentVariable("PELDAVEX_SMTP_PORT") ?? "25"));
             client.EnableSsl = false;
 
             List<string> receivers = new List<string>();

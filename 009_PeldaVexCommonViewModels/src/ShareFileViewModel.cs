@@ -126,7 +126,7 @@ namespace PeldaVex.Common.ViewModels
 			// Add serial number or customer number first. Row 1
 			if (dataParent.SerialNumber.ToString() != "")
 			{
-				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.SerialNumber, rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Teal, 12.0, true);
+				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.SerialNumber, (int)rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Teal, 12.0, true);
 				r.Append(TextCell1);
 				// This value cell has no cell reference, so its position comes from the order of
 				// cells within row 1.
@@ -136,14 +136,14 @@ namespace PeldaVex.Common.ViewModels
 			}
 			else if (dataParent.CustomerNo.ToString() != "")
 			{
-				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.CustomerNo, rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Purple, 12.0, true);
+				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.CustomerNo, (int)rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Purple, 12.0, true);
 				r.Append(TextCell1);
 				Cell c = new Cell() { CellValue = new CellValue(dataParent.CustomerNo.ToString()) };
 				r.Append(c);
 			}
 			else
 			{
-				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.CustomerNo, rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Purple, 12.0, true);
+				var TextCell1 = new Common.ViewModels.FileShare.HeaderCell(column[0], Resources.CustomerNo, (int)rowIndex, stylesPart.Stylesheet, System.Drawing.Color.Purple, 12.0, true);
 				r.Append(TextCell1);
 				Cell c = new Cell() { CellValue = new CellValue("N/A") };
 				r.Append(c);
@@ -162,7 +162,7 @@ namespace PeldaVex.Common.ViewModels
 			for (int i = 0; i < dataParent.Headers.Count; i++)
 			{
 				allHeaders.Add(dataParent.Headers[i].FullHeader);
-				var headerCell = new Common.ViewModels.FileShare.HeaderCell(column[colpointer], dataParent.Headers[i].FullHeader, rowIndex, stylesPart.Stylesheet, System.Drawing.Color.LightGray, 12.0, true);
+				var headerCell = new Common.ViewModels.FileShare.HeaderCell(column[colpointer], dataParent.Headers[i].FullHeader, (int)rowIndex, stylesPart.Stylesheet, System.Drawing.Color.LightGray, 12.0, true);
 				r1.Append(headerCell);
 				colpointer++;
 			}
@@ -199,30 +199,30 @@ namespace PeldaVex.Common.ViewModels
 					// whole-number cell if its text parses as a long, and a text cell otherwise.
 					if (value.GetType() == typeof(string))
 					{
-						var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], value.ToString(), rowIndex);
+						var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], value.ToString(), (int)rowIndex);
 						rows[(int)rowIndex - 3].Append(value1);
 					}
 					else if (value.GetType() == typeof(bool))
 					{
 						string cellvalue = ((bool)value) ? "Yes" : "No";
-						var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], cellvalue, rowIndex);
+						var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], cellvalue, (int)rowIndex);
 						rows[(int)rowIndex - 3].Append(value1);
 					}
 					else if (value.GetType() == typeof(DateTime))
 					{
-						var value1 = new Common.ViewModels.FileShare.DateCell(column[colpointer], (DateTime)value, rowIndex);
+						var value1 = new Common.ViewModels.FileShare.DateCell(column[colpointer], (DateTime)value, (int)rowIndex);
 						rows[(int)rowIndex - 3].Append(value1);
 					}
 					else if (value.GetType() == typeof(decimal))
 					{
 						// Decimal and double values are written with the invariant culture so the
 						// decimal separator is always '.'.
-						var value1 = new Common.ViewModels.FileShare.FormatedNumberCell(column[colpointer], ((decimal)value).ToString(CultureInfo.InvariantCulture), rowIndex);
+						var value1 = new Common.ViewModels.FileShare.FormatedNumberCell(column[colpointer], ((decimal)value).ToString(CultureInfo.InvariantCulture), (int)rowIndex);
 						rows[(int)rowIndex - 3].Append(value1);
 					}
 					else if (value.GetType() == typeof(double))
 					{
-						var value1 = new Common.ViewModels.FileShare.FormatedNumberCell(column[colpointer], ((double)value).ToString(CultureInfo.InvariantCulture), rowIndex);
+						var value1 = new Common.ViewModels.FileShare.FormatedNumberCell(column[colpointer], ((double)value).ToString(CultureInfo.InvariantCulture), (int)rowIndex);
 						rows[(int)rowIndex - 3].Append(value1);
 					}
 					else
@@ -230,12 +230,12 @@ namespace PeldaVex.Common.ViewModels
 						long value1Int;
 						if (long.TryParse(value.ToString(), out value1Int))
 						{
-							var value1 = new Common.ViewModels.FileShare.NumberCell(column[colpointer], value1Int.ToString(CultureInfo.InvariantCulture), rowIndex);
+							var value1 = new Common.ViewModels.FileShare.NumberCell(column[colpointer], value1Int.ToString(CultureInfo.InvariantCulture), (int)rowIndex);
 							rows[(int)rowIndex - 3].Append(value1);
 						}
 						else
 						{
-							var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], value.ToString(), rowIndex);
+							var value1 = new Common.ViewModels.FileShare.TextCell(column[colpointer], value.ToString(), (int)rowIndex);
 							rows[(int)rowIndex - 3].Append(value1);
 						}
 					}

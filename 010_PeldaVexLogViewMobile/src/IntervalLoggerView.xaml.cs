@@ -1,5 +1,4 @@
 using Syncfusion.Data;
-using Syncfusion.SfBackdrop.XForms;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -35,7 +35,7 @@ namespace PeldaVex.Mobile.Login
                 }
                 else
                 {
-                    pin_error_message.Text = Resources.TheTwoPincodesDoesNotMatch;
+                    pin_error_message.Text = Metertool.Localization.Resources.TheTwoPincodesDoesNotMatch;
                     Pincode_Confirmed.PINValue = "";
                     Pincode_Entered.PINValue = "";
                 }
@@ -45,7 +45,7 @@ namespace PeldaVex.Mobile.Login
             else
             {
                 // An empty field shows the mismatch message and clears both, same as unequal PINs.
-                pin_error_message.Text = Resources.TheTwoPincodesDoesNotMatch;
+                pin_error_message.Text = Metertool.Localization.Resources.TheTwoPincodesDoesNotMatch;
                 Pincode_Confirmed.PINValue = "";
                 Pincode_Entered.PINValue = "";
             }
@@ -62,7 +62,7 @@ namespace PeldaVex.Mobile.Login
             // unfilled first entry shows no mismatch yet.
             if (!Pincode_Entered.PINValue.Equals("") && !Pincode_Entered.PINValue.Equals(Pincode_Confirmed.PINValue))
             {
-                pin_error_message.Text = Resources.WrongPincodePleaseTryAgain;
+                pin_error_message.Text = Metertool.Localization.Resources.WrongPincodePleaseTryAgain;
                 Pincode_Confirmed.PINValue = "";
                 Pincode_Entered.PINValue = "";
             }

@@ -26,7 +26,7 @@ namespace PeldaVex.Mobile.Login
         {
             // Only a Yes answer resets; No or dismissing the alert leaves stored settings
             // untouched.
-            if (await DisplayAlert(Resources.Warning, Resources.DoYouWantToResetPinCode, Resources.Yes, Resources.No))
+            if (await DisplayAlert(Metertool.Localization.Resources.Warning, Metertool.Localization.Resources.DoYouWantToResetPinCode, Metertool.Localization.Resources.Yes, Metertool.Localization.Resources.No))
             {
                 // Clear runs before navigating, so the new LoginPage reads no previously stored
                 // preferences.

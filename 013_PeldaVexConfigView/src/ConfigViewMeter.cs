@@ -18,13 +18,13 @@ namespace PeldaVex.ConfigView
         /// <summary>
         /// Asks the meter to enter setup mode; returns false with the error text on failure.
         /// </summary>
-        public abstract bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError);
+        public virtual bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).EnterSetupMode(15, out _, out errorMessage, out stackTraceIfError);
 
         /// <summary>
         /// Only checks that setup mode can be entered, for registers marked
         /// RequiresSetupModePossible.
         /// </summary>
-        public abstract bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError);
+        public virtual bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).IsSetupLoopPossible(out errorMessage, out stackTraceIfError);
 
     }
     /// <summary>
@@ -37,8 +37,8 @@ namespace PeldaVex.ConfigView
             
         }
         public abstract List<IRegisterTab> Registers { get; }
-        public abstract bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError);
-        public abstract bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError);
+        public virtual bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).EnterSetupMode(15, out _, out errorMessage, out stackTraceIfError);
+        public virtual bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).IsSetupLoopPossible(out errorMessage, out stackTraceIfError);
     }
 
     /// <summary>
@@ -51,7 +51,7 @@ namespace PeldaVex.ConfigView
             
         }
         public abstract List<IRegisterTab> Registers { get; }
-        public abstract bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError);
-        public abstract bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError);
+        public virtual bool EnterSetupLoop(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).EnterSetupMode(15, out _, out errorMessage, out stackTraceIfError);
+        public virtual bool IsSetupLoopPossible(out string errorMessage, out string stackTraceIfError) => ((ConfigurationCommunication)MeterCommunication).IsSetupLoopPossible(out errorMessage, out stackTraceIfError);
     }
 }

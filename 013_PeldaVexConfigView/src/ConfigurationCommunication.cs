@@ -119,7 +119,7 @@ namespace PeldaVex.ConfigView
     {
       // The extended address is set only for extended KMP. The basic address is always set at the
       // end, after the register write.
-      if (useExtendedKmp) LoggerReader.SetExtendedAddress(0, 0x200, Keystone.Protocol.Dll.ExtendedRevision.Ver3Rev010);
+      if (useExtendedKmp) LoggerReader.SetExtendedAddress(0, 0x200, Keystone.Protocol.Dll.ExtendedRevision.Three);
       KmpRegister kmpRegisterET;
       // Register 1032 is read and its current value written straight back with the password, which
       // tests that writes are accepted without changing the state.
@@ -341,7 +341,7 @@ namespace PeldaVex.ConfigView
 
     public bool SetClock(byte basicAddress, DateTime date, DateAndTimeTab.SetClockType setClockType, out String errorMessage, out String stackTraceIfError)
     {
-      if (setClockType == DateAndTimeTab.SetClockType.SetClockCommand)
+      if (setClockType == DateAndTimeTab.SetClockType.Reg1002And1003)
       {
         return PutClockWithPassword(basicAddress, date, out errorMessage, out stackTraceIfError);
       }
@@ -386,9 +386,9 @@ namespace PeldaVex.ConfigView
         // 2024-03-15 14:25:30 gives 240315 and 142530.
         uint calendar = Convert.ToUInt32(date.Year.ToString().Substring(2, 2) + date.Month.ToString().PadLeft(2, '0') + date.Day.ToString().PadLeft(2, '0'));
         uint clock = Convert.ToUInt32(date.Hour.ToString().PadLeft(2, '0') + date.Minute.ToString().PadLeft(2, '0') + date.Second.ToString().PadLeft(2, '0'));
-        // Errors from the clock command come back through the ref parameters, yet the method still
+        // Errors from the clock command come back through the out parameters, yet the method still
         // returns true unless an exception is thrown.
-        LoggerReader.SetClock(calendar, clock, ref errorMessage, ref stackTraceIfError);
+        LoggerReader.SetClock(calendar, clock, out errorMessage, out stackTraceIfError);
       }
       catch (Exception e)
       {

@@ -55,7 +55,7 @@ namespace PeldaVex.ConfigView
             var lastLogEntry = configurationLogEntries.LastOrDefault();
             // LastOrDefault gives the default entry when there is no log entry, so this branch
             // also covers an empty log.
-            if (lastLogEntry.Json == null)
+            if (lastLogEntry.Data == null)
             {
                 Items.Clear();
             }
@@ -63,7 +63,7 @@ namespace PeldaVex.ConfigView
             {
                 // Keys are register ids as strings, as written by SerializeValue on a read or
                 // write.
-                var dictionary = JsonSerializer.Deserialize<Dictionary<string, string>>(lastLogEntry.Json);
+                var dictionary = JsonSerializer.Deserialize<Dictionary<string, string>>(lastLogEntry.Data);
                 foreach (var item in Items)
                 {
                     item.DeserializeValue(dictionary);

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Keystone.DataUnitConversion;
 
 namespace PeldaVex.ConfigView
 {

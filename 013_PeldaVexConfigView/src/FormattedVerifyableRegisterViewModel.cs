@@ -1,4 +1,3 @@
-using Keystone.DataUnitConversion;
 using PeldaVex.ConfigView;
 using System;
 using System.Linq.Expressions;

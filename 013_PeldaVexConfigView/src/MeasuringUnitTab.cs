@@ -10,6 +10,23 @@ namespace PeldaVex.ConfigView
         private readonly bool _isMC302;
 
         /// <summary>
+        /// Register 271 holds the measuring unit code; only MC302 passes its own list of codes.
+        /// </summary>
+        public MeasuringUnitTab(Requirements requirements, List<AllowedItem> allowedItems = null, uint minVersion = 0, byte destinationAddress = 63)
+            : base("Measuring unit", RegisterType.MeasuringUnit, requirements, new List<IItems>
+            {
+                new RegisterItem(271, "Measuring unit", "", null, null, allowedItems ?? new List<AllowedItem>
+                {
+                    new AllowedItem(2, "(2) GJ"), new AllowedItem(3, "(3) kWh"), new AllowedItem(4, "(4) MWh"),
+                    new AllowedItem(6, "(6) GJ"), new AllowedItem(7, "(7) kWh")
+                })
+            }, minVersion, destinationAddress)
+        {
+            _isMC302 = allowedItems != null;
+            _destinationAddress = destinationAddress;
+        }
+
+        /// <summary>
         /// On MC302 the measuring unit is the second decimal digit of register 153. Example: 31234
         /// with the new value 5 becomes 35234. Other meters use the base write.
         /// </summary>

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Keystone.DataUnitConversion;
 using Metertool.Localization;
 using PeldaVex.ConfigView;
 using System.Collections.Generic;

@@ -17,5 +17,17 @@ namespace PeldaVex.ConfigView
                   }, minVersion, destinationAddress)
         {
         }
+
+        /// <summary>
+        /// EEPROM form: the same 1 to 1440 minutes, stored at eepromAddress times multiplicationFactor.
+        /// </summary>
+        public QpAvgTimeTab(Requirements requirements, ushort eepromAddress, bool isLittleEndian, byte numberOfBytes, byte numberOfDecimals, uint minVersion, byte destinationAddress, decimal multiplicationFactor)
+            : base($"{Resources.MinMaxForPAndQ} [{Resources.Minutes}]", RegisterType.StandardRegister, requirements,
+                  new List<IItems>
+                  {
+                            new EepromItem(eepromAddress, numberOfBytes, numberOfDecimals, isLittleEndian, $"{Resources.MinMaxForPAndQ} [{Resources.Minutes}]", "", 1, 1440, true, multiplicationFactor),
+                  }, minVersion, destinationAddress)
+        {
+        }
     }
 }

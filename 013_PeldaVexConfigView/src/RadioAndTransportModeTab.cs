@@ -12,7 +12,7 @@ namespace PeldaVex.ConfigView
     {
         private readonly byte _destinationAddress;
 
-        public RadioAndTransportModeTab(Requirements requirements, uint minVersion = 0, byte destinationAddress = 63)
+        public RadioAndTransportModeTab(Requirements requirements = Requirements.None, uint minVersion = 0, byte destinationAddress = 63)
             : base(Resources.CommunicationOnOff, RegisterType.StandardRegister, requirements,
                   new List<IItems>
                   {

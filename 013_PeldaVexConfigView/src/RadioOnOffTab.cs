@@ -9,7 +9,7 @@ namespace PeldaVex.ConfigView
     {
         private readonly byte _destinationAddress;
 
-        public RadioOnOffTab(Requirements requirements, uint minVersion = 0, byte destinationAddress = 63)
+        public RadioOnOffTab(Requirements requirements = Requirements.None, uint minVersion = 0, byte destinationAddress = 63)
             : base(Resources.CommunicationOnOff, RegisterType.StandardRegister, requirements, 
                   new List<IItems>
                   {

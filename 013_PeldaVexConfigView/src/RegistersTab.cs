@@ -13,7 +13,7 @@ namespace PeldaVex.ConfigView
         private readonly byte _destinationAddress;
 
         public RegistersTab(string headline, RegisterType registerType, Requirements requirements,
-            List<IItems> registerItems, uint minVersion, byte destinationAddress) : base(headline, registerType, requirements, registerItems, minVersion)
+            List<IItems> registerItems, uint minVersion = 0, byte destinationAddress = 63) : base(headline, registerType, requirements, registerItems, minVersion)
 	    {
 		    _destinationAddress = destinationAddress;
 	    }

@@ -8,11 +8,27 @@ namespace PeldaVex.ConfigView
     internal class ResetTab : RegistersTab
     {
         /// <summary>
-        /// These fields hide the base class field and are never assigned in the shown code, so they
-        /// keep their default values.
+        /// The base class keeps its own copy of the address; these are set by the constructor.
         /// </summary>
         private readonly byte _destinationAddress;
         private readonly bool _useEeprom;
+
+        /// <summary>
+        /// One choice list; its values are the selections SetValue runs (EEPROM meters: 0 and 1 only).
+        /// </summary>
+        public ResetTab(Requirements requirements = Requirements.None, bool useEeprom = false, uint minVersion = 0, byte destinationAddress = 63)
+            : base("Reset", RegisterType.StandardRegister, requirements, new List<IItems>
+            {
+                new RegisterItem(useEeprom ? (ushort)0x0D9A : (ushort)232, "Reset", "", null, null, new List<AllowedItem>
+                {
+                    new AllowedItem(0, "No reset"), new AllowedItem(1, "Data logger"), new AllowedItem(2, "Total operation hour counter"),
+                    new AllowedItem(3, "User operation hour counter"), new AllowedItem(4, "Total error counter"), new AllowedItem(5, "Total reset")
+                }.GetRange(0, useEeprom ? 2 : 6))
+            }, minVersion, destinationAddress)
+        {
+            _useEeprom = useEeprom;
+            _destinationAddress = destinationAddress;
+        }
 
 	    public override bool GetValue(out object registerValue, out string errorMessage, out string stackTraceIfError)
 	    {

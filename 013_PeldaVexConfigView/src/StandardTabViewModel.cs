@@ -97,7 +97,7 @@ namespace PeldaVex.ConfigView
             foreach (var registers in RegisterItems)
 		    {
                 // Every item gets the same outcome, since the tab reports only one result.
-                registers.RegisterState = success ? RegisterState.WriteOk : RegisterState.WriteFail;
+                registers.RegisterState = success ? RegisterState.ProgrammingOk : RegisterState.ProgrammingFailed;
                 registers.FirstValue = registers.Value;
             }
 

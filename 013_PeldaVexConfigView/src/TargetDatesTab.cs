@@ -7,7 +7,7 @@ using Metertool.Localization;
 namespace PeldaVex.ConfigView
 {
 	/// <summary>
-	/// Target dates; meter types other than Standard use fixed EEPROM addresses or registers
+	/// Target dates; meter types other than OnlyRegisters use fixed EEPROM addresses or registers
 	/// instead of the item list.
 	/// </summary>
 	public class TargetDatesTab : RegistersTab
@@ -52,8 +52,53 @@ namespace PeldaVex.ConfigView
 			131, 231, 331, 431, 531, 631, 731, 831, 931, 1031, 1131, 1231, 0
 		};
 
+		/// <summary>
+		/// The items are where each meter type reads its dates: registers 327/329 and 328/330
+		/// (yearly/monthly date 1 and 2), or the EEPROM addresses that SetValue writes.
+		/// </summary>
+		public TargetDatesTab(Requirements requirements, TargetDateMeterType targetDateMeterType, uint minVersion = 0, byte destinationAddress = 63)
+			: base("Target dates", RegisterType.TargetDates, requirements, Items(targetDateMeterType), minVersion, destinationAddress)
+		{
+			_targetDateMeterType = targetDateMeterType;
+			_destinationAddress = destinationAddress;
+		}
+
+		private static List<IItems> Items(TargetDateMeterType targetDateMeterType)
+		{
+			IItems Yearly(ushort id, string headline, List<decimal> min, List<decimal> max, byte bytes = 0, bool isLittleEndian = false) => bytes == 0
+				? (IItems) new RegisterItem(id, headline, YearlyDescription, min, max, null, DateFormat)
+				: new EepromItem(id, bytes, 0, isLittleEndian, headline, YearlyDescription, min, max, null, DateFormat);
+			var monthly1 = new List<decimal> {1};
+			var monthly2 = new List<decimal> {1, 0};
+			switch (targetDateMeterType)
+			{
+				case TargetDateMeterType.MC302:
+					return new List<IItems> {Yearly(0x183, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 2)};
+				case TargetDateMeterType.MC302MinF9:
+					return new List<IItems>
+					{
+						Yearly(0x62, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax),
+						new EepromItem(0x19F, 2, 0, false, "Monthly target date", MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat)
+					};
+				case TargetDateMeterType.MC402:
+					return new List<IItems> {Yearly(0xA08, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 4)};
+				case TargetDateMeterType.MC601:
+				case TargetDateMeterType.MC602:
+				case TargetDateMeterType.MC801:
+					return new List<IItems> {Yearly(0xD74, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 4, true)};
+				default:
+					return new List<IItems>
+					{
+						Yearly(327, "Target date 1", TargetDate1YearlyMin, TargetDate1YearlyMax),
+						new RegisterItem(329, "Monthly target date 1", MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat),
+						Yearly(328, "Target date 2", TargetDate2YearlyMin, TargetDate2YearlyMax),
+						new RegisterItem(330, "Monthly target date 2", MonthlyDescription, monthly2, new List<decimal> {31, 0}, null, MonthFormat)
+					};
+			}
+		}
+
 	    /// <summary>
-	    /// Only MC402 reads directly; every other type, Standard included, uses the base read.
+	    /// Only MC402 reads directly; every other type, OnlyRegisters included, uses the base read.
 	    /// </summary>
 	    public override bool GetValue(out object registerValue, out string errorMessage, out string stackTraceIfError)
 	    {
@@ -87,7 +132,7 @@ namespace PeldaVex.ConfigView
 
 	    public override bool SetValue(object registerValue, out string errorMessage, out string stackTraceIfError)
 	    {
-		    if (_targetDateMeterType == TargetDateMeterType.Standard)
+		    if (_targetDateMeterType == TargetDateMeterType.OnlyRegisters)
 		    {
 			    return base.SetValue(registerValue, out errorMessage, out stackTraceIfError);
 		    }

@@ -14,7 +14,7 @@ namespace PeldaVex.ConfigView
         /// The default destination address is 63; the same address is kept for the direct register
         /// calls below.
         /// </summary>
-        public VerificationModeTab(Requirements requirements, uint minVersion = 0, byte destinationAddress = 63) : base(Metertool.Localization.Resources.VerificationMode, RegisterType.StandardRegister, requirements,
+        public VerificationModeTab(Requirements requirements = Requirements.None, uint minVersion = 0, byte destinationAddress = 63) : base(Metertool.Localization.Resources.VerificationMode, RegisterType.StandardRegister, requirements,
                new List<IItems>
                {
                    new RegisterItem(0x0408, Metertool.Localization.Resources.VerificationMode, "", null, null, new List<AllowedItem> {

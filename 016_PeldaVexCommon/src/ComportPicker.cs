@@ -138,12 +138,12 @@ namespace PeldaVex.Common
 						PortImplementation.Implementation.Close();
 						return PortImplementation;
 					}
-					Preferences.Set("PreviousPort", "");
+					Xamarin.Essentials.Preferences.Set("PreviousPort", "");
 					PortImplementation = (Resources.NoPortsAvailable, null);
 				}
 				catch
 				{
-					Preferences.Set("PreviousPort", "");
+					Xamarin.Essentials.Preferences.Set("PreviousPort", "");
 					PortImplementation = (Resources.NoPortsAvailable, null);
 				}
 			}
@@ -183,16 +183,16 @@ namespace PeldaVex.Common
 					}
 				}
 
-				var previousPort = Preferences.Get("PreviousPort", "");
+				var previousPort = Xamarin.Essentials.Preferences.Get("PreviousPort", "");
 				var (port, implementation) = await SelectCandidateComport(previousPort, preferredPort);
 				// A port that was found is remembered for the next probe.
 				if (port != Resources.NoPortsAvailable)
 				{
-					Preferences.Set("PreviousPort", port);
+					Xamarin.Essentials.Preferences.Set("PreviousPort", port);
 				}
 				else if (port.IndexOf("usb", System.StringComparison.OrdinalIgnoreCase) >= 0)
 				{
-					Preferences.Set("PreviousPort", "");
+					Xamarin.Essentials.Preferences.Set("PreviousPort", "");
 				}
 				return (port, implementation);
 			}

@@ -67,10 +67,10 @@ namespace PeldaVex.Common
 
             if (_loggerReader == null)
             {
-                if (ComportPicker.PortImplementation.SerialPort != null)
+                if (ComportPicker.PortImplementation.Implementation != null)
                 {
-                    _loggerReader = new LoggerReadout(ComportPicker.PortImplementation.MeterContact,
-                        1200, 3, 3000, ComportPicker.PortImplementation.SerialPort);
+                    _loggerReader = new LoggerReadout(ComportPicker.PortImplementation.Port,
+                        1200, 3, 3000, ComportPicker.PortImplementation.Implementation);
                     return true;
                 }
 
@@ -181,7 +181,7 @@ namespace PeldaVex.Common
         public bool ValidateSerialNo(byte destinationAddress)
         {
             // Validate serial no
-            ReadSerialNo(destinationAddress, out var strSerialNo_new);
+            ReadSerialNo(destinationAddress, out string strSerialNo_new);
             // An empty or "0" serial counts as invalid, and the result of the read itself is
             // ignored. Compares against the value cached by UpdateSerialNo.
             if (strSerialNo_new != "" && strSerialNo_new != "0")
@@ -228,7 +228,7 @@ namespace PeldaVex.Common
                 if (LoggerReader.GetRegister(registers, out var kmpRegisters, out var errormessage, out var stackTrace))
                 {
                     // A date-time unit is formatted as a string, not cast to a number.
-                    if (kmpRegisters[0].Unit == (byte)UnitId.UnitDateTime)
+                    if (kmpRegisters[0].Unit == (byte)RegisterUnit.Datetime)
                         strSerialNo = kmpRegisters[0].ConvertToString();
                     else
                     {
@@ -257,7 +257,7 @@ namespace PeldaVex.Common
             List<byte> values = null;
             try
             {
-                bool success = LoggerReader.GetType(ref values, ref strErrorMessage, ref errorTrace);
+                bool success = LoggerReader.GetType(out values, out strErrorMessage, out errorTrace);
                 if (success)
                 {
                     // Type and revision bytes are filled only when the reply is long enough; a
@@ -440,8 +440,8 @@ namespace PeldaVex.Common
                         checksum,
                         registerId,
                         kmpRegisters[0].ConvertToDecimal(),
-                        ref errorMessage,
-                        ref stackTraceIfError);
+                        out errorMessage,
+                        out stackTraceIfError);
                 }
             }
 

@@ -15,7 +15,7 @@ namespace PeldaVex.Common
         {
         }
 
-        public override (bool success, string result) GetSoftwareRevision()
+        public override (bool, string) GetSoftwareRevision()
         {
             string returnValue = string.Empty;
             byte version1 = 0;
@@ -75,7 +75,7 @@ namespace PeldaVex.Common
         /// Reads register 154 from both processors. Exceptions are swallowed and the text built so
         /// far is still returned with success true.
         /// </summary>
-        public override (bool success, string result) GetCrc()
+        public override (bool, string) GetCrc()
         {
             string returnValue = Resources.CRC + ": ";
             try

@@ -28,15 +28,15 @@ namespace PeldaVex.LogView.Common
                      byte logId,
                      ISpecialRegisters specialRegisters,
                      List<uint> standardRegisterIds,
-                     ushort fixedDepth,
-                     bool useOnlyDate,
-                     byte maxRecordsToRead,
-                     byte destinationAddress,
-                     string headline,
-                     bool showClearKmpButton,
-                     string moduleName,
-                     string dateStringFormat,
-                     string dateTimeStringFormat)
+                     ushort fixedDepth = 0,
+                     bool useOnlyDate = false,
+                     byte maxRecordsToRead = 16,
+                     byte destinationAddress = 0x3f,
+                     string headline = "",
+                     bool showClearKmpButton = false,
+                     string moduleName = "",
+                     string dateStringFormat = "g",
+                     string dateTimeStringFormat = "g")
         {
             this.SettingsId = settingsId;
             this.Description = description;
@@ -154,7 +154,7 @@ namespace PeldaVex.LogView.Common
             connectionLost = false;
             progress = 0;
         }
-        public virtual bool GetLoggerDates(ushort fixedDepth, out List<(string Text, object Value)> fixedLoggerDates, out List<uint> registerIds, out string errorMessage, out string stackTraceIfError)
+        public virtual bool GetLoggerDates(ushort fixedDepth, out List<(string, object)> fixedLoggerDates, out List<uint> registerIds, out string errorMessage, out string stackTraceIfError)
         {
             fixedLoggerDates = null;
             registerIds = null;

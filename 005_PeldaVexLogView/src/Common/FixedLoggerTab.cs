@@ -1,4 +1,3 @@
-using PeldaVex.Common.Models;
 using PeldaVex.Interfaces;
 using Metertool.Localization;
 using System;
@@ -17,7 +16,7 @@ namespace PeldaVex.LogView.Common
         public FixedLoggerTab(int settingsId, bool useSerialNo, ISpecialRegisters specialRegisters, EnumLoggerName loggerName, byte logId, List<uint> standardRegisterIds,
             ushort fixedDepth, bool useOnlyDate = true, byte maxRecordsToRead = 16, byte destinationAddress = 63)
             : base(settingsId, ClsFileExtensionAndDescription.GetDescription(loggerName), EnumLoggerType.FixedLogger, loggerName, useSerialNo, logId,
-                  specialRegisters, standardRegisterIds, fixedDepth, useOnlyDate, maxRecordsToRead, destinationAddress, dateStringFormat: ClsFileExtensionAndDescription.GetDateStringFormat(useOnlyDate, loggerName), dateStringTimeFormatTemplate: "d")
+                  specialRegisters, standardRegisterIds, fixedDepth, useOnlyDate, maxRecordsToRead, destinationAddress, dateStringFormat: ClsFileExtensionAndDescription.GetDateStringFormat(useOnlyDate, loggerName), dateTimeStringFormat: "d")
         {
             // Yearly, monthly and daily logs are picked by date.
             switch (loggerName)

@@ -1,4 +1,3 @@
-using PeldaVex.Common.Models;
 using PeldaVex.Interfaces;
 using Metertool.Localization;
 using System;

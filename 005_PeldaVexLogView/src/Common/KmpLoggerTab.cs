@@ -1,4 +1,3 @@
-using Keystone.Enums;
 using Keystone.Utilities;
 using Keystone.Utilities.Registers;
 using System;

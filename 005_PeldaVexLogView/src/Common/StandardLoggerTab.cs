@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PeldaVex.Common.Models;
 using PeldaVex.Interfaces;
 using Metertool.Localization;
 using Microsoft.Win32;

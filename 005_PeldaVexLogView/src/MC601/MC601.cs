@@ -13,7 +13,7 @@ namespace PeldaVex.LogView.MC601
             Loggers = ClsMeters.GetTabList();
             SupportedMeterTypes = new System.Collections.Generic.List<ushort>()
                             {
-                                MeterIds.MC6xx, MeterIds.MC601_MV106_DeviceType_J, MeterIds.MC601_MV106_DeviceType_K
+                                MeterIds.MC6xx, 0x0004, 0x0005
                             };
             ProtectedLoggerAddress = 0;
             Icon = "PeldaVex.Icons.Meters.MC601.png";

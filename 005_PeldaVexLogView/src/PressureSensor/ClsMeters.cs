@@ -45,14 +45,14 @@ namespace PeldaVex.LogView.PressureSensor
             // the info log.
             var totalLogDepth = new
             {
-                MonthlyDepth = 36,
-                InfoDepth = 50
+                MonthlyDepth = (ushort)36,
+                InfoDepth = (ushort)50
             };
 
             var unitDepth = new
             {
-                IntervalDepth = 16,
-                UnitLogDepth = 16,
+                IntervalDepth = (byte)16,
+                UnitLogDepth = (ushort)16,
                 PressureLogDepth = 16
             };
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using Color = System.Drawing.Color;
 using System.Globalization;
 using System.IO;
 using System.Linq;

@@ -4,7 +4,6 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using Metertool.Localization;
 using PeldaVex.Common.ViewModels;
 using PeldaVex.Interfaces;
-using PeldaVex.Modules.Entities;
 using Spire.Xls;
 using System;
 using System.Collections.Generic;

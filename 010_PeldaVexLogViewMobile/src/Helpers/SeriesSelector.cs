@@ -23,19 +23,19 @@ namespace PeldaVex.LogView.Mobile.Helpers
 			{
 				switch (graph.SeriesType)
 				{
-					case SeriesType.FastLineSeries:
+					case SeriesType.FastLineY1:
 						{
 							return FastLinesSeries;
 						}
-					case SeriesType.ColumnSeries:
+					case SeriesType.BarSeriesY1:
 						{
 							return BarSeries;
 						}
-					case SeriesType.FastLineSeries2:
+					case SeriesType.FastLineY2:
 						{
 							return FastLinesSeries2;
 						}
-					case SeriesType.ColumnSeries2:
+					case SeriesType.BarSeriesY2:
 						{
 							return BarSeries2;
 						}

@@ -83,28 +83,25 @@ namespace PeldaVex.LogView.Mobile.IntervalLogger
             };
             Resources.Add("YAxis2", yAxis2);
 
-            var fastSeriesTemplate = new DataTemplate();
-            ((IDataTemplate)fastSeriesTemplate).LoadTemplate = new FastSeriesTemplateLoader { parentValues = new object[] { fastSeriesTemplate, this }, root = this }.LoadDataTemplate;
+            var fastSeriesTemplate = CreateLineSeriesTemplate();
             Resources.Add("FastSeriesTemplate", fastSeriesTemplate);
 
-            var barTemplate = new DataTemplate();
-            ((IDataTemplate)barTemplate).LoadTemplate = new BarTemplateLoader { parentValues = new object[] { barTemplate, this }, root = this }.LoadDataTemplate;
+            var barTemplate = CreateColumnSeriesTemplate();
             Resources.Add("BarTemplate", barTemplate);
 
-            var pointTemplate = new DataTemplate();
-            ((IDataTemplate)pointTemplate).LoadTemplate = new PointTemplateLoader { parentValues = new object[] { pointTemplate, this }, root = this }.LoadDataTemplate;
+            var pointTemplate = CreateHiddenStrokeLineSeriesTemplate();
             Resources.Add("PointTemplate", pointTemplate);
 
             var fastSeriesTemplate2 = new DataTemplate();
-            ((IDataTemplate)fastSeriesTemplate2).LoadTemplate = new FastSeriesTemplate2Loader { parentValues = new object[] { fastSeriesTemplate2, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)fastSeriesTemplate2).LoadTemplate = new MarkedLineSeriesTemplate { parentValues = new object[] { fastSeriesTemplate2, this }, root = this }.LoadDataTemplate;
             Resources.Add("FastSeriesTemplate2", fastSeriesTemplate2);
 
             var barTemplate2 = new DataTemplate();
-            ((IDataTemplate)barTemplate2).LoadTemplate = new BarTemplate2Loader { parentValues = new object[] { barTemplate2, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)barTemplate2).LoadTemplate = new ColumnSeriesTemplate { parentValues = new object[] { barTemplate2, this }, root = this }.LoadDataTemplate;
             Resources.Add("BarTemplate2", barTemplate2);
 
             var pointTemplate2 = new DataTemplate();
-            ((IDataTemplate)pointTemplate2).LoadTemplate = new PointTemplate2Loader { parentValues = new object[] { pointTemplate2, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)pointTemplate2).LoadTemplate = new ThinLineSeriesTemplate { parentValues = new object[] { pointTemplate2, this }, root = this }.LoadDataTemplate;
             Resources.Add("PointTemplate2", pointTemplate2);
 
             var seriesSelector = new SeriesSelector
@@ -153,7 +150,7 @@ namespace PeldaVex.LogView.Mobile.IntervalLogger
             registersView.VerticalScrollBarVisibility = ScrollBarVisibility.Always;
             registersView.Margin = new Thickness(2, 0, 2, 0);
             var registerTemplate = new DataTemplate();
-            ((IDataTemplate)registerTemplate).LoadTemplate = new RegisterItemTemplateLoader { parentValues = new object[] { registerTemplate, registersView, selectLayout, selectPage, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)registerTemplate).LoadTemplate = new RegisterSelectionTemplate { parentValues = new object[] { registerTemplate, registersView, selectLayout, selectPage, this }, root = this }.LoadDataTemplate;
             registersView.ItemTemplate = registerTemplate;
             selectLayout.Children.Add(registersView);
 
@@ -206,10 +203,10 @@ namespace PeldaVex.LogView.Mobile.IntervalLogger
             var y1RegistersView = new CollectionView();
             y1RegistersView.SetBinding(ItemsView.ItemsSourceProperty, "SelectableY1Registers");
             var y1EmptyTemplate = new DataTemplate();
-            ((IDataTemplate)y1EmptyTemplate).LoadTemplate = new Y1EmptyViewTemplateLoader { parentValues = new object[] { y1EmptyTemplate, y1RegistersView, yAxis1Layout, yAxis1Page, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)y1EmptyTemplate).LoadTemplate = new NoReadoutTemplate { parentValues = new object[] { y1EmptyTemplate, y1RegistersView, yAxis1Layout, yAxis1Page, this }, root = this }.LoadDataTemplate;
             y1RegistersView.EmptyViewTemplate = y1EmptyTemplate;
             var y1ItemTemplate = new DataTemplate();
-            ((IDataTemplate)y1ItemTemplate).LoadTemplate = new Y1ItemTemplateLoader { parentValues = new object[] { y1ItemTemplate, y1RegistersView, yAxis1Layout, yAxis1Page, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)y1ItemTemplate).LoadTemplate = new GraphRegisterToggleTemplate { parentValues = new object[] { y1ItemTemplate, y1RegistersView, yAxis1Layout, yAxis1Page, this }, root = this }.LoadDataTemplate;
             y1RegistersView.ItemTemplate = y1ItemTemplate;
             yAxis1Layout.Children.Add(y1RegistersView);
 
@@ -269,7 +266,7 @@ namespace PeldaVex.LogView.Mobile.IntervalLogger
             var y2RegistersView = new CollectionView();
             y2RegistersView.SetBinding(ItemsView.ItemsSourceProperty, "SelectableY2Registers");
             var y2EmptyTemplate = new DataTemplate();
-            ((IDataTemplate)y2EmptyTemplate).LoadTemplate = new Y2EmptyViewTemplateLoader { parentValues = new object[] { y2EmptyTemplate, y2RegistersView, yAxis2Layout, yAxis2Page, this }, root = this }.LoadDataTemplate;
+            ((IDataTemplate)y2EmptyTemplate).LoadTemplate = new NoReadoutTemplate { parentValues = new object[] { y2EmptyTemplate, y2RegistersView, yAxis2Layout, yAxis2Page, this }, root = this }.LoadDataTemplate;
             y2RegistersView.EmptyViewTemplate = y2EmptyTemplate;
             var y2ItemTemplate = new DataTemplate();
             ((IDataTemplate)y2ItemTemplate).LoadTemplate = new Y2ItemTemplateLoader { parentValues = new object[] { y2ItemTemplate, y2RegistersView, yAxis2Layout, yAxis2Page, this }, root = this }.LoadDataTemplate;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Caliburn.Micro.Xamarin.Forms;
-using PeldaVex.LogView.Mobile.IntervalLogger.TabPages;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

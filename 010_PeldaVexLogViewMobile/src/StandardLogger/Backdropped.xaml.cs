@@ -5,7 +5,6 @@ using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
-using Syncfusion.Data.Extensions;
 using Syncfusion.SfDataGrid.XForms;
 
 namespace PeldaVex.LogView.Mobile.StandardLogger

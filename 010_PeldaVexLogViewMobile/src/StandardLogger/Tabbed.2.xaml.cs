@@ -1,10 +1,8 @@
 using PeldaVex.LogView.Mobile.Controls;
 using PeldaVex.LogView.Mobile.Helpers;
-using PeldaVex.LogView.Mobile.LiveData.ViewModels;
 using PeldaVex.Mobile.Common;
 using PeldaVex.Mobile.Common.Controls;
 using PeldaVex.Mobile.Common.Converters;
-using PeldaVex.Mobile.Common.Fonts;
 using Syncfusion.XForms.Backdrop;
 using System;
 using Xamarin.Forms;
@@ -12,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PeldaVex.LogView.Mobile.StandardLogger
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Tabbed : TabbedPage
     {
         /// <summary>

@@ -5,11 +5,6 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
 {
     public partial class Tabbed : TabbedPage
     {
-        public Tabbed()
-        {
-            InitializeComponent();
-        }
-
         private object CreateMarkedLineSeries()
         {
             var series = new FastLineSeries

@@ -17,10 +17,8 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             {
                 foreach (object parent in parentValues)
                 {
-                    // IsResourcesCreated is checked before Resources so that looking up a key
-                    // never creates an empty dictionary on a parent that has none.
-                    if (parent is IResourcesProvider provider
-                        && provider.IsResourcesCreated
+                    // Only visual elements hold resources among the parents.
+                    if (parent is VisualElement provider
                         && provider.Resources.TryGetValue(key, out object value))
                     {
                         return value;
@@ -29,7 +27,6 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
 
             if (Application.Current != null
-                && ((IResourcesProvider)Application.Current).IsResourcesCreated
                 && Application.Current.Resources.TryGetValue(key, out object appValue))
             {
                 return appValue;

@@ -1,4 +1,3 @@
-using PeldaVex.LogView.Mobile.VM;
 using System;
 using System.Collections.Specialized;
 using Xamarin.Forms;

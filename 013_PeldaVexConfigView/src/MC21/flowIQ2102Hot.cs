@@ -1,7 +1,4 @@
-using Keystone.Standard.Helper;
 using PeldaVex.Common;
-using PeldaVex.Common.Models;
-using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 
 namespace PeldaVex.ConfigView.MC21

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Keystone.Standard.Helper;
 using PeldaVex.Common;
-using PeldaVex.Common.Models;
-using Microsoft.Extensions.Logging;
 
 namespace PeldaVex.ConfigView.MC21
 {

@@ -1,5 +1,4 @@
 using PeldaVex.Common;
-using PeldaVex.Common.Models;
 using System.Collections.Generic;
 
 namespace PeldaVex.ConfigView.MC302

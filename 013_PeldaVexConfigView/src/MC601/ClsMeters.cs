@@ -29,8 +29,7 @@ namespace PeldaVex.ConfigView.MC601
                     new EepromItem(3379, 4, 0, true, MT.ModuleAddressBottom, "", 0, EEPROM_WRITE_DELAY, true)
                 })
             );
-            // The averaging time tab uses EEPROM address 3490, with 0 and 63 as the bounds passed
-            // in.
+            // The averaging time tab uses EEPROM address 3490 (2 bytes, factor 2) at address 63.
             registers.Add(new QpAvgTimeTab(Requirements.RequiresReset, 3490, true, 2, 0, 0, 63, 2));
             registers.Add(new ResetTab(Requirements.RequiresReset, true));
             return registers;

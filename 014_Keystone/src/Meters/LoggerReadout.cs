@@ -772,14 +772,14 @@ namespace Keystone.Meters
             List<UInt16> arrRegisterIds,
             UInt32 fromLogID,
             UInt16 numberOfEntriesToRead,
-            out List<List<List<KmpRegister>>> arrArrRegisters,
+            out List<List<KmpRegister>> arrArrRegisters,
             out UInt32 firstLogIDInResponse,
             out UInt32 latestLogIDInLogger,
             out UInt16 info,
             out String errorMessage,
             out String StackTraceIfError)
         {
-            arrArrRegisters = new List<List<List<KmpRegister>>>();
+            arrArrRegisters = new List<List<KmpRegister>>();
             firstLogIDInResponse = 0;
             latestLogIDInLogger = 0;
             info = 0;
@@ -817,14 +817,14 @@ namespace Keystone.Meters
             List<UInt16> arrRegisterIds,
             UInt16 logEntryOffset,
             UInt16 numberOfEntriesToRead,
-            out List<List<List<KmpRegister>>> arrArrRegisters,
+            out List<List<KmpRegister>> arrArrRegisters,
             out UInt32 firstLogIDInResponse,
             out UInt32 latestLogIDInLogger,
             out UInt16 info,
             out String errorMessage,
             out String StackTraceIfError)
         {
-            arrArrRegisters = new List<List<List<KmpRegister>>>();
+            arrArrRegisters = new List<List<KmpRegister>>();
             firstLogIDInResponse = 0;
             latestLogIDInLogger = 0;
             info = 0;

@@ -18,7 +18,7 @@ namespace Keystone.Protocol
         /// <param name="startIndex">Start in the list to convert from</param>
         /// <param name="isBigEndian"></param>
         /// <returns></returns>
-        public static uint ToUInt(this List<byte> list, int startIndex, bool isBigEndian)
+        public static uint ToUInt(this List<byte> list, int startIndex, bool isBigEndian = true)
         {
             // Big-endian bytes are reversed before BitConverter, which reads little-endian on the
             // usual platforms; 00 00 01 2C gives 300.
@@ -46,7 +46,7 @@ namespace Keystone.Protocol
         /// <param name="startIndex">Start in the list to convert from</param>
         /// <param name="isBigEndian"></param>
         /// <returns></returns>
-        public static ushort ToUShort(this List<byte> list, int startIndex, bool isBigEndian)
+        public static ushort ToUShort(this List<byte> list, int startIndex, bool isBigEndian = true)
         {
             List<byte> arrShorts = list.GetRange(startIndex, 2);
             if (isBigEndian) arrShorts.Reverse();
@@ -99,6 +99,24 @@ namespace Keystone.Protocol
             // bytes, 5 + Length in all.
             reg.RegisterValue = list.GetRange(startIndex + 5, reg.Length);
             return reg;
+        }
+        /// <summary>
+        /// Converts a list holding registers one after another in the full form into registers
+        /// </summary>
+        /// <param name="list">List to convert from</param>
+        /// <param name="count">Number of registers to read from the start of the list</param>
+        /// <returns>The registers, in the order they appear in the list</returns>
+        public static IEnumerable<KmpRegister> ToKmpRegisterCounted(this List<byte> list, byte count)
+        {
+            var registers = new List<KmpRegister>(count);
+            int index = 0;
+            for (int i = 0; i < count; i++)
+            {
+                KmpRegister reg = list.ToRegister(index);
+                registers.Add(reg);
+                index += 5 + reg.Length;
+            }
+            return registers;
         }
         /// <summary>
         /// Converts a section of a list into a register

@@ -78,7 +78,7 @@ namespace LogView.Common
                     bool blnResult = false;
                     if (strPassword != null)
                     {
-                        blnResult = garlenorFileDecrypter.GetGarlenorFileContent(sData, result.FullPath, ref garlenorFileContent, ref strErrMsg);
+                        blnResult = garlenorFileDecrypter.GetGarlenorFileContent(sData, result.FullPath, out garlenorFileContent, out strErrMsg);
                     }
                     if (blnResult == true)
                     {

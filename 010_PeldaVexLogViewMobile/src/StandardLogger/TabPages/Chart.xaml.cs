@@ -1,4 +1,3 @@
-using PeldaVex.LogView.Mobile.ViewModels;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

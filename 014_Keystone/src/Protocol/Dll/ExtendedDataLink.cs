@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Keystone.Common;
 using Keystone.Protocol.Frame;
 using Keystone.Utilities.Log;
 using ILog = Keystone.Utilities.Log.ILog;
 
 namespace Keystone.Protocol.Dll
 {
-    using Keystone.Protocol.Apl.Revision1;
-    using Keystone.Protocol.Apl.Revision3;
     /// <summary>
     /// Extended framing: FE, version 01, 16-bit destination, 16-bit source, sequence, zero,
     /// payload, then a 16-bit CRC.

@@ -5,7 +5,7 @@ namespace Keystone.Protocol.Phl
     /// <summary>
     /// SerialDataReceived signals new input. The bytes themselves are read from SerialInputBuffer.
     /// </summary>
-    public interface IPhysicalMedia
+    public partial interface IPhysicalMedia
     {
         void Write(byte[] data, int offset, int lenght);
 

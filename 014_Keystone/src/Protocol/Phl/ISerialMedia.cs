@@ -6,12 +6,11 @@ namespace Keystone.Protocol.Phl
     /// <summary>
     /// The byte-level link: writes, plus a circular buffer that read callbacks fill.
     /// </summary>
-    public interface IPhysicalMedia
+    // IPhysicalMedia.cs holds the rest of this interface (SerialDataReceived, SerialInputBuffer,
+    // Write, Open, Close); this part adds SerialError.
+    public partial interface IPhysicalMedia
     {
-        event System.Action SerialDataReceived;
         event System.Action<IOException> SerialError;
-        ICircularBuffer<byte> SerialInputBuffer { get; }
-        void Write(byte[] data, int offset, int length);
     }
 
     public interface ISerialMedia

@@ -1,0 +1,40 @@
+using PeldaVex.LogView.Mobile.Controls;
+using Xamarin.Forms;
+
+namespace PeldaVex.LogView.Mobile.StandardLogger
+{
+    /// <summary>
+    /// The named elements that InitializeComponent (Tabbed.2) sets, and the template loaders it
+    /// names, each handing on to the piece that builds it: the Y axis 1 series (Tabbed.3), the Y
+    /// axis 2 series and register row (Tabbed.4), the switch rows and column header (Tabbed.5).
+    /// </summary>
+    public partial class Tabbed
+    {
+        private Tabbed StandardLogger;
+        private Switch BarOrLine;
+        private Switch BarOrLine2;
+        private SfChartExt Chart1;
+        private SfDataGridExt Grid1;
+
+        private sealed partial class v
+        {
+            internal object[] parentValues;
+            internal Tabbed root;
+        }
+
+        private object[] ParentValues => new object[] { this };
+
+        private object LoadFastSeriesTemplate() => CreateMarkedLineSeries();
+        private object LoadBarTemplate() => CreateColumnSeries();
+        private object LoadPointTemplate() => CreateHiddenLineSeries();
+        private object LoadFastSeriesTemplate2() => new v { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadBarTemplate2() => new x { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadPointTemplate2() => new y { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadRegisterTemplate() => new z { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadY1EmptyViewTemplate() => LoadDataTemplate1();
+        private object LoadY1RegisterTemplate() => LoadDataTemplate2();
+        private object LoadY2EmptyViewTemplate() => LoadDataTemplate1();
+        private object LoadY2RegisterTemplate() => LoadDataTemplate();
+        private object LoadGridHeaderTemplate() => LoadDataTemplate3();
+    }
+}

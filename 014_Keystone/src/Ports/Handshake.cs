@@ -1,0 +1,10 @@
+namespace Keystone.Ports
+{
+    public enum Handshake
+    {
+        None,
+        XOnXOff,
+        RequestToSend,
+        RequestToSendXOnXOff,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Keystone.Ports
+{
+    public enum Parity
+    {
+        None,
+        Odd,
+        Even,
+        Mark,
+        Space,
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace Keystone.Ports
+{
+    public class SerialErrorReceivedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Threading.Tasks;
+
+namespace PeldaVex.Interfaces
+{
+    /// <summary>
+    /// Bluetooth discovery and pairing of the optical eye, with the location and permission
+    /// checks discovery needs.
+    /// </summary>
+    public interface IBluetoothService
+    {
+        event Action<string> PortFound;
+        bool IsEnabeled { get; }
+        bool IsScanning { get; }
+        void StartDiscovery();
+        Task<bool> StartDiscoveryAsync();
+        void StopDiscovery();
+        Task<bool> StopDiscoveryhAsync();
+        void EnableBluetooth();
+        Task<bool> EnableBluetoothAsync();
+        bool LocationServiceCheck();
+        void ShowLocationServiceMessage();
+        Task<bool> PermissionCheck();
+        void Bond(string name);
+        Task<bool> BondAsync(string name);
+    }
+}

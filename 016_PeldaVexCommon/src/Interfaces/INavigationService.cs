@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace PeldaVex.Interfaces
+{
+    public interface INavigationService
+    {
+        Task GoBackAsync(bool animated = true);
+    }
+}

@@ -1,0 +1,190 @@
+// Stand-in for the Android head's Forms.Init: Xamarin.Forms platform services for a console or test process.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+namespace PeldaVex.Host
+{
+    /// <summary>
+    /// After Init, pages, XAML, bindings, navigation, timers and animations work without a device.
+    /// The Forms main thread is a dedicated UI thread: run UI work there with
+    /// Device.InvokeOnMainThreadAsync (bindings updated from other threads are applied there too).
+    /// </summary>
+    public static class FormsPlatform
+    {
+        private static readonly object Gate = new object();
+        private static bool initialized;
+
+        public static void Init()
+        {
+            lock (Gate)
+            {
+                if (initialized)
+                    return;
+                initialized = true;
+
+                Device.PlatformServices = new PlatformServices(new UiDispatcher());
+                Device.Info = new PhoneInfo();
+                Device.SetIdiom(TargetIdiom.Phone);
+                DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            }
+        }
+
+        private sealed class PlatformServices : IPlatformServices
+        {
+            private readonly UiDispatcher dispatcher;
+            private readonly IsolatedStore store = new IsolatedStore(Path.Combine(
+                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PeldaVex.Host", "IsolatedStorage"));
+
+            public PlatformServices(UiDispatcher dispatcher)
+            {
+                this.dispatcher = dispatcher;
+            }
+
+            public bool IsInvokeRequired => !dispatcher.IsUiThread;
+
+            public string RuntimePlatform => Device.Android;
+
+            public OSAppTheme RequestedTheme => OSAppTheme.Light;
+
+            public void BeginInvokeOnMainThread(Action action) => dispatcher.Enqueue(action);
+
+            public Ticker CreateTicker() => new FrameTicker(dispatcher);
+
+            public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+            public string GetHash(string input) => GetMD5Hash(input);
+
+            public string GetMD5Hash(string input)
+            {
+                using (var md5 = MD5.Create())
+                    return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
+            }
+
+            /// <summary>Android's sizes in device-independent units.</summary>
+            public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
+            {
+                switch (size)
+                {
+                    case NamedSize.Micro: return 10;
+                    case NamedSize.Small: return 14;
+                    case NamedSize.Medium: return 17;
+                    case NamedSize.Large: return 22;
+                    case NamedSize.Caption: return 12;
+                    case NamedSize.Subtitle: return 16;
+                    case NamedSize.Title: return 24;
+                    case NamedSize.Header: return 96;
+                    default: return 14;
+                }
+            }
+
+            public Color GetNamedColor(string name) => Color.Default;
+
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+            {
+                // Only local files: this machine reaches no image servers.
+                return Task.FromResult<Stream>(uri.IsFile && File.Exists(uri.LocalPath) ? File.OpenRead(uri.LocalPath) : null);
+            }
+
+            public IIsolatedStorageFile GetUserStoreForApplication() => store;
+
+            public void OpenUriAction(Uri uri) => Console.WriteLine($"Open URI: {uri}");
+
+            /// <summary>The callback runs on the UI thread after each interval until it returns false.</summary>
+            public void StartTimer(TimeSpan interval, Func<bool> callback)
+            {
+                Timer timer = null;
+                timer = new Timer(_ => dispatcher.Enqueue(() =>
+                {
+                    if (callback())
+                        timer.Change(interval, Timeout.InfiniteTimeSpan);
+                    else
+                        timer.Dispose();
+                }), null, interval, Timeout.InfiniteTimeSpan);
+            }
+
+            public void QuitApplication() => Console.WriteLine("Quit application");
+
+            // No native controls to measure: views take only the size their layout gives them.
+            public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(Size.Zero);
+        }
+
+        /// <summary>Animation frames every 16 ms on the UI thread while an animation runs.</summary>
+        private sealed class FrameTicker : Ticker
+        {
+            private readonly UiDispatcher dispatcher;
+            private Timer timer;
+
+            public FrameTicker(UiDispatcher dispatcher)
+            {
+                this.dispatcher = dispatcher;
+            }
+
+            protected override void EnableTimer()
+            {
+                timer = new Timer(_ => dispatcher.Enqueue(() => SendSignals()), null, 16, 16);
+            }
+
+            protected override void DisableTimer()
+            {
+                timer?.Dispose();
+                timer = null;
+            }
+        }
+
+        /// <summary>A phone screen in portrait (1080 x 1920 pixels).</summary>
+        private sealed class PhoneInfo : DeviceInfo
+        {
+            public override Size PixelScreenSize => new Size(1080, 1920);
+
+            public override Size ScaledScreenSize => new Size(1080 / ScalingFactor, 1920 / ScalingFactor);
+
+            public override double ScalingFactor => 2.625;
+        }
+
+        private sealed class SystemResources : ISystemResourcesProvider
+        {
+            public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+        }
+
+        /// <summary>Application storage in a folder of this machine.</summary>
+        private sealed class IsolatedStore : IIsolatedStorageFile
+        {
+            private readonly string root;
+
+            public IsolatedStore(string root)
+            {
+                this.root = root;
+            }
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
+                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+            }
+
+            private string Full(string path) => Path.Combine(root, path);
+        }
+    }
+}

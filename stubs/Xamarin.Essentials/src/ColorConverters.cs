@@ -1,0 +1,32 @@
+// Stands in for Xamarin.Essentials.ColorConverters: hex text to a color.
+using System;
+using System.Drawing;
+using System.Globalization;
+
+namespace Xamarin.Essentials
+{
+    public static class ColorConverters
+    {
+        /// <summary>
+        /// Takes #RGB, #ARGB, #RRGGBB or #AARRGGBB; the leading '#' may be left out.
+        /// </summary>
+        public static Color FromHex(string hex)
+        {
+            hex = hex.TrimStart('#');
+            if (hex.Length == 3 || hex.Length == 4)
+            {
+                var doubled = "";
+                foreach (var c in hex)
+                    doubled += new string(c, 2);
+                hex = doubled;
+            }
+
+            if (hex.Length == 6)
+                hex = "FF" + hex;
+            if (hex.Length != 8)
+                throw new ArgumentException($"Not a hex color: #{hex}", nameof(hex));
+
+            return Color.FromArgb(int.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture));
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stands in for Xamarin.Essentials.FeatureNotSupportedException.
+using System;
+
+namespace Xamarin.Essentials
+{
+    public class FeatureNotSupportedException : NotSupportedException
+    {
+        public FeatureNotSupportedException()
+        {
+        }
+
+        public FeatureNotSupportedException(string message) : base(message)
+        {
+        }
+    }
+}
