@@ -9,13 +9,11 @@ using PeldaVex.ConfigView.MC302;
 using PeldaVex.ConfigView.MC303;
 using PeldaVex.ConfigView.MC402;
 using PeldaVex.ConfigView.MC403;
-using PeldaVex.ConfigView.MC534;
 using PeldaVex.ConfigView.MC601;
 using PeldaVex.ConfigView.MC602;
 using PeldaVex.ConfigView.MC603;
 using PeldaVex.ConfigView.MC801;
 using PeldaVex.ConfigView.MC803;
-using PeldaVex.ConfigView.MCX21;
 using PeldaVex.ConfigView.PressureSensor;
 using PeldaVex.ConfigView.READyGateway;
 

@@ -1,7 +1,5 @@
-using PeldaVex.ConfigView.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PeldaVex.Common.Controls;
 using Caliburn.Micro.Xamarin.Forms;
 
 namespace PeldaVex.ConfigView.Mobile

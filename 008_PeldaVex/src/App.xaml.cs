@@ -3,7 +3,6 @@ namespace PeldaVex
 	using System;
 	using System.CodeDom.Compiler;
 	using System.Drawing;
-	using System.Drawing.Imaging;
 	using System.Linq;
 	using System.Reflection;
 	using System.Threading;
@@ -12,7 +11,6 @@ namespace PeldaVex
 	using Caliburn.Micro;
 	using Caliburn.Micro.Xamarin.Forms;
 	using Keystone.Ports;
-	using Keystone.Standard;
 	using Microsoft.AppCenter;
 	using Microsoft.AppCenter.Analytics;
 	using Microsoft.AppCenter.Crashes;

@@ -107,6 +107,29 @@ namespace PeldaVex
       return navigationPage.PushAsync(page, animated);
     }
 
+    /// <summary>
+    /// Like the overload above, with the view chosen for the context.
+    /// </summary>
+    public Task NavigateToViewModelAsync<T>(T viewModel, string context, bool animated = true)
+    {
+      var element = ViewLocator.LocateForModel(viewModel, null, context);
+
+      Page page = element as Page;
+      if (page == null && !(element is ContentView))
+      {
+        throw new NotSupportedException(string.Format("{0} does not inherit from either {1} or {2}.", element.GetType(), typeof(Page), typeof(ContentView)));
+      }
+
+      ViewModelBinder.Bind(viewModel, element, context);
+
+      if (element is ContentView contentView)
+      {
+        page = CreateContentPage(contentView, viewModel);
+      }
+
+      return navigationPage.PushAsync(page, animated);
+    }
+
     public Task NavigateToViewAsync<T>(T view, bool animated = true) where T : Page
     {
       var viewModel = ViewModelLocator.LocateForView(view);

@@ -55,7 +55,7 @@ namespace PeldaVex.ConfigView
         ProgrammingOk,
         ProgrammingFailed,
         NotInitialized,
-        ValidationError
+        ValidationError, Currently, Last
     }
 
     public enum TargetDateMeterType

@@ -3,18 +3,13 @@ using Xamarin.Essentials;
 using Caliburn.Micro;
 using Metertool.Localization;
 using Keystone.Utilities.Log;
-using Keystone.Enums;
 using Keystone.Ports;
 
-using Keystone.DLMS;
-using Keystone.IEC62056;
-using Keystone.Responses;
 using PeldaVex.Common;
 using System.Timers;
 using PeldaVex.ConfigView;
 using PeldaVex.LogView;
 using PeldaVex.LogView.Common;
-using static Keystone.IEC62056.Client;
 using Microsoft.AppCenter;
 
 namespace PeldaVex.ViewModels

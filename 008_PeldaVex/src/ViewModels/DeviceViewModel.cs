@@ -7,7 +7,6 @@ using PeldaVex.LogView;
 using PeldaVex.Common;
 using System.ComponentModel;
 using PeldaVex.LogView.Common;
-using PeldaVex.ConfigView.Common;
 
 namespace PeldaVex.ViewModels
 {

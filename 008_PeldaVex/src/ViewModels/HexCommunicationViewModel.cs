@@ -85,21 +85,21 @@ namespace PeldaVex.ViewModels
             {
                 var ser = _comportPicker.SelectComport(ComportPicker.CurrentPort, ComportPicker.PreferedPort);
 
-                INativeSerial comPort = ser.Port;
+                INativeSerial comPort = ser.Implementation;
 
                 flowIQx2xx meter;
 
                 // High speed is 9600 baud, otherwise 1200. Both use two stop bits and the same
                 // remaining arguments.
                 if (UseHighSpeed)
-                    meter = new flowIQx2xx(ser.ComPortString, 9600, 1, 4000, comPort, Keystone.Ports.StopBits.Two, null);
+                    meter = new flowIQx2xx(ser.Port, 9600, 1, 4000, comPort, Keystone.Ports.StopBits.Two, null);
                 else
-                    meter = new flowIQx2xx(ser.ComPortString, 1200, 1, 4000, comPort, Keystone.Ports.StopBits.Two, null);
+                    meter = new flowIQx2xx(ser.Port, 1200, 1, 4000, comPort, Keystone.Ports.StopBits.Two, null);
 
                 // Only one addressing mode is applied. The basic address is ignored when extended
                 // is on.
                 if (UseExtended)
-                    meter.SetExtendedAddress(ExtendedDestinationAddress, ExtendedSourceAddress);
+                    meter.SetExtendedAddress(ExtendedDestinationAddress, ExtendedSourceAddress, Keystone.Protocol.Dll.ExtendedRevision.Three);
                 else
                     meter.SetBasicAddress(_kmpAddress);
 

@@ -177,21 +177,21 @@ namespace PeldaVex.ViewModels
                         decimal dvalue = 0;
                         switch (currentRegister.RegisterType)
                         {
-                            case RegisterType.DECIMAL:
+                            case RegisterType.Decimal:
                                 successfullConévert = decimal.TryParse((string)register.Value, out dvalue);
                                 break;
-                            case RegisterType.STRING:
+                            case RegisterType.String:
                                 break;
-                            case RegisterType.DATETIME:
+                            case RegisterType.DateTime:
                                 break;
-                            case RegisterType.NONE:
+                            case RegisterType.Unknown:
                                 break;
                             default:
                                 break;
                         }
 
                         string devDescription = null, errorMessage = null;
-                        if (successfullConévert && keb.UpdateRegister(m_password, (ushort)registerId, dvalue, ref devDescription, ref errorMessage))
+                        if (successfullConévert && keb.UpdateRegister(m_password, (ushort)registerId, dvalue, out devDescription, out errorMessage))
                         {
                             register.Status = "Green";
                         }

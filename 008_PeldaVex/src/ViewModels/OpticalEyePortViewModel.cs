@@ -11,6 +11,8 @@ using Xamarin.Forms;
 using System.Threading;
 using Xamarin.Essentials;
 using Keystone.Ports;
+using Preferences = Xamarin.Essentials.Preferences;
+using INavigationService = Caliburn.Micro.Xamarin.Forms.INavigationService;
 
 namespace PeldaVex.ViewModels
 {

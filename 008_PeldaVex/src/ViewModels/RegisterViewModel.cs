@@ -31,16 +31,16 @@ namespace PeldaVex.ViewModels
 
             switch (kmpRegister.RegisterType)
             {
-                case RegisterType.NONE:
+                case RegisterType.Unknown:
                     Value = "N/A";
                     break;
-                case RegisterType.DECIMAL:
+                case RegisterType.Decimal:
                     Value = $"{KmpRegisterConversion.ConvertToDecimal(kmpRegister)}";
                     break;
-                case RegisterType.STRING:
+                case RegisterType.String:
                     Value = KmpRegisterConversion.ConvertToString(kmpRegister);
                     break;
-                case RegisterType.DATETIME:
+                case RegisterType.DateTime:
                     Value = $"{KmpRegisterConversion.ConvertToDateTime(kmpRegister).ToString(KmpRegisterConversion.GetRegisterFormat(kmpRegister))}";
                     break;
                 default:

@@ -1,5 +1,4 @@
 using PeldaVex.Common.ViewModels;
-using PeldaVex.Mobile.Common.AppData;
 using PeldaVex.Mobile.Common.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using Caliburn.Micro.Xamarin.Forms;
 using PeldaVex.LogView.Mobile.Controls;
 using PeldaVex.LogView.Mobile.Helpers;

@@ -31,6 +31,7 @@ namespace MeterSimulator
             Commands[0x10] = GetRegister;
             Commands[0x11] = PutRegister;
             AddLoggerCommands();
+            AddConfigurationCommands();
         }
 
         public MeterData Data { get; }

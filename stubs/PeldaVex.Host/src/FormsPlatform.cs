@@ -176,9 +176,9 @@ namespace PeldaVex.Host
 
             public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
 
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, System.IO.FileShare.Read);
 
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, System.IO.FileShare share)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
                 return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));

@@ -1,5 +1,4 @@
 // Stands in for Xamarin.Essentials.VersionTracking: the versions seen are kept in their own preference file, so Preferences.Clear leaves them.
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 

@@ -34,7 +34,7 @@ namespace PeldaVex.Tests.CommonLayer
         [Fact]
         public void SavesListsAndDeletesAReadout()
         {
-            var log = Log(new LogView());
+            var log = Log(new PeldaVex.Common.LogView());
             log.StartLog("MULTICAL 603", "mc603.png", "71234567", 6913, "02.05 (B5)", "CRC: 43981");
             var readout = new DataSet();
             readout.Tables.Add("Register").Columns.Add("Date", typeof(DateTime));
@@ -44,7 +44,7 @@ namespace PeldaVex.Tests.CommonLayer
             log.EndLog();
             Assert.Empty(_errors.Seen);
 
-            var listed = Log(new LogView());
+            var listed = Log(new PeldaVex.Common.LogView());
             var activity = Assert.Single(listed.GetActivities());
             Assert.Equal(("71234567", (ushort)6913, "CRC: 43981"), (activity.SerialNumber, activity.MeterType, activity.Crc));
             var entry = Assert.Single(listed.LoadLogEntries(activity));
@@ -66,7 +66,7 @@ namespace PeldaVex.Tests.CommonLayer
 
             var activity = Assert.Single(Log(new ConfigView()).GetActivities());
             Assert.Equal("{\"1004\":\"8760\"}", Assert.Single(log.LoadConfigurationLogEntries(activity)).Data);
-            Assert.Empty(Log(new LogView()).GetActivities());
+            Assert.Empty(Log(new PeldaVex.Common.LogView()).GetActivities());
             Assert.Empty(_errors.Seen);
         }
 

@@ -46,7 +46,7 @@ namespace PeldaVex.Tests.Export
     }
 
     /// <summary>Keeps the view models navigated to.</summary>
-    internal class RecordingNavigation : IExtendedNavigationService
+    internal class RecordingNavigation : PeldaVex.Interfaces.IExtendedNavigationService
     {
         public List<object> Pages { get; } = new List<object>();
 

@@ -41,8 +41,8 @@ namespace PeldaVex.Tests.Export
 
             var navigation = new RecordingNavigation();
             var activityLog = new ActivityLog(new FailingEvents());
-            var logList = new ActivityLogViewModel<IDevice, Screen, LogView>(navigation, null, activityLog, _share, _dialogs,
-                new LogView(), new EventAggregator(), new FailingEvents());
+            var logList = new ActivityLogViewModel<IDevice, Screen, PeldaVex.Common.LogView>(navigation, null, activityLog, _share, _dialogs,
+                new PeldaVex.Common.LogView(), new EventAggregator(), new FailingEvents());
             logList.HandleAsync(Path.Combine(_dir, "user"), CancellationToken.None).Wait();
 
             activityLog.StartLog("MC603", "mc603.png", Serial, 0x1A01);
@@ -168,6 +168,7 @@ namespace PeldaVex.Tests.Export
                 Assert.True(entry.UsesEncryption);
                 var xlsx = new MemoryStream();
                 entry.ExtractWithPassword(xlsx, "m3ter");
+                xlsx.Position = 0;
                 Assert.Equal(new[] { "Id", "Date", "Energy E1 [kWh]", "Volume V1 [m3]" }, SheetRows(xlsx)[3]);
             }
         }

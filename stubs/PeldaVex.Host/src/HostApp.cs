@@ -1,0 +1,126 @@
+// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity.OnCreate.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Caliburn.Micro;
+using Caliburn.Micro.Xamarin.Forms;
+using Keystone.Ports;
+using MeterSimulator;
+using Microsoft.AppCenter;
+using Microsoft.AppCenter.Analytics;
+using Microsoft.AppCenter.Crashes;
+using PeldaVex.Interfaces;
+using PeldaVex.Mobile.Login.Models;
+using PeldaVex.Modules;
+using Unity;
+using Unity.Injection;
+using Xamarin.Forms;
+
+namespace PeldaVex.Host
+{
+    /// <summary>
+    /// Start sets the app up as the Android head does, in its order, and starts it on the UI thread.
+    /// Program.Main and the tests start the app through it.
+    /// </summary>
+    public static class HostApp
+    {
+        public static string ClientId = "00000000-0000-0000-0000-000000000000";
+        public static string Authority = "https://identity-tenant.example/tfp/identity-tenant.example/B2C_1A_2_SignIn";
+
+        /// <summary>The container of the last start.</summary>
+        public static IUnityContainer Container { get; private set; }
+
+        /// <summary>
+        /// Application.OnCreate (Caliburn's runtime: assemblies, Configure, IoC), then
+        /// MainActivity.OnCreate: Forms, the App from IoC, LoadApplication. Returns once OnStart has run.
+        /// </summary>
+        public static App Start()
+        {
+            foreach (var assembly in SelectAssemblies())
+            {
+                if (!AssemblySource.Instance.Contains(assembly))
+                    AssemblySource.Instance.Add(assembly);
+            }
+            var container = Configure();
+            Container = container;
+            IoC.GetInstance = (service, key) => Try(() => container.Resolve(service, key));
+            IoC.GetAllInstances = service => Try(() => container.ResolveAll(service));
+            IoC.BuildUp = instance => Try(() => container.BuildUp(instance));
+
+            Device.SetFlags(new[] { "SwipeView_Experimental", "Expander_Experimental", "RadioButton_Experimental" });
+            FormsPlatform.Init();
+            Dialogs.Listen();
+
+            return Device.InvokeOnMainThreadAsync(() =>
+            {
+                var app = IoC.Get<App>();
+                Application.Current = app;
+                Pages.Watch(app);
+                app.SendStart();
+                return app;
+            }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>003's registrations, with stand-ins for the Android ports and Bluetooth.</summary>
+        private static IUnityContainer Configure()
+        {
+            LogManager.GetLog = type => new DebugLog(type);
+
+            AppCenter.Start("<appcenter-app-secret>", typeof(Analytics), typeof(Crashes));
+
+            IUnityContainer unityContainer = new UnityContainer();
+            unityContainer.RegisterInstance(unityContainer);
+            unityContainer.RegisterType<App>(TypeLifetime.Singleton);
+            unityContainer.RegisterType<IContainer, UnityWrapper>();
+            // A simulated port holds its meter's state, so each registration is one port and meter for the run.
+            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>(TypeLifetime.Singleton, new InjectionConstructor());
+            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor());
+            unityContainer.RegisterInstance<IBluetoothService>(new BluetoothService());
+
+            PublicClient.ClientId = ClientId;
+            PublicClient.Authority = Authority;
+            PublicClient.activity = () => null;
+            return unityContainer;
+        }
+
+        /// <summary>003's list; the simulated meter's assembly stands where the Android ports' stood.</summary>
+        private static IEnumerable<Assembly> SelectAssemblies()
+        {
+            return new[]
+            {
+                typeof(App).Assembly,
+                typeof(Keystone.KeystoneBase).Assembly,
+                typeof(SerialPort).Assembly,
+                typeof(SimulatedMeterPort).Assembly,
+                typeof(PeldaVex.Mobile.Templates.DefaultTheme).Assembly,
+                typeof(PeldaVex.LogView.Mobile.TasksView).Assembly,
+            };
+        }
+
+        /// <summary>As 003: an error is reported and the caller gets null.</summary>
+        private static T Try<T>(Func<T> resolve) where T : class
+        {
+            try
+            {
+                return resolve();
+            }
+            catch (Exception e)
+            {
+                Crashes.TrackError(e);
+                return null;
+            }
+        }
+
+        private static void Try(System.Action buildUp)
+        {
+            try
+            {
+                buildUp();
+            }
+            catch (Exception e)
+            {
+                Crashes.TrackError(e);
+            }
+        }
+    }
+}

@@ -1,0 +1,208 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using Keystone.Ports;
+using LogView.Common;
+using MeterSimulator;
+using Metertool.Localization;
+using PeldaVex.Common;
+using PeldaVex.LogView;
+using PeldaVex.LogView.Common;
+using PeldaVex.LogView.KWM;
+using Xunit;
+
+namespace PeldaVex.Tests.LogViewLayer
+{
+    [CollectionDefinition("LogView", DisableParallelization = true)]
+    public class LogViewCollection
+    {
+    }
+
+    /// <summary>
+    /// The LogView jobs as TasksViewModel joins them: ClsMain over the picked port, the KWM2200
+    /// logger tabs, and the screens it builds, against the simulated flowIQ 2200 whose logger is
+    /// protected.
+    /// </summary>
+    [Collection("LogView")]
+    public class LoggerReadTests : IDisposable
+    {
+        private const string Password = "Secret42";
+        private const string PickFileSetting = "PELDAVEX_PICK_FILE";
+        private static readonly List<EnumLoggerName> DefaultLoggers = new List<EnumLoggerName> { EnumLoggerName.YearlyLog, EnumLoggerName.MonthlyLog, EnumLoggerName.DailyLog };
+
+        private readonly SimulatedMeterPort _port = new SimulatedMeterPort(Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.json"));
+        private readonly RecordingDialogs _dialogs = new RecordingDialogs();
+        private readonly RecordingEvents _events = new RecordingEvents();
+        private readonly string _keyFile;
+        private KWM2200 _meter;
+
+        public LoggerReadTests()
+        {
+            string key = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.key")).Trim();
+            _keyFile = GarlenorKeyFile.Make(Password, "66012345", key);
+            Environment.SetEnvironmentVariable(PickFileSetting, _keyFile);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(PickFileSetting, null);
+            ClsFeatures.SetLoggerFeatures(DefaultLoggers);
+            File.Delete(_keyFile);
+        }
+
+        /// <summary>
+        /// Picks the port and connects as the LogView tab does: the meter is identified, the
+        /// protected logger unlocked with the key file and the password, and one screen made per
+        /// logger tab.
+        /// </summary>
+        private async Task<TasksViewModel> Connect(string password = Password)
+        {
+            _dialogs.Password = password;
+            var picker = new ComportPicker(new List<INativeSerial> { _port }, null, _dialogs);
+            await picker.SelectCandidateComport("", ComportPicker.PreferedPort);
+            var main = new ClsMain(picker, new clsCommon(_dialogs));
+            _meter = new KWM2200(main);
+            var activityLog = new ActivityLog(_events);
+            activityLog.SetupLog(new PeldaVex.Common.LogView { Path = "LogViewTests" });
+
+            var tasks = new TasksViewModel(_meter, activityLog, main, _dialogs, null, _events);
+            tasks.InitializeLoggers();
+            await WaitFor(() => tasks.IsLoaded);
+            return tasks;
+        }
+
+        private static async Task WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 600 && !condition(); i++)
+                await Task.Delay(100);
+            Assert.True(condition());
+        }
+
+        private static async Task<StandardLoggerViewModel> DailyLogger(TasksViewModel tasks, DateTime from, DateTime to)
+        {
+            var daily = tasks.Items.OfType<StandardLoggerViewModel>().Single(s => s.DisplayName == ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog));
+            await ((IActivate)daily).ActivateAsync(CancellationToken.None);
+            daily.SelectAll();
+            var range = (DateTimeRangeSelectionViewModel)daily.RangeSelection;
+            range.FromDate = from;
+            range.ToDate = to;
+            return daily;
+        }
+
+        private static async Task Read(StandardLoggerViewModel logger)
+        {
+            logger.PrepareRead();
+            await WaitFor(() => !logger.IsReading);
+        }
+
+        private static T Property<T>(object screen, string name) => (T)screen.GetType().GetProperty(name).GetValue(screen);
+
+        [Fact]
+        public async Task ListsTheLoggersThatFeaturesAllow()
+        {
+            var tasks = await Connect();
+
+            Assert.Equal("66012345", tasks.SerialNo);
+            Assert.Equal(DefaultLoggers.Select(ClsFileExtensionAndDescription.GetDescription), tasks.Items.Select(i => i.DisplayName));
+            Assert.Equal(new[] { "2", "3", "40" }, tasks.Items.Cast<StandardLoggerViewModel>().Select(s => s.ActualLogDepth));
+            Assert.Empty(_events.Errors);
+        }
+
+        [Fact]
+        public async Task ReadsDailyLoggerOverDateRange()
+        {
+            var daily = await DailyLogger(await Connect(), new DateTime(2024, 3, 1), new DateTime(2024, 3, 5));
+
+            await Read(daily);
+
+            var rows = daily.Data.Tables["Register"].Rows.Cast<System.Data.DataRow>().ToList();
+            Assert.Equal(Enumerable.Range(0, 5).Select(d => new DateTime(2024, 3, 5).AddDays(-d)), rows.Select(r => (DateTime)r["Date"]));
+            Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, rows.Select(r => (decimal)r["r000068"]));
+            Assert.Equal((byte)40, daily.Data.Tables["RegisterUnit"].Rows[0]["r000068"]);
+            string heading = daily.RegisterInfo.Single(i => i.RegisterName == "r000068").RegisterTranslation;
+            Assert.True(heading.StartsWith(Resources.ResourceManager.GetString("r000068")) && heading.EndsWith("[m3]"), heading);
+            Assert.DoesNotContain(_dialogs.Messages, m => m.Title == Resources.Error);
+        }
+
+        [Fact]
+        public async Task RangeWithoutEntriesReadsNothingAndSaysNothing()
+        {
+            var daily = await DailyLogger(await Connect(), new DateTime(2023, 6, 1), new DateTime(2023, 6, 30));
+            _dialogs.Messages.Clear();
+
+            await Read(daily);
+
+            Assert.Equal(0, daily.Data.Tables["Register"].Rows.Count);
+            Assert.Empty(_dialogs.Messages);
+        }
+
+        [Fact]
+        public async Task LostLinkKeepsFirstBatchAndSaysConnectionLost()
+        {
+            var daily = await DailyLogger(await Connect(), new DateTime(2024, 2, 15), new DateTime(2024, 3, 5));
+            _meter.Loggers.Single(t => t.LoggerName == EnumLoggerName.DailyLog).Progessed += _ => _port.Fault = ReplyFault.Silent;
+
+            await Read(daily);
+
+            Assert.Equal(16, daily.Data.Tables["Register"].Rows.Count);
+            Assert.Contains((Resources.Error, Resources.LostTheConnectionToTheMeter), _dialogs.Messages);
+        }
+
+        [Fact]
+        public async Task UnlocksProtectedLoggerWithKeyFileAndPassword()
+        {
+            var tasks = await Connect();
+
+            Assert.Equal(new[] { (Resources.ProtectedLogger, Resources.SelectGarlenorFile) }, _dialogs.Messages);
+            Assert.All(tasks.Items.Cast<StandardLoggerViewModel>(), s => Assert.True(s.CanRead));
+        }
+
+        [Fact]
+        public async Task WrongPasswordLeavesLoggersEmptyAndSaysConnectionLost()
+        {
+            var tasks = await Connect("Wrong");
+
+            Assert.Equal((Resources.Error, Resources.LostTheConnectionToTheMeter), _dialogs.Messages.Last());
+            Assert.All(tasks.Items.Cast<StandardLoggerViewModel>(), s => Assert.Equal(Resources.TheLogIsEmpty, s.ActualLogDepth));
+        }
+
+        [Fact]
+        public async Task ReadsIntervalLoggerOnceFeatureIsOn()
+        {
+            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.IntervalLogger });
+            var tasks = await Connect();
+            var interval = Assert.Single(tasks.Items);
+            await ((IActivate)interval).ActivateAsync(CancellationToken.None);
+            await tasks.ActivateItemAsync(interval);
+            Property<BindableCollection<RegisterSelection>>(interval, "AvailableRegisters").Single(r => r.Register.RegisterId == 68).Selected = true;
+            var data = Property<System.Data.DataSet>(interval, "Data");
+
+            tasks.Read();
+            await WaitFor(() => data.Tables["Register"].Rows.Count == 1 && !Property<bool>(interval, "IsReading"));
+
+            Assert.Equal(109.75m, data.Tables["Register"].Rows[0]["r000068"]);
+            Assert.Equal((byte)40, data.Tables["RegisterUnit"].Rows[0]["r000068"]);
+        }
+
+        [Fact]
+        public async Task ReadsHistogramOnceFeatureIsOn()
+        {
+            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.Histogram });
+            var tasks = await Connect();
+            var histogram = Assert.Single(tasks.Items);
+            await tasks.ActivateItemAsync(histogram);
+
+            tasks.Read();
+            await WaitFor(() => Property<IList>(histogram, "GraphRegisters").Count == 12 && !Property<bool>(histogram, "IsReading"));
+
+            var bins = Property<IList>(histogram, "GraphRegisters").Cast<HistogramDataPoint>().ToList();
+            Assert.Equal(("0 <= x < 0.01", 0.5), (bins[0].HistogramRange, bins[0].HistogramValue));
+            Assert.Equal(("4 <= x < 10", 0.5), (bins[11].HistogramRange, bins[11].HistogramValue));
+        }
+    }
+}
