@@ -808,14 +808,14 @@ namespace PeldaVex.LogView
             NotifyOfPropertyChange(() => SelectedRegisters);
         }
 
-        public void SetY1ChartType(bool line)
+        public void SetY1ChartType(bool bars)
         {
             // Removing and adding the series again makes the chart redraw it with the new series
             // type; only series marked Selected are put back.
             foreach (RegisterGraph register in SelectableY1Registers)
             {
                 SelectedRegisters.Remove(register);
-                register.SeriesType = line ? SeriesType.FastLineY1 : SeriesType.BarSeriesY1;
+                register.SeriesType = bars ? SeriesType.BarSeriesY1 : SeriesType.FastLineY1;
             }
             foreach (RegisterGraph register in SelectableY1Registers)
             {
@@ -824,12 +824,12 @@ namespace PeldaVex.LogView
             }
         }
 
-        public void SetY2ChartType(bool line)
+        public void SetY2ChartType(bool bars)
         {
             foreach (RegisterGraph register in SelectableY2Registers)
             {
                 SelectedRegisters.Remove(register);
-                register.SeriesType = line ? SeriesType.FastLineY2 : SeriesType.BarSeriesY2;
+                register.SeriesType = bars ? SeriesType.BarSeriesY2 : SeriesType.FastLineY2;
             }
             foreach (RegisterGraph register in SelectableY2Registers)
             {

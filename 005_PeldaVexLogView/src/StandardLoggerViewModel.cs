@@ -677,12 +677,12 @@ namespace PeldaVex.LogView
 		/// Removes all Y1 items first and then inserts the selected ones again, so each moves to
 		/// the correct position for its new series type.
 		/// </summary>
-		public void SetY1ChartType(bool line)
+		public void SetY1ChartType(bool bars)
 		{
 			foreach (RegisterGraph item in SelectableY1Registers)
 			{
 				SelectedRegisters.Remove(item);
-				item.SeriesType = line ? SeriesType.FastLineY1 : SeriesType.BarSeriesY1;
+				item.SeriesType = bars ? SeriesType.BarSeriesY1 : SeriesType.FastLineY1;
 			}
 			foreach (RegisterGraph item in SelectableY1Registers)
 			{
@@ -696,12 +696,12 @@ namespace PeldaVex.LogView
 			}
 			NotifyOfPropertyChange(() => SelectedRegisters);
 		}
-		public void SetY2ChartType(bool line)
+		public void SetY2ChartType(bool bars)
 		{
 			foreach (RegisterGraph item in SelectableY2Registers)
 			{
 				SelectedRegisters.Remove(item);
-				item.SeriesType = line ? SeriesType.FastLineY2 : SeriesType.BarSeriesY2;
+				item.SeriesType = bars ? SeriesType.BarSeriesY2 : SeriesType.FastLineY2;
 			}
 			foreach (RegisterGraph item in SelectableY2Registers)
 			{

@@ -197,6 +197,8 @@ namespace PeldaVex
 		protected override async void OnStart()
 		{
 			VersionTracking.Track();
+			// Lets the login component restart this login flow later, whichever page comes first.
+			LoginMaster.RestartLogin = new Action(ShowLogin);
 			// Licence acceptance takes precedence over the post-update notice, which takes
 			// precedence over login; a first launch ever always shows the licence page.
 			if (VersionTracking.IsFirstLaunchEver || !LogView.Common.Preferences.GeneralLicensingConditionsAccepted)
@@ -209,8 +211,6 @@ namespace PeldaVex
 			}
 			else
 			{
-				// Lets the login component restart this login flow later.
-				LoginMaster.RestartLogin = new Action(ShowLogin);
 				ShowLogin();
 			}
 		}

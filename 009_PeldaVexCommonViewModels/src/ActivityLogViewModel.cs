@@ -240,13 +240,8 @@ namespace PeldaVex.Common.ViewModels
             if(await _dialogService.ShowMessage(Resources.AreYouSure,
                     Resources.DeleteCannotBeUndone, Resources.No, Resources.Yes))
             {
-                // Only date and serial number are set, so the log has to identify the entry by
-                // those two fields.
-                _activityLog.Delete(new Activity
-                {
-                    ActivityDate = logEntry.LogDate,
-                    SerialNumber = logEntry.SerialNumber
-                });
+                // The stored activity carries the readout paths, so its files go with the summary.
+                _activityLog.Delete(logEntry.Activity);
                 // Reloads all groups so the deleted entry disappears and an emptied day is
                 // dropped.
                 await OnActivateAsync(System.Threading.CancellationToken.None);

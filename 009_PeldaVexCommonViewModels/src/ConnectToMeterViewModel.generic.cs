@@ -123,7 +123,8 @@ namespace PeldaVex.Common.ViewModels
                             {
                                 { "MeterType", $"{meterType}" }
                             });
-                            await _navigationService.NavigateToViewModelAsync(viewModel);
+                            // Connect runs on a worker thread; pages are pushed on the main thread.
+                            await Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(() => _navigationService.NavigateToViewModelAsync(viewModel));
                     }
                     else
                     {

@@ -27,7 +27,7 @@ namespace PeldaVex.Common.ViewModels
         public RateAppViewModel()
         {
             DisplayName = "Rate PeldaVex";
-            // CanSubmit is set to false last, after the rating setters have run AllowSubmit, so
+            // CanSubmit is set to false last, after the setters have run AllowSubmit, so
             // the form always opens disabled.
             EnableDontShowAgain = false;
             CanSubmit = true;
@@ -72,7 +72,7 @@ namespace PeldaVex.Common.ViewModels
         public string Email
         {
             get => email;
-            set { email = value; NotifyOfPropertyChange(() => Email); }
+            set { email = value; NotifyOfPropertyChange(() => Email); AllowSubmit(); }
         }
 
         public string UsefulRating

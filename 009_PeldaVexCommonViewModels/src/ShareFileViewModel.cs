@@ -639,7 +639,7 @@ namespace PeldaVex.Common.ViewModels
 			try
 			{
 				// The whole Share folder is deleted and recreated, so nothing earlier in it
-				// survives. It is deleted again after sharing.
+				// survives. The zip stays for the share target, which reads it after ShareFile returns.
 				string folderDestination = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Share");
 				#region Excel
 				string ZipPath = Path.Combine(folderDestination, _logEntry.SerialNumber + ".zip");
@@ -666,9 +666,6 @@ namespace PeldaVex.Common.ViewModels
 				}
 				await m_fileShare.ShareFile(Resources.ShareThis, ZipPath);
 				#endregion
-
-				File.Delete(ZipPath);
-				Directory.Delete(folderDestination, true);
 			}
 			catch (Exception ex) { }
 		}

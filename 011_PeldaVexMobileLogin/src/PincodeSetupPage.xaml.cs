@@ -27,6 +27,8 @@ namespace PeldaVex.Mobile.Login
                     // a missing id still yields a hash. Stored as Base64 because Preferences holds
                     // strings.
                     Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(Preferences.Get("userId", ""), Pincode_Entered.PINValue)));
+                    // A new PIN starts with all its tries.
+                    Common.Preferences.LogInAttemptCounter = 0;
                     // Cleared before the success callback so the flag is already reset when it
                     // runs.
                     GeneralHelpers.SignupClicked = false;

@@ -151,11 +151,9 @@ namespace PeldaVex.Common
 
 				foreach (var (logName, logType, logDate, activity) in _logBody)
 				{
-					// "hh" is a 12-hour clock, so 02:05:09 and 14:05:09 give the same file name
-					// and the later entry overwrites the earlier one.
 					var fin = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _logPath, _logType,
 					                       _currentActivity.SerialNumber, 
-					                       _currentActivity.ActivityDate.ToString("yyyy-MM-dd"), $"{logName}_{logType}_{logDate:hh-mm-ss}.LogView");
+					                       _currentActivity.ActivityDate.ToString("yyyy-MM-dd"), $"{logName}_{logType}_{logDate:HH-mm-ss}.LogView");
 					File.WriteAllText(fin, activity);
 					_currentActivity.ReadoutPaths.Add(fin);
 				}
@@ -197,7 +195,7 @@ namespace PeldaVex.Common
 				{
 					var fin = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), _logPath, _logType,
 					                       _currentActivity.SerialNumber, 
-					                       _currentActivity.ActivityDate.ToString("yyyy-MM-dd"), $"{logName}_{logType}_{logDate:hh-mm-ss}.ConfigView");
+					                       _currentActivity.ActivityDate.ToString("yyyy-MM-dd"), $"{logName}_{logType}_{logDate:HH-mm-ss}.ConfigView");
 					File.WriteAllText(fin, activity);
 					_currentActivity.ReadoutPaths.Add(fin);
 				}
@@ -215,7 +213,7 @@ namespace PeldaVex.Common
 		}
 
 		/// <summary>
-		/// Reads back files written by EndLog; the name must look like name_type_hh-mm-ss.LogView
+		/// Reads back files written by EndLog; the name must look like name_type_HH-mm-ss.LogView
 		/// or indexing fails.
 		/// </summary>
 		public IEnumerable<(string Name, string Type, DateTime Date, DataSet Data)> LoadLogEntries(Activity entry)
@@ -235,7 +233,7 @@ namespace PeldaVex.Common
 
 				// The parsed time carries today's date, not the session date; only the time of day
 				// comes from the file name.
-				result.Add((fileNameParts[0], fileNameParts[1], DateTime.ParseExact(fileNameParts[2], "hh-mm-ss", CultureInfo.InvariantCulture), ds));
+				result.Add((fileNameParts[0], fileNameParts[1], DateTime.ParseExact(fileNameParts[2], "HH-mm-ss", CultureInfo.InvariantCulture), ds));
 			}
 
 			return result;
@@ -256,7 +254,7 @@ namespace PeldaVex.Common
 				// The suffix must match the ".ConfigView" written by EndConfigurationLog.
 				var fileNameParts = info.Name.Replace(".ConfigView", "").Split('_');
 
-				result.Add((fileNameParts[0], fileNameParts[1], DateTime.ParseExact(fileNameParts[2], "hh-mm-ss", CultureInfo.InvariantCulture),
+				result.Add((fileNameParts[0], fileNameParts[1], DateTime.ParseExact(fileNameParts[2], "HH-mm-ss", CultureInfo.InvariantCulture),
 				            data));
 			}
 

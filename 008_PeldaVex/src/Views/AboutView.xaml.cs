@@ -9,7 +9,7 @@ namespace PeldaVex.Views
         public AboutView ()
         {
             // Loads the compiled XAML; its bindings expect a view model with DisplayName,
-            // AboutText and OnOpenSourceLicences.
+            // AboutText, VersionText and OnOpenSourceLicences.
             InitializeComponent ();
         }
     }

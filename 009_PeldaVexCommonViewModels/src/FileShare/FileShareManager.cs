@@ -174,10 +174,9 @@ namespace PeldaVex.Common.ViewModels.FileShare
                                 zip.Save(zipLogFileName);
                             }
                         }
-                        // The zip and the staging folder are deleted right after ShareFile
-                        // returns, so the share must have read the file by then.
+                        // The zip stays for the share target, which reads it after ShareFile
+                        // returns; the next share of this serial number replaces it.
                         m_fileShare.ShareFile(Resources.ShareThis, zipLogFileName);
-                        File.Delete(zipLogFileName);
                         Directory.Delete(dirToBeCompressed, true);
                         break;
                     // This value produces nothing; password zips go through FileType.Zip with a

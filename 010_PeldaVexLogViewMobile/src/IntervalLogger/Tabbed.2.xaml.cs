@@ -345,8 +345,9 @@ namespace PeldaVex.LogView.Mobile.IntervalLogger
         private object FindStaticResource(string key)
         {
             // Page resources take precedence; otherwise the application's resources are used,
-            // whose indexer throws when the key is absent.
-            if (Resources.TryGetValue(key, out var value))
+            // also those merged into its merged dictionaries, which its indexer does not search
+            // (the indexer throws when the key is absent).
+            if (Resources.TryGetValue(key, out var value) || Application.Current.Resources.TryGetValue(key, out value))
                 return value;
             return Application.Current.Resources[key];
         }

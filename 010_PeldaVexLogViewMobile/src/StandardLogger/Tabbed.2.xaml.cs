@@ -336,14 +336,14 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             Children.Add(tablePage);
         }
 
-        private static FontImageSource CreateTabIcon(string glyph)
+        private FontImageSource CreateTabIcon(string glyph)
         {
-            // The color is read once from the application resources, so it does not follow later
-            // theme changes, and a missing key throws.
+            // The color is read once from the resources (also those merged into merged ones), so it
+            // does not follow later theme changes, and a missing key throws.
             var icon = new FontImageSource
             {
                 Glyph = glyph,
-                Color = (Color)Application.Current.Resources["RegularForeground"]
+                Color = (Color)FindResource("RegularForeground")
             };
             icon.SetDynamicResource(FontImageSource.FontFamilyProperty, "MaterialFontFamily");
             return icon;

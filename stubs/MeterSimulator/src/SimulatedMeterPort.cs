@@ -51,12 +51,15 @@ namespace MeterSimulator
         public SimulatedMeter Meter { get; }
         public ReplyFault Fault { get; set; }
 
+        /// <summary>False: the eye is unplugged, so the port lists no name and finds none.</summary>
+        public bool Attached { get; set; } = true;
+
         public string Version => "0.1";
         public string PortName { get; set; }
 
         public string[] GetPortNames()
         {
-            return new[] { SimulatedPortName };
+            return Attached ? new[] { SimulatedPortName } : new string[0];
         }
 
         public Task<string[]> GetPortNamesAsync()
@@ -66,7 +69,7 @@ namespace MeterSimulator
 
         public Task<string> FindCandidatePortAsync(int delay, string portToFind)
         {
-            return Task.FromResult(SimulatedPortName);
+            return Task.FromResult(Attached ? SimulatedPortName : null);
         }
 
         public int BaudRate { get; set; }

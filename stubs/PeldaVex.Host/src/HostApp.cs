@@ -73,7 +73,7 @@ namespace PeldaVex.Host
             unityContainer.RegisterType<App>(TypeLifetime.Singleton);
             unityContainer.RegisterType<IContainer, UnityWrapper>();
             // A simulated port holds its meter's state, so each registration is one port and meter for the run.
-            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>(TypeLifetime.Singleton, new InjectionConstructor());
+            unityContainer.RegisterType<INativeSerial, BluetoothSerialPort>(TypeLifetime.Singleton, new InjectionConstructor());
             unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor());
             unityContainer.RegisterInstance<IBluetoothService>(new BluetoothService());
 

@@ -59,12 +59,12 @@ namespace PeldaVex.Tests.CommonLayer
         [Fact]
         public void ConfigurationEntryReadsBackAsWritten()
         {
-            var log = Log(new ConfigView());
+            var log = Log(new PeldaVex.Common.ConfigView());
             log.StartLog("MULTICAL 603", "mc603.png", "71234567", 6913);
             log.SaveActivity("Configuration", "Write", DateTime.Now, "{\"1004\":\"8760\"}");
             log.EndConfigurationLog();
 
-            var activity = Assert.Single(Log(new ConfigView()).GetActivities());
+            var activity = Assert.Single(Log(new PeldaVex.Common.ConfigView()).GetActivities());
             Assert.Equal("{\"1004\":\"8760\"}", Assert.Single(log.LoadConfigurationLogEntries(activity)).Data);
             Assert.Empty(Log(new PeldaVex.Common.LogView()).GetActivities());
             Assert.Empty(_errors.Seen);

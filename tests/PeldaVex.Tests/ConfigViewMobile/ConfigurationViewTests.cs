@@ -22,7 +22,7 @@ namespace PeldaVex.Tests.ConfigViewMobile
     /// connect screen probing the simulated MULTICAL 603 and opening ConfigurationViewModel.
     /// </summary>
     [Collection("Forms")]
-    public class ConfigurationViewTests
+    public partial class ConfigurationViewTests
     {
         private readonly SimulatedMeterPort _port = new SimulatedMeterPort(Path.Combine(AppContext.BaseDirectory, "meters", "MC603.json"));
         private readonly ConfigDialogs _dialogs = new ConfigDialogs();

@@ -1,0 +1,43 @@
+using System.Linq;
+using System.Threading.Tasks;
+using PeldaVex.Views;
+using Xamarin.Forms;
+
+namespace PeldaVex.Tests.AppStart
+{
+    /// <summary>
+    /// The pages of the main view's navigation (its detail): the one on top, the round connect
+    /// button of a tab, and the back key as the Android head handles it.
+    /// </summary>
+    internal static class DetailPages
+    {
+        /// <summary>Waits until the page on top is a T.</summary>
+        public static async Task<T> OnTop<T>(MainView main) where T : Page
+        {
+            Page top = null;
+            await ShownPages.Until(() => (top = ((NavigationPage)main.Detail).CurrentPage) is T, () => $"{typeof(T).Name} was not shown; shown: {top}");
+            return (T)top;
+        }
+
+        /// <summary>Shows the tab (0 LogView, 1 Configuration) and taps its round connect button.</summary>
+        public static async Task Connect(MainView main, int tab)
+        {
+            var device = await OnTop<DeviceView>(main);
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                device.CurrentPage = device.Children[tab];
+                ((IButtonController)ShownPages.Descendants(device.Children[tab]).OfType<Forms9Patch.StateButton>().Single()).SendClicked();
+            });
+        }
+
+        /// <summary>
+        /// The back key: MainActivity.OnBackPressed, whose pop 003's navigation renderer lets
+        /// through only when App.OnSoftwareBackPressed agrees.
+        /// </summary>
+        public static Task Back(App app) => Device.InvokeOnMainThreadAsync(async () =>
+        {
+            if (await app.OnSoftwareBackPressed())
+                app.OnBackPressed();
+        });
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Threading.Tasks;
+using PeldaVex.Host;
+using PeldaVex.Mobile.Login;
+using PeldaVex.Mobile.Login.Models;
+using PeldaVex.Views;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using XFPINView;
+
+namespace PeldaVex.Tests.AppStart
+{
+    /// <summary>
+    /// A start with the licence accepted and a user stored, signed in with the PIN: the main view.
+    /// Forget removes what it stored.
+    /// </summary>
+    internal static class SignedIn
+    {
+        public const string UserId = "user-7";
+        public const string Pin = "1234";
+        private static readonly string[] Keys =
+            { "GeneralLicensingConditionsAccepted", "storedHash", "userId", "userName", "LoginTime", "LogInAttemptCounter" };
+
+        public static async Task<(App App, MainView Main)> Start()
+        {
+            global::PeldaVex.LogView.Common.Preferences.GeneralLicensingConditionsAccepted = true;
+            Preferences.Set("userId", UserId);
+            Preferences.Set("userName", "Test User");
+            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, Pin)));
+
+            var app = HostApp.Start();
+            var pinPage = await ShownPages.Shown<PincodePage>(app);
+            await Device.InvokeOnMainThreadAsync(() => pinPage.FindByName<PINView>("pintest").PINValue = Pin);
+            return (app, await ShownPages.Shown<MainView>(app));
+        }
+
+        public static void Forget()
+        {
+            foreach (var key in Keys)
+                Preferences.Remove(key);
+        }
+    }
+}

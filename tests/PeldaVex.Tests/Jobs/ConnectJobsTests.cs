@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using Keystone.Ports;
+using MeterSimulator;
+using PeldaVex.Common;
+using PeldaVex.Host;
+using PeldaVex.Interfaces;
+using PeldaVex.Tests.AppStart;
+using PeldaVex.Views;
+using Unity;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xunit;
+using Preferences = Xamarin.Essentials.Preferences;
+using Res = Metertool.Localization.Resources;
+
+namespace PeldaVex.Tests.Jobs
+{
+    /// <summary>
+    /// Choosing the optical eye on the Communication page (J7) and connecting to the simulated
+    /// meter with the round button of the LogView and Configuration tabs (J8), from a signed-in
+    /// start. Each test starts with no eye chosen or paired and automatic selection as stored.
+    /// </summary>
+    [Collection("Forms")]
+    public class ConnectJobsTests : IDisposable
+    {
+        private const string Eye = "K01-Blue 21:C1";
+        private static readonly string[] PortKeys = { "SelectedComport", "Comport_AutomaticSelection", "PreviousPort" };
+        private readonly AlertsShown alerts = new AlertsShown();
+
+        public ConnectJobsTests()
+        {
+            Forget();
+        }
+
+        public void Dispose()
+        {
+            alerts.Dispose();
+            Forget();
+        }
+
+        /// <summary>As a new process: no eye in range, the MC603 file, no port kept in the picker.</summary>
+        private static void Forget()
+        {
+            SignedIn.Forget();
+            foreach (var key in PortKeys)
+                Preferences.Remove(key);
+            Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, null);
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
+            ComportPicker.CurrentPort = null;
+            typeof(ComportPicker).GetProperty(nameof(ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
+            while (Host.Dialogs.Answers.TryDequeue(out _))
+            {
+            }
+        }
+
+        [Fact]
+        public async Task CommunicationPageScansPairsAfterYesAndStoresTheEye()
+        {
+            Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, $"{Eye}, Headset, Test eye 2");
+            var (_, main) = await SignedIn.Start();
+            var page = await OpenCommunication(main);
+
+            await Scan(page);
+            await ShownPages.Until(() => Devices(page).Count == 2);
+            Assert.Equal(new[] { Eye, "Test eye 2" }, await Device.InvokeOnMainThreadAsync(() => Devices(page)));
+
+            Host.Dialogs.Answers.Enqueue(Res.Yes);
+            await Device.InvokeOnMainThreadAsync(() => DeviceList(page).SelectedItem = Eye);
+
+            await ShownPages.Until(() => Preferences.Get("SelectedComport", "") == Eye, () => "The eye was not stored.");
+            Assert.Contains(("Bluetooth", "Do you want to pair with: " + Eye), alerts.All);
+            Assert.Equal(new[] { Eye }, HostApp.Container.Resolve<INativeSerial>().GetPortNames());
+            Assert.Equal(Eye, ComportPicker.CurrentPort);
+            Assert.Contains(await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(page).OfType<Label>().Select(l => l.Text).ToList()), text => text == Eye);
+        }
+
+        [Fact]
+        public async Task AnsweringNoPairsNothing()
+        {
+            Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, Eye);
+            var (_, main) = await SignedIn.Start();
+            var page = await OpenCommunication(main);
+            await Scan(page);
+            await ShownPages.Until(() => Devices(page).Count == 1);
+
+            Host.Dialogs.Answers.Enqueue(Res.No);
+            await Device.InvokeOnMainThreadAsync(() => DeviceList(page).SelectedItem = Eye);
+
+            await ShownPages.Until(() => alerts.All.Length == 1);
+            Assert.Empty(HostApp.Container.Resolve<INativeSerial>().GetPortNames());
+            Assert.Equal("", Preferences.Get("SelectedComport", ""));
+        }
+
+        /// <summary>Automatic selection (the default) finds the USB eye.</summary>
+        [Fact]
+        public async Task LogViewConnectShowsTheMeterScreenOfTheMc603()
+        {
+            var (_, main) = await SignedIn.Start();
+            Thread uiThread = await Device.InvokeOnMainThreadAsync(() => Thread.CurrentThread);
+            Thread pushedOn = null;
+            ((NavigationPage)main.Detail).Pushed += (sender, e) => pushedOn = Thread.CurrentThread;
+
+            await DetailPages.Connect(main, 0);
+
+            var tasks = await DetailPages.OnTop<PeldaVex.LogView.Mobile.TasksView>(main);
+            Assert.Same(uiThread, pushedOn);
+            await ShownPages.Until(() => ((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).IsLoaded);
+            Assert.Subset(new HashSet<string>(await ShownPages.Texts(tasks)),
+                new HashSet<string> { "MULTICAL® 603", $"{Res.SoftwareAbbreviation}: 02050205 (B5)", $"{Res.CRC}: 28398", "71234567" });
+        }
+
+        /// <summary>Automatic selection off: the eye chosen (and paired) is used, the USB eye is unplugged.</summary>
+        [Fact]
+        public async Task ConfigurationConnectOverTheChosenEyeShowsTheKwmMeter()
+        {
+            Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, Eye);
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.json"));
+            Preferences.Set("Comport_AutomaticSelection", false);
+            Preferences.Set("SelectedComport", Eye);
+            var (_, main) = await SignedIn.Start();
+            await HostApp.Container.Resolve<IBluetoothService>().BondAsync(Eye);
+            UsbEye().Attached = false;
+
+            await DetailPages.Connect(main, 1);
+
+            var configuration = await DetailPages.OnTop<ContentPage>(main);
+            Assert.Equal("PeldaVex.ConfigView.Mobile.ConfigurationView", configuration.GetType().FullName);
+            await ShownPages.Until(() => Pages.VisibleTexts(configuration).Contains("66012345"), () => "No serial number shown.");
+            Assert.Subset(new HashSet<string>(await ShownPages.Texts(configuration)),
+                new HashSet<string> { "flowIQ® 2200 (KWM2200)", $"{Res.SoftwareAbbreviation}: 01020304 (C4)", $"{Res.CRC}: 43981" });
+        }
+
+        [Fact]
+        public async Task WithoutAChosenPortAndAutomaticSelectionOffConnectSaysPortNotConfigured()
+        {
+            Preferences.Set("Comport_AutomaticSelection", false);
+            var (_, main) = await SignedIn.Start();
+            UsbEye().Attached = false;
+
+            await DetailPages.Connect(main, 0);
+
+            await ShownPages.Until(() => alerts.All.Length > 0);
+            Assert.Equal(new[] { (Res.PortNotConfigured, Res.PleaseGoToSettingsAndConfigureYourSerialport) }, alerts.All);
+        }
+
+        [Fact]
+        public async Task WithNoMeterAnsweringConnectSaysConnectionFailed()
+        {
+            var (_, main) = await SignedIn.Start();
+            UsbEye().Fault = ReplyFault.Silent;
+
+            await DetailPages.Connect(main, 0);
+
+            // The eye waits for the meter's answer 4 s and tries once more.
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 0; i < 200 && alerts.All.Length == 0; i++)
+                await Task.Delay(100);
+            Console.Error.WriteLine("ELAPSED " + sw.ElapsedMilliseconds);
+            Assert.Equal(new[] { (Res.ConnectionFailed, Res.PleaseVerifyThatYouOpticalEyeIsWorking) }, alerts.All);
+        }
+
+        private static SimulatedMeterPort UsbEye() => (SimulatedMeterPort)HostApp.Container.Resolve<INativeSerial>("Usb");
+
+        /// <summary>Opens the menu's Communication page, turns automatic selection off.</summary>
+        private static async Task<OpticalEyePortView> OpenCommunication(MainView main)
+        {
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                var menu = ShownPages.Descendants(main.Master).OfType<CollectionView>().Single();
+                menu.SelectedItem = menu.ItemsSource.Cast<Screen>().Single(item => item.DisplayName == Res.Communication);
+            });
+            var page = await DetailPages.OnTop<OpticalEyePortView>(main);
+            await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(page).OfType<Switch>().Single().IsToggled = false);
+            return page;
+        }
+
+        /// <summary>Taps the scan button of the title bar, which automatic selection disables.</summary>
+        private static Task Scan(Page page) => Device.InvokeOnMainThreadAsync(() =>
+        {
+            var scan = ShownPages.Descendants(NavigationPage.GetTitleView(page)).OfType<Forms9Patch.Button>().Single();
+            Assert.True(scan.IsEnabled);
+            ((IButtonController)scan).SendClicked();
+        });
+
+        private static CollectionView DeviceList(Page page) => ShownPages.Descendants(page).OfType<CollectionView>().Single();
+
+        private static List<string> Devices(Page page) => DeviceList(page).ItemsSource.Cast<string>().ToList();
+    }
+}

@@ -1,0 +1,199 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using PeldaVex.Common.ViewModels.View;
+using PeldaVex.Host;
+using PeldaVex.Mobile.Login;
+using PeldaVex.Mobile.Login.Models;
+using PeldaVex.Views;
+using Rg.Plugins.Popup.Services;
+using SmtpRelay;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using XFPINView;
+using Xunit;
+using static PeldaVex.Tests.AppStart.ShownPages;
+using Res = Metertool.Localization.Resources;
+
+namespace PeldaVex.Tests.Jobs
+{
+    /// <summary>
+    /// J18-J21 from the host's start: About and the open-source licences, the help desk and
+    /// feedback mails, and the rate-the-app popup.
+    /// </summary>
+    [Collection("Forms")]
+    public class InfoJobsTests : IDisposable
+    {
+        private static readonly string[] Keys =
+        {
+            "GeneralLicensingConditionsAccepted", "storedHash", "userId", "userName", "LoginTime", "LogInAttemptCounter",
+            "ConfigConnectCounter", "LogViewConnectCounter", "CountSinceLastShow", "ShowRatingViewAgain", "ShownBefore", "ShowOnStartUp", "ShownDate"
+        };
+
+        public InfoJobsTests() => Dispose();
+
+        public void Dispose()
+        {
+            foreach (var key in Keys)
+                Preferences.Remove(key);
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync(false);
+        }
+
+        /// <summary>The Android WebView resolves an HTML source without a base URL against the app's assets.</summary>
+        [Fact]
+        public async Task AboutShowsTheVersionAndOpensTheLicencesShippedWithTheApp()
+        {
+            var main = await SignedIn();
+            var about = await Open<AboutView>(main, Res.About);
+
+            var texts = await Texts(about);
+            Assert.Contains(texts, text => text.StartsWith(Res.AboutText1) && text.EndsWith(Res.AboutText3));
+            Assert.Subset(texts.ToHashSet(), new[] { Res.Copyright, Res.AppVersion + ": " + VersionTracking.CurrentVersion }.ToHashSet());
+            await Tap(about, Res.OpenSourceLicences);
+            await Until(() => ((NavigationPage)main.Detail).CurrentPage is OpenSourceLicencesView);
+            var licences = ((NavigationPage)main.Detail).CurrentPage;
+            Assert.Equal(Res.OpenSourceLicences, licences.Title);
+
+            var source = (HtmlWebViewSource)((WebView)((ContentPage)licences).Content).Source;
+            Assert.Null(source.BaseUrl);
+            var links = Regex.Matches(source.Html, "href=\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(new[] { "default.css", "license.html" }, links);
+            foreach (var link in links)
+                Assert.True(File.Exists(Path.Combine(AndroidAssets, link)), link + " is not among the app's assets");
+            var licence = File.ReadAllText(Path.Combine(AndroidAssets, "license.html"));
+            Assert.Contains("href=\"default.css\"", licence);
+            Assert.Contains("<td>Xamarin.Forms</td><td><a href=\"#mit\">MIT License</a></td>", licence);
+        }
+
+        [Theory]
+        [InlineData("HelpDesk")]
+        [InlineData("Feedback")]
+        public async Task HelpDeskAndFeedbackHandAMailWithTheAppVersion(string entry)
+        {
+            var main = await SignedIn();
+            var helpDesk = entry == "HelpDesk";
+            Page page = helpDesk ? await Open<ContactHelpView>(main, Res.HelpDesk) : await Open<FeedbackView>(main, Res.Feedback);
+            var before = Email.LastMessage;
+
+            await Tap(page, helpDesk ? Res.Contact : Res.GiveFeedback);
+
+            await Until(() => Email.LastMessage != before);
+            Assert.Equal(new[] { helpDesk ? Res.HelpDeskMail : Res.FeedbackMail }, Email.LastMessage.To);
+            Assert.Equal($"MTX {(helpDesk ? "support" : "feedback")} ({Res.AppVersion}: {VersionTracking.CurrentVersion})", Email.LastMessage.Subject);
+        }
+
+        /// <summary>
+        /// Past the threshold a start schedules the popup and the next one shows it; Send is off
+        /// until a star is given, then mails the ratings through the relay and closes.
+        /// </summary>
+        [Fact]
+        public async Task RateTheAppShowsAtTheNextStartAndSendsTheRating()
+        {
+            global::PeldaVex.Common.Preferences.ConfigConnectCounter = 20;
+            global::PeldaVex.Common.Preferences.LogViewConnectCounter = 5;
+            await SignedIn();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+
+            using (var relay = SmtpRelayServer.Start())
+            {
+                Environment.SetEnvironmentVariable("PELDAVEX_SMTP_HOST", relay.Host);
+                Environment.SetEnvironmentVariable("PELDAVEX_SMTP_PORT", relay.Port.ToString());
+                try
+                {
+                    await SignedIn();
+                    var popup = (RateAppView)Assert.Single(PopupNavigation.Instance.PopupStack);
+                    var send = await Button(popup, Res.Rate_Ok_Button_Text);
+                    Assert.False(send.IsEnabled);
+
+                    await Device.InvokeOnMainThreadAsync(() =>
+                    {
+                        var fourth = (Image)popup.FindByName<RattingBar>("customRattingBar").Children[3];
+                        ((TapGestureRecognizer)fourth.GestureRecognizers.Single()).SendTapped(fourth);
+                    });
+                    Assert.True(send.IsEnabled);
+                    await Tap(popup, Res.Rate_Ok_Button_Text);
+
+                    var mail = Assert.Single(relay.Messages);
+                    Assert.Equal(new[] { Res.FeedbackMail }, mail.To);
+                    Assert.Contains("Useful rating (1-5): </b>4", mail.Data.Replace("=\r\n", ""));
+                    Assert.Empty(PopupNavigation.Instance.PopupStack);
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PELDAVEX_SMTP_HOST", null);
+                    Environment.SetEnvironmentVariable("PELDAVEX_SMTP_PORT", null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A comment alone turns Send on. From the second showing the popup offers "don't show
+        /// again"; Cancel with it ticked closes the popup and keeps it away.
+        /// </summary>
+        [Fact]
+        public async Task CommentEnablesSendAndCancelWithDontShowAgainKeepsThePopupAway()
+        {
+            Preferences.Set("ShownBefore", true);
+            Preferences.Set("ShowOnStartUp", true);
+            await SignedIn();
+            var popup = (RateAppView)Assert.Single(PopupNavigation.Instance.PopupStack);
+            var send = await Button(popup, Res.Rate_Ok_Button_Text);
+
+            await Device.InvokeOnMainThreadAsync(() => Descendants(popup).OfType<Editor>().Single().Text = "Reads fine");
+            Assert.True(send.IsEnabled);
+            await Device.InvokeOnMainThreadAsync(() => Descendants(popup).OfType<CheckBox>().Single().IsChecked = true);
+            await Tap(popup, Res.Rate_Cancel_Button_Text);
+
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            global::PeldaVex.Common.Preferences.ConfigConnectCounter = 25;
+            Preferences.Set("ShowOnStartUp", true);
+            await SignedIn();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
+        /// <summary>The app's assets as the Android head ships them.</summary>
+        private static string AndroidAssets
+        {
+            get
+            {
+                var folder = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(folder.FullName, "PeldaVex.sln")))
+                    folder = folder.Parent;
+                return Path.Combine(folder.FullName, "003_PeldaVexDroid", "Assets");
+            }
+        }
+
+        /// <summary>Starts the app with a stored user and enters the PIN; the main view is then built.</summary>
+        private static async Task<MainView> SignedIn()
+        {
+            global::PeldaVex.LogView.Common.Preferences.GeneralLicensingConditionsAccepted = true;
+            Preferences.Set("userId", "user-7");
+            Preferences.Set("userName", "Test User");
+            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash("user-7", "1234")));
+            var app = HostApp.Start();
+            var pin = await Shown<PincodePage>(app);
+            await Device.InvokeOnMainThreadAsync(() => pin.FindByName<PINView>("pintest").PINValue = "1234");
+            return await Shown<MainView>(app);
+        }
+
+        /// <summary>Chooses the drawer's menu entry and waits for its page.</summary>
+        private static async Task<T> Open<T>(MainView main, string entry) where T : Page
+        {
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                var menu = Descendants(main.Master).OfType<CollectionView>().Single();
+                menu.SelectedItem = ((IEnumerable)menu.ItemsSource).Cast<IHaveDisplayName>().Single(item => item.DisplayName == entry);
+            });
+            await Until(() => ((NavigationPage)main.Detail).CurrentPage is T);
+            return (T)((NavigationPage)main.Detail).CurrentPage;
+        }
+
+        private static Task<Button> Button(Element element, string text) =>
+            Device.InvokeOnMainThreadAsync(() => Descendants(element).OfType<Button>().Single(b => b.Text == text));
+    }
+}

@@ -1,0 +1,257 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Keystone.Ports;
+using MeterSimulator;
+using PeldaVex.Common;
+using PeldaVex.Host;
+using PeldaVex.LogView;
+using PeldaVex.LogView.Common;
+using PeldaVex.LogView.Mobile;
+using PeldaVex.Tests.AppStart;
+using PeldaVex.Tests.LogViewLayer;
+using PeldaVex.Views;
+using Syncfusion.SfChart.XForms;
+using Syncfusion.SfDataGrid.XForms;
+using Syncfusion.SfPicker.XForms;
+using Xamarin.Forms;
+using Xunit;
+using Res = Metertool.Localization.Resources;
+using StandardTabbed = PeldaVex.LogView.Mobile.StandardLogger.Tabbed;
+using IntervalTabbed = PeldaVex.LogView.Mobile.IntervalLogger.Tabbed;
+
+namespace PeldaVex.Tests.Jobs
+{
+    /// <summary>
+    /// Reading the loggers of the simulated flowIQ 2200, whose logger is protected (J9-J12): from a
+    /// signed-in start, the LogView tab's connect button (the key file from the file picker, its
+    /// password from the prompt), then a logger tapped on the meter's screen and read on its own
+    /// page. Each test starts with no register or axis choice stored and the default loggers.
+    /// </summary>
+    [Collection("Forms")]
+    public class LoggerJobsTests : IDisposable
+    {
+        private const string Password = "Secret42";
+        private const string PickFileSetting = "PELDAVEX_PICK_FILE";
+        private static readonly string[] ChoiceKeys = { "SelectedSettings", "SelectedY1Registers", "SelectedY2Registers" };
+        private static readonly List<EnumLoggerName> DefaultLoggers = new List<EnumLoggerName> { EnumLoggerName.YearlyLog, EnumLoggerName.MonthlyLog, EnumLoggerName.DailyLog };
+        private readonly AlertsShown _alerts = new AlertsShown();
+        private readonly string _keyFile;
+
+        public LoggerJobsTests()
+        {
+            Forget();
+            string key = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.key")).Trim();
+            _keyFile = GarlenorKeyFile.Make(Password, "66012345", key);
+            Environment.SetEnvironmentVariable(PickFileSetting, _keyFile);
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.json"));
+        }
+
+        public void Dispose()
+        {
+            _alerts.Dispose();
+            Forget();
+            Environment.SetEnvironmentVariable(PickFileSetting, null);
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
+            File.Delete(_keyFile);
+        }
+
+        /// <summary>As a new process: nothing chosen, no port kept in the picker, no answer left.</summary>
+        private static void Forget()
+        {
+            SignedIn.Forget();
+            foreach (var key in ChoiceKeys)
+                Xamarin.Essentials.Preferences.Remove(key);
+            ClsFeatures.SetLoggerFeatures(DefaultLoggers);
+            ComportPicker.CurrentPort = null;
+            typeof(ComportPicker).GetProperty(nameof(ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
+            while (Dialogs.Answers.TryDequeue(out _))
+            {
+            }
+        }
+
+        /// <summary>Connects from the LogView tab, giving the key file's password; returns the loaded meter screen.</summary>
+        private static async Task<(App, MainView, TasksView)> MeterScreen(string password = Password)
+        {
+            Dialogs.Answers.Enqueue(Res.OK);
+            Dialogs.Answers.Enqueue(password);
+            var (app, main) = await SignedIn.Start();
+            await DetailPages.Connect(main, 0);
+            var tasks = await DetailPages.OnTop<TasksView>(main);
+            await ShownPages.Until(() => ((TasksViewModel)tasks.BindingContext).IsLoaded, () => "The loggers were not loaded.");
+            return (app, main, tasks);
+        }
+
+        /// <summary>Taps the logger in the meter screen's list; returns the page that opens.</summary>
+        private static async Task<T> Open<T>(MainView main, TasksView tasks, EnumLoggerName logger) where T : Page
+        {
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                var list = tasks.FindByName<CollectionView>("LoggerList");
+                list.SelectedItem = list.ItemsSource.Cast<ContextualScreen>().Single(s => s.DisplayName == ClsFileExtensionAndDescription.GetDescription(logger));
+            });
+            return await DetailPages.OnTop<T>(main);
+        }
+
+        /// <summary>Opens each date picker of the Select page, picks the day of March 2024 and closes it.</summary>
+        private static Task PickDays(Page page, int from, int to) => Device.InvokeOnMainThreadAsync(() =>
+        {
+            var pickers = ShownPages.Descendants(page).OfType<PeldaVex.LogView.Mobile.Controls.DateTimePicker>().ToList();
+            foreach (var (picker, day) in pickers.Zip(new[] { from, to }))
+            {
+                var button = ShownPages.Descendants(picker).OfType<Button>().Single();
+                button.SendClicked();
+                ShownPages.Descendants(picker).OfType<SfPicker>().Single().SelectedItem = new ObservableCollection<string> { "2024", "03", $"{day:00}" };
+                button.SendClicked();
+            }
+        });
+
+        /// <summary>Taps the Select page's read button; waits until the spinner stops.</summary>
+        private static async Task Read(StandardTabbed page)
+        {
+            await Device.InvokeOnMainThreadAsync(() => ((IButtonController)ShownPages.Descendants(page).OfType<Forms9Patch.StateButton>().Single()).SendClicked());
+            await ShownPages.Until(() => !((StandardLoggerViewModel)page.BindingContext).IsReading, () => "The read did not end.");
+        }
+
+        private static T Single<T>(Page page) where T : Element => ShownPages.Descendants(page).OfType<T>().Single();
+
+        /// <summary>The grid's rows, each cell under its column's heading.</summary>
+        private static Task<List<Dictionary<string, object>>> Rows(Page page) => Device.InvokeOnMainThreadAsync(() =>
+        {
+            var grid = Single<SfDataGrid>(page);
+            return grid.View.Records.Cast<IDictionary<string, object>>().Select(row => grid.Columns.ToDictionary(c => c.HeaderText, c => row[c.MappingName])).ToList();
+        });
+
+        /// <summary>Turns on the switch of the register in the Y axis 1 page's list.</summary>
+        private static Task ShowOnY1(Page yAxis1, string register) => Device.InvokeOnMainThreadAsync(() =>
+        {
+            var item = ItemViews.Of(Single<CollectionView>(yAxis1)).Single(v => ((RegisterGraph)v.BindingContext).Id.StartsWith(register));
+            ShownPages.Descendants(item).OfType<Switch>().Single().IsToggled = true;
+        });
+
+        [Fact]
+        public async Task DailyLoggerReadFillsTableAndChartAndIsSavedToTheActivityLog()
+        {
+            var (app, main, tasks) = await MeterScreen();
+            Assert.Contains((Res.ProtectedLogger, Res.SelectGarlenorFile), _alerts.All);
+            Assert.Empty(Dialogs.Answers);
+            var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+
+            await Read(logger);
+            Assert.Contains((Res.SelectRegisters, Res.SelectOneOrMoreRegisters), _alerts.All);
+
+            await PickDays(logger, 1, 5);
+            await Device.InvokeOnMainThreadAsync(() => Single<CheckBox>(logger).IsChecked = true);
+            await Read(logger);
+
+            var volume = Translation("r000068");
+            var rows = await Rows(logger);
+            Assert.Equal(Enumerable.Range(1, 5).Reverse().Select(day => (object)new DateTime(2024, 3, day)), rows.Select(r => r[Res.Date]));
+            var heading = rows[0].Keys.Single(k => k != Res.Date);
+            Assert.True(heading.StartsWith(volume) && heading.EndsWith("[m3]"), heading);
+            Assert.Equal(new object[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, rows.Select(r => r[heading]));
+
+            var chart = Single<SfChart>(logger);
+            Assert.Empty(chart.Series);
+            await ShowOnY1(logger.Children[1], volume);
+            var series = Assert.IsType<FastLineSeries>(Assert.Single(chart.Series));
+            Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, series.ItemsSource.Cast<DataPoint>().Select(p => p.Value));
+
+            await DetailPages.Back(app);
+            await DetailPages.Back(app);
+            var device = await DetailPages.OnTop<DeviceView>(main);
+            Assert.Contains("66012345", await ShownPages.Texts(device));
+            var log = new ActivityLog(null);
+            log.SetupLog(new PeldaVex.Common.LogView());
+            log.ChangePath(SignedIn.UserId);
+            var session = log.GetActivities().Where(a => a.SerialNumber == "66012345").OrderBy(a => a.ActivityDate).Last();
+            var saved = Assert.Single(log.LoadLogEntries(session));
+            Assert.Equal((ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog), "StandardLogger", 5),
+                (saved.Name, saved.Type, saved.Data.Tables["Register"].Rows.Count));
+        }
+
+        /// <summary>The Y axis 1 switch turns the series to bars; leaving the logger and reading again keeps the register and the bars.</summary>
+        [Fact]
+        public async Task AxisChoiceSwitchesBetweenLineAndBarAndIsKeptForTheNextRead()
+        {
+            var (app, main, tasks) = await MeterScreen();
+            var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+            await PickDays(logger, 9, 11);
+            await Device.InvokeOnMainThreadAsync(() => Single<CheckBox>(logger).IsChecked = true);
+            await Read(logger);
+            var volume = Translation("r000068");
+            await ShowOnY1(logger.Children[1], volume);
+
+            await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(logger.Children[1]).OfType<Switch>().First().IsToggled = true);
+            Assert.IsType<ColumnSeries>(Assert.Single(Single<SfChart>(logger).Series));
+
+            await DetailPages.Back(app);
+            logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+            await Read(logger);
+            Assert.Empty(Single<SfChart>(logger).Series);
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                var kept = ItemViews.Of(Single<CollectionView>(logger.Children[1])).Select(v => ShownPages.Descendants(v).OfType<Switch>().Single()).ToList();
+                Assert.True(Assert.Single(kept).IsToggled);
+            });
+            var series = Assert.IsType<ColumnSeries>(Assert.Single(Single<SfChart>(logger).Series));
+            Assert.Equal(3, series.ItemsSource.Cast<DataPoint>().Count());
+        }
+
+        /// <summary>A wrong key-file password: the unlock fails, which the code reports as a lost connection, and no logger can be read.</summary>
+        [Fact]
+        public async Task WrongKeyFilePasswordSaysConnectionLostAndLeavesTheLoggersUnreadable()
+        {
+            var (_, main, tasks) = await MeterScreen("Wrong");
+
+            Assert.Equal((Res.Error, Res.LostTheConnectionToTheMeter), _alerts.All.Last());
+            var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+            Assert.False(await Device.InvokeOnMainThreadAsync(() => Single<Forms9Patch.StateButton>(logger).IsEnabled));
+        }
+
+        [Fact]
+        public async Task IntervalLoggerSwitchedOnReadsTheChosenRegisterOnItsScreen()
+        {
+            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.IntervalLogger });
+            var (_, main, tasks) = await MeterScreen();
+            var logger = await Open<IntervalTabbed>(main, tasks, EnumLoggerName.IntervalLogger);
+
+            await Device.InvokeOnMainThreadAsync(() =>
+            {
+                var entries = ShownPages.Descendants(logger).OfType<Entry>().ToList();
+                entries[0].Text = "1";
+                entries[1].Text = "1";
+                var volume = ItemViews.Of(Single<CollectionView>(logger.Children[0])).Single(v => ((RegisterSelection)v.BindingContext).Register.RegisterId == 68);
+                ShownPages.Descendants(volume).OfType<CheckBox>().Single().IsChecked = true;
+                ShownPages.Descendants(logger).OfType<Button>().Single(b => b.Text == Res.Start).SendClicked();
+            });
+
+            await ShownPages.Until(() => Single<SfDataGrid>(logger).View.Records.Count == 1
+                && ShownPages.Descendants(logger).OfType<Button>().Any(b => b.Text == Res.Start), () => "No reading was taken.");
+            var row = Assert.Single(await Rows(logger));
+            Assert.Equal(109.75m, row.Single(c => c.Key.StartsWith(Translation("r000068"))).Value);
+        }
+
+        [Fact]
+        public async Task HistogramSwitchedOnReadsItsBinsOnItsScreen()
+        {
+            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.Histogram });
+            var (_, main, tasks) = await MeterScreen();
+            var histogram = await Open<ContentPage>(main, tasks, EnumLoggerName.Histogram);
+            Assert.IsType<HistogramLoggerView>(histogram.Content);
+
+            await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(histogram).OfType<Button>().Single(b => b.Text == Res.Read).SendClicked());
+
+            await ShownPages.Until(() => Single<SfDataGrid>(histogram).View.Records.Count == 12, () => "The bins were not shown.");
+            var rows = await Rows(histogram);
+            Assert.Equal(new object[] { 0m, 0.01m, 0.5m }, new[] { rows[0][Res.Minimum], rows[0][Res.Maximum], rows[0][Res.Volume] });
+            Assert.Equal(new object[] { 4m, 10m, 0.5m }, new[] { rows[11][Res.Minimum], rows[11][Res.Maximum], rows[11][Res.Volume] });
+        }
+
+        private static string Translation(string register) => Res.ResourceManager.GetString(register);
+    }
+}
