@@ -282,7 +282,10 @@ namespace PeldaVex
 		protected void DisplayRootView<T>(T viewType)
 			where T : MasterDetailPage
 		{
-			this.PrepareViewFirst();
+			// One root navigation page for the app's life: the main view model, a singleton, keeps
+			// the navigation service of the first one.
+			if (RootNavigationPage == null)
+				this.PrepareViewFirst();
 
 			// The detail is always the root navigation page, so navigation stays inside the
 			// master-detail page.

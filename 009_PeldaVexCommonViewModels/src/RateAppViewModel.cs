@@ -66,7 +66,7 @@ namespace PeldaVex.Common.ViewModels
         public string Comment
         {
             get => comment;
-            set { comment = value; NotifyOfPropertyChange(() => Comment); }
+            set { comment = value; NotifyOfPropertyChange(() => Comment); AllowSubmit(); }
         }
 
         public string Email

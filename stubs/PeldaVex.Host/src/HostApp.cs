@@ -94,6 +94,7 @@ namespace PeldaVex.Host
                 typeof(SimulatedMeterPort).Assembly,
                 typeof(PeldaVex.Mobile.Templates.DefaultTheme).Assembly,
                 typeof(PeldaVex.LogView.Mobile.TasksView).Assembly,
+                typeof(PeldaVex.ConfigView.Mobile.ConfigurationView).Assembly,
             };
         }
 

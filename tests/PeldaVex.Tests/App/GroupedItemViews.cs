@@ -7,7 +7,7 @@ namespace PeldaVex.Tests.AppStart
 {
     /// <summary>
     /// The views a grouped CollectionView shows: for each group the header made from the group
-    /// header template, then the views of its items, each made as ItemViews makes them. Call on
+    /// header template, then the views of its items, each bound to its item, then made a child of the CollectionView. Call on
     /// the UI thread, again after the items change.
     /// </summary>
     internal static class GroupedItemViews
@@ -20,8 +20,8 @@ namespace PeldaVex.Tests.AppStart
         private static View Made(ItemsView list, DataTemplate template, object item)
         {
             var view = (View)(template is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : template).CreateContent();
-            view.Parent = list;
             view.BindingContext = item;
+            view.Parent = list;
             return view;
         }
     }

@@ -140,7 +140,13 @@ namespace PeldaVex.Tests.Jobs
             Stored(Serial, Late);
             Stored(Serial, new DateTime(2024, 3, 15, 11, 0, 0), configuration: true);
             Stored("99999999", Late, user: OtherUser);
+            Console.Error.WriteLine("DBG stored");
             var (_, _, device) = await SignIn();
+            Console.Error.WriteLine("DBG signed in");
+            await ShownPages.Until(() => Entries(List(device, 0)).Count() == 4, () => $"tab does not list entries");
+            Console.Error.WriteLine("DBG listed");
+            var gv = await Device.InvokeOnMainThreadAsync(() => GroupedItemViews.Of(List(device, 0)));
+            Console.Error.WriteLine("DBG realized");
 
             var logView = await Listed(device, 0, 4);
             Assert.Equal(new[] { "15/03/2024", "14/03/2024" }, logView.Select(g => g.Heading.Last()));

@@ -157,11 +157,9 @@ namespace PeldaVex.Tests.Jobs
 
             await DetailPages.Connect(main, 0);
 
-            // The eye waits for the meter's answer 4 s and tries once more.
-            var sw = System.Diagnostics.Stopwatch.StartNew();
-            for (int i = 0; i < 200 && alerts.All.Length == 0; i++)
+            // Connect waits 4 s for the meter's answer and asks once more.
+            for (int i = 0; i < 150 && alerts.All.Length == 0; i++)
                 await Task.Delay(100);
-            Console.Error.WriteLine("ELAPSED " + sw.ElapsedMilliseconds);
             Assert.Equal(new[] { (Res.ConnectionFailed, Res.PleaseVerifyThatYouOpticalEyeIsWorking) }, alerts.All);
         }
 

@@ -1,20 +1,15 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using Caliburn.Micro;
 using PeldaVex.Common.ViewModels.View;
-using PeldaVex.Host;
-using PeldaVex.Mobile.Login;
-using PeldaVex.Mobile.Login.Models;
+using PeldaVex.Tests.AppStart;
 using PeldaVex.Views;
 using Rg.Plugins.Popup.Services;
 using SmtpRelay;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using XFPINView;
 using Xunit;
 using static PeldaVex.Tests.AppStart.ShownPages;
 using Res = Metertool.Localization.Resources;
@@ -28,17 +23,15 @@ namespace PeldaVex.Tests.Jobs
     [Collection("Forms")]
     public class InfoJobsTests : IDisposable
     {
-        private static readonly string[] Keys =
-        {
-            "GeneralLicensingConditionsAccepted", "storedHash", "userId", "userName", "LoginTime", "LogInAttemptCounter",
-            "ConfigConnectCounter", "LogViewConnectCounter", "CountSinceLastShow", "ShowRatingViewAgain", "ShownBefore", "ShowOnStartUp", "ShownDate"
-        };
+        private static readonly string[] RatingKeys =
+            { "ConfigConnectCounter", "LogViewConnectCounter", "CountSinceLastShow", "ShowRatingViewAgain", "ShownBefore", "ShowOnStartUp", "ShownDate" };
 
         public InfoJobsTests() => Dispose();
 
         public void Dispose()
         {
-            foreach (var key in Keys)
+            SignedIn.Forget();
+            foreach (var key in RatingKeys)
                 Preferences.Remove(key);
             while (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync(false);
@@ -48,18 +41,18 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task AboutShowsTheVersionAndOpensTheLicencesShippedWithTheApp()
         {
-            var main = await SignedIn();
-            var about = await Open<AboutView>(main, Res.About);
+            var (_, main) = await SignedIn.Start();
+            await DrawerMenu.Choose(main, Res.About);
+            var about = await DetailPages.OnTop<AboutView>(main);
 
             var texts = await Texts(about);
             Assert.Contains(texts, text => text.StartsWith(Res.AboutText1) && text.EndsWith(Res.AboutText3));
             Assert.Subset(texts.ToHashSet(), new[] { Res.Copyright, Res.AppVersion + ": " + VersionTracking.CurrentVersion }.ToHashSet());
             await Tap(about, Res.OpenSourceLicences);
-            await Until(() => ((NavigationPage)main.Detail).CurrentPage is OpenSourceLicencesView);
-            var licences = ((NavigationPage)main.Detail).CurrentPage;
+            var licences = await DetailPages.OnTop<OpenSourceLicencesView>(main);
             Assert.Equal(Res.OpenSourceLicences, licences.Title);
 
-            var source = (HtmlWebViewSource)((WebView)((ContentPage)licences).Content).Source;
+            var source = (HtmlWebViewSource)((WebView)licences.Content).Source;
             Assert.Null(source.BaseUrl);
             var links = Regex.Matches(source.Html, "href=\"([^\"]+)\"").Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(new[] { "default.css", "license.html" }, links);
@@ -75,9 +68,10 @@ namespace PeldaVex.Tests.Jobs
         [InlineData("Feedback")]
         public async Task HelpDeskAndFeedbackHandAMailWithTheAppVersion(string entry)
         {
-            var main = await SignedIn();
+            var (_, main) = await SignedIn.Start();
             var helpDesk = entry == "HelpDesk";
-            Page page = helpDesk ? await Open<ContactHelpView>(main, Res.HelpDesk) : await Open<FeedbackView>(main, Res.Feedback);
+            await DrawerMenu.Choose(main, helpDesk ? Res.HelpDesk : Res.Feedback);
+            Page page = helpDesk ? await DetailPages.OnTop<ContactHelpView>(main) : await DetailPages.OnTop<FeedbackView>(main);
             var before = Email.LastMessage;
 
             await Tap(page, helpDesk ? Res.Contact : Res.GiveFeedback);
@@ -96,7 +90,7 @@ namespace PeldaVex.Tests.Jobs
         {
             global::PeldaVex.Common.Preferences.ConfigConnectCounter = 20;
             global::PeldaVex.Common.Preferences.LogViewConnectCounter = 5;
-            await SignedIn();
+            await SignedIn.Start();
             Assert.Empty(PopupNavigation.Instance.PopupStack);
 
             using (var relay = SmtpRelayServer.Start())
@@ -105,7 +99,7 @@ namespace PeldaVex.Tests.Jobs
                 Environment.SetEnvironmentVariable("PELDAVEX_SMTP_PORT", relay.Port.ToString());
                 try
                 {
-                    await SignedIn();
+                    await SignedIn.Start();
                     var popup = (RateAppView)Assert.Single(PopupNavigation.Instance.PopupStack);
                     var send = await Button(popup, Res.Rate_Ok_Button_Text);
                     Assert.False(send.IsEnabled);
@@ -140,7 +134,7 @@ namespace PeldaVex.Tests.Jobs
         {
             Preferences.Set("ShownBefore", true);
             Preferences.Set("ShowOnStartUp", true);
-            await SignedIn();
+            await SignedIn.Start();
             var popup = (RateAppView)Assert.Single(PopupNavigation.Instance.PopupStack);
             var send = await Button(popup, Res.Rate_Ok_Button_Text);
 
@@ -152,7 +146,7 @@ namespace PeldaVex.Tests.Jobs
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             global::PeldaVex.Common.Preferences.ConfigConnectCounter = 25;
             Preferences.Set("ShowOnStartUp", true);
-            await SignedIn();
+            await SignedIn.Start();
             Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
 
@@ -166,31 +160,6 @@ namespace PeldaVex.Tests.Jobs
                     folder = folder.Parent;
                 return Path.Combine(folder.FullName, "003_PeldaVexDroid", "Assets");
             }
-        }
-
-        /// <summary>Starts the app with a stored user and enters the PIN; the main view is then built.</summary>
-        private static async Task<MainView> SignedIn()
-        {
-            global::PeldaVex.LogView.Common.Preferences.GeneralLicensingConditionsAccepted = true;
-            Preferences.Set("userId", "user-7");
-            Preferences.Set("userName", "Test User");
-            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash("user-7", "1234")));
-            var app = HostApp.Start();
-            var pin = await Shown<PincodePage>(app);
-            await Device.InvokeOnMainThreadAsync(() => pin.FindByName<PINView>("pintest").PINValue = "1234");
-            return await Shown<MainView>(app);
-        }
-
-        /// <summary>Chooses the drawer's menu entry and waits for its page.</summary>
-        private static async Task<T> Open<T>(MainView main, string entry) where T : Page
-        {
-            await Device.InvokeOnMainThreadAsync(() =>
-            {
-                var menu = Descendants(main.Master).OfType<CollectionView>().Single();
-                menu.SelectedItem = ((IEnumerable)menu.ItemsSource).Cast<IHaveDisplayName>().Single(item => item.DisplayName == entry);
-            });
-            await Until(() => ((NavigationPage)main.Detail).CurrentPage is T);
-            return (T)((NavigationPage)main.Detail).CurrentPage;
         }
 
         private static Task<Button> Button(Element element, string text) =>

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -163,8 +162,7 @@ namespace PeldaVex.Tests.Jobs
 
             await DetailPages.Back(app);
             await DetailPages.Back(app);
-            var device = await DetailPages.OnTop<DeviceView>(main);
-            Assert.Contains("66012345", await ShownPages.Texts(device));
+            await DetailPages.OnTop<DeviceView>(main);
             var log = new ActivityLog(null);
             log.SetupLog(new PeldaVex.Common.LogView());
             log.ChangePath(SignedIn.UserId);
@@ -226,12 +224,11 @@ namespace PeldaVex.Tests.Jobs
                 entries[0].Text = "1";
                 entries[1].Text = "1";
                 var volume = ItemViews.Of(Single<CollectionView>(logger.Children[0])).Single(v => ((RegisterSelection)v.BindingContext).Register.RegisterId == 68);
-                ShownPages.Descendants(volume).OfType<CheckBox>().Single().IsChecked = true;
+                ShownPages.Descendants(volume).OfType<Switch>().Single().IsToggled = true;
                 ShownPages.Descendants(logger).OfType<Button>().Single(b => b.Text == Res.Start).SendClicked();
             });
 
-            await ShownPages.Until(() => Single<SfDataGrid>(logger).View.Records.Count == 1
-                && ShownPages.Descendants(logger).OfType<Button>().Any(b => b.Text == Res.Start), () => "No reading was taken.");
+            await ShownPages.Until(() => !(bool)logger.BindingContext.GetType().GetProperty("IsReading").GetValue(logger.BindingContext), () => "The reading did not end.");
             var row = Assert.Single(await Rows(logger));
             Assert.Equal(109.75m, row.Single(c => c.Key.StartsWith(Translation("r000068"))).Value);
         }

@@ -26,7 +26,7 @@ namespace PeldaVex.Tests.Jobs
     [Collection("Forms")]
     public class LoginJobsTests : IDisposable
     {
-        private const string UserId = "user-7";
+        private const string UserId = SignedIn.UserId;
         private static readonly string[] StartKeys =
             { "GeneralLicensingConditionsAccepted", "storedHash", "userId", "userName", "userEmail", "tenantName", "LoginTime", "LogInAttemptCounter" };
         private static readonly string[] SignIn =
@@ -173,9 +173,7 @@ namespace PeldaVex.Tests.Jobs
                 await EnterPin(pinPage, "0000");
             SignInAs(UserId, "Test User");
             await Tap(await Shown<LoginPage>(app), Res.Login);
-            var setup = await Shown<PincodeSetupPage>(app);
-            await EnterPins(setup, "5678", "5678");
-            await Tap(setup, Res.Next);
+            await SetUpPin(app, "5678");
             await Shown<MainView>(app);
 
             app = HostApp.Start();
@@ -208,19 +206,22 @@ namespace PeldaVex.Tests.Jobs
             Assert.False(Licence.GeneralLicensingConditionsAccepted);
         }
 
+        /// <summary>Logout, then a new sign-in in the same run: the main view shows its tabs and the new user.</summary>
         [Fact]
-        public async Task LogoutFromTheMenuShowsTheSignIn()
+        public async Task LogoutFromTheMenuShowsTheSignInAndANewSignInTheMainView()
         {
-            StoreUser("1234");
-            var app = HostApp.Start();
-            await EnterPin(await Shown<PincodePage>(app), "1234");
-            var main = await Shown<MainView>(app);
+            var (app, main) = await SignedIn.Start();
 
             await Tap(main.Master, Res.Logout);
 
             await Shown<LoginPage>(app);
             Assert.False(Preferences.ContainsKey("storedHash"));
             Assert.False(Preferences.ContainsKey("userId"));
+            SignInAs("user-8", "Ada Lovelace");
+            await Tap(await Shown<LoginPage>(app), Res.Login);
+            await SetUpPin(app, "5678");
+            main = await Shown<MainView>(app);
+            await Until(() => Pages.VisibleTexts(main.Master).Contains("Ada Lovelace") && Pages.VisibleTexts(main.Detail).Contains(Res.Configuration));
         }
 
         private static void SignInAs(string userId, string name)
@@ -238,6 +239,13 @@ namespace PeldaVex.Tests.Jobs
             Preferences.Set("userId", UserId);
             Preferences.Set("userName", "Test User");
             Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, pin)));
+        }
+
+        private static async Task SetUpPin(Application app, string pin)
+        {
+            var setup = await Shown<PincodeSetupPage>(app);
+            await EnterPins(setup, pin, pin);
+            await Tap(setup, Res.Next);
         }
 
         private static Task EnterPin(PincodePage page, string pin) =>
