@@ -245,9 +245,9 @@ namespace PeldaVex.Common.ViewModels
 			}
 
 			// The header row is appended before the data rows so that row 3 precedes rows 4 and
-			// later in the sheet.
+			// later in the sheet; the placeholder rows[0] would repeat row 3 and stays out.
 			sheetData.Append(r1);
-			foreach (var rw in rows)
+			foreach (var rw in rows.Skip(1))
 			{
 				sheetData.Append(rw);
 			}

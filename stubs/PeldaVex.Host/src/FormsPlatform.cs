@@ -34,6 +34,8 @@ namespace PeldaVex.Host
                 Device.Info = new PhoneInfo();
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+                // The phone's runtime has the code pages (1252 for zip entry names); .NET has them as a provider.
+                Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             }
         }
 

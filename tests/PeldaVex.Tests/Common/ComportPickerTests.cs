@@ -14,6 +14,7 @@ namespace PeldaVex.Tests.CommonLayer
     /// The port picked among the serial implementations, then serial number, software revision
     /// and checksum read through MeterCommunication from the simulated flowIQ 2200.
     /// </summary>
+    [Collection("Forms")]
     public class ComportPickerTests
     {
         private static ComportPicker Picker(params INativeSerial[] ports) => new ComportPicker(new List<INativeSerial>(ports), null, null);

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace PeldaVex.Tests.CommonLayer
 {
+    [Collection("Forms")]
     public class PreferencesTests
     {
         /// <summary>

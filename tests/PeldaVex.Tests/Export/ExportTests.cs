@@ -22,6 +22,7 @@ namespace PeldaVex.Tests.Export
     /// ShareFileViewModel (FileShareManager, ExcelHelper's cells, DotNetZip). The export writes to
     /// the local application data folder, so these run one at a time.
     /// </summary>
+    [Collection("Forms")]
     public class ExportTests : IDisposable
     {
         private const string Serial = "66112233";

@@ -10,6 +10,7 @@ using Xunit;
 namespace PeldaVex.Tests.Export
 {
     /// <summary>J21: Submit on the rate-app popup mails the ratings through the relay the settings name.</summary>
+    [Collection("Forms")]
     public class RateAppMailTests
     {
         [Fact]

@@ -36,7 +36,7 @@ namespace PeldaVex.Tests.Jobs
     public class ActivityLogJobsTests : IDisposable
     {
         private const string Serial = "71234567";
-        private const string OtherUser = "user-8";
+        private const string OtherUser = "user-other";
         private static readonly string AppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         private static readonly DateTime Early = new DateTime(2024, 3, 15, 2, 5, 9);
         private static readonly DateTime Late = new DateTime(2024, 3, 15, 14, 5, 9);
@@ -54,23 +54,23 @@ namespace PeldaVex.Tests.Jobs
 
         private static void Clean()
         {
-            foreach (var folder in new[] { SignedIn.UserId, OtherUser, "Share" }.Select(f => Path.Combine(AppData, f)).Where(Directory.Exists))
+            foreach (var folder in new[] { SignedIn.UserId, OtherUser }.Select(f => Path.Combine(AppData, f)).Where(Directory.Exists))
                 Directory.Delete(folder, true);
             foreach (var file in Directory.GetFiles(AppData, Serial + "*.*"))
                 File.Delete(file);
         }
 
         /// <summary>One session as a read stores it, with the clock at the given time.</summary>
-        private static Activity Stored(string serial, DateTime at, decimal energy = 1234.5m, string user = SignedIn.UserId, bool configuration = false)
+        private static Activity Stored(string serial, DateTime at, decimal energy = 1234.5m, string user = SignedIn.UserId, string configuration = null)
         {
             var log = new ActivityLog(new FailingEvents());
-            log.SetupLog(configuration ? new PeldaVex.Common.ConfigView() : (IActivityLogSettings)new PeldaVex.Common.LogView());
+            log.SetupLog(configuration != null ? new PeldaVex.Common.ConfigView() : (IActivityLogSettings)new PeldaVex.Common.LogView());
             log.ChangePath(user);
-            log.StartLog("MULTICAL® 603", "mc603.png", serial, 0x1A01, "02.05", "CRC: 43981");
+            log.StartLog("MULTICAL® 603", "PeldaVex.Icons.Meters.MC603.png", serial, 6913, "02.05", "CRC: 43981");
             log.ReturnCurrentActivity().ActivityDate = at;
-            if (configuration)
+            if (configuration != null)
             {
-                log.SaveActivity("Configuration", "Read", at, "{\"1004\":\"8760\"}");
+                log.SaveActivity("Configuration", "Read", at, configuration);
                 log.EndConfigurationLog();
             }
             else
@@ -138,15 +138,9 @@ namespace PeldaVex.Tests.Jobs
             Stored(Serial, Early);
             Stored("68000001", new DateTime(2024, 3, 15, 9, 30, 0));
             Stored(Serial, Late);
-            Stored(Serial, new DateTime(2024, 3, 15, 11, 0, 0), configuration: true);
+            Stored(Serial, new DateTime(2024, 3, 15, 11, 0, 0), configuration: "{\"4112\":\"5551234\"}");
             Stored("99999999", Late, user: OtherUser);
-            Console.Error.WriteLine("DBG stored");
             var (_, _, device) = await SignIn();
-            Console.Error.WriteLine("DBG signed in");
-            await ShownPages.Until(() => Entries(List(device, 0)).Count() == 4, () => $"tab does not list entries");
-            Console.Error.WriteLine("DBG listed");
-            var gv = await Device.InvokeOnMainThreadAsync(() => GroupedItemViews.Of(List(device, 0)));
-            Console.Error.WriteLine("DBG realized");
 
             var logView = await Listed(device, 0, 4);
             Assert.Equal(new[] { "15/03/2024", "14/03/2024" }, logView.Select(g => g.Heading.Last()));
@@ -201,7 +195,7 @@ namespace PeldaVex.Tests.Jobs
 
             Dialogs.Answers.Enqueue(Res.Yes);
             await Swipe(await EntryView(device, 0, Early), right: true);
-            Assert.Equal(Late, Entries(List(device, 0)).Single().LogDate);
+            Assert.Equal(Late, await Device.InvokeOnMainThreadAsync(() => Entries(List(device, 0)).Single().LogDate));
             var left = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
             Assert.Equal(2, left.Length);
             Assert.Subset(new HashSet<string>(left), new HashSet<string>(late.ReadoutPaths));
@@ -229,12 +223,29 @@ namespace PeldaVex.Tests.Jobs
                 var logger = await DetailPages.OnTop<PeldaVex.LogView.Mobile.StandardLogger.Tabbed>(main);
                 var row = (IDictionary<string, object>)Assert.Single(ShownPages.Descendants(logger).OfType<SfDataGrid>().Single().View.Records);
                 Assert.Equal((energy, 56.78m), (row["r000060"], row["r000068"]));
-                Assert.False(ShownPages.Descendants(logger).OfType<Button>().Single(b => b.Text == Res.Read).IsEnabled);
+                Assert.False(ShownPages.Descendants(logger).OfType<Forms9Patch.StateButton>().Single(b => b.Content is Label l && l.Text == Res.Read).IsEnabled);
 
                 await DetailPages.Back(app);
                 await DetailPages.Back(app);
                 await DetailPages.OnTop<DeviceView>(main);
             }
+        }
+
+        [Fact]
+        public async Task TappingAConfigurationEntryReopensItsSavedValuesDisabled()
+        {
+            Stored(Serial, Early, configuration: "{\"4112\":\"5551234\",\"182\":\"217\"}");
+            var (_, main, device) = await SignIn();
+            foreach (var port in new[] { HostApp.Container.Resolve<INativeSerial>(), HostApp.Container.Resolve<INativeSerial>("Usb") })
+                ((SimulatedMeterPort)port).Attached = false;
+            await Device.InvokeOnMainThreadAsync(() => device.CurrentPage = device.Children[1]);
+            await Listed(device, 1, 1);
+
+            await Device.InvokeOnMainThreadAsync(() => List(device, 1).SelectedItem = Entries(List(device, 1)).Single());
+            var page = await DetailPages.OnTop<PeldaVex.ConfigView.Mobile.ConfigurationView>(main);
+            var texts = await ShownPages.Texts(page);
+            Assert.Subset(new HashSet<string>(texts), new HashSet<string> { "MULTICAL® 603", Serial, "5551234", "217" });
+            Assert.False(page.FindByName<StackLayout>("Tabs").IsEnabled);
         }
 
         /// <summary>Swipes Share on the stored readout: the share page.</summary>

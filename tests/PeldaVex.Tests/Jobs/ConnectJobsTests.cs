@@ -66,6 +66,9 @@ namespace PeldaVex.Tests.Jobs
             var (_, main) = await SignedIn.Start();
             var page = await OpenCommunication(main);
 
+            Assert.False(ComportPicker.AutoFindPort);
+            Assert.False(Preferences.Get("Comport_AutomaticSelection", true));
+
             await Scan(page);
             await ShownPages.Until(() => Devices(page).Count == 2);
             Assert.Equal(new[] { Eye, "Test eye 2" }, await Device.InvokeOnMainThreadAsync(() => Devices(page)));
@@ -129,8 +132,7 @@ namespace PeldaVex.Tests.Jobs
 
             await DetailPages.Connect(main, 1);
 
-            var configuration = await DetailPages.OnTop<ContentPage>(main);
-            Assert.Equal("PeldaVex.ConfigView.Mobile.ConfigurationView", configuration.GetType().FullName);
+            var configuration = await DetailPages.OnTop<PeldaVex.ConfigView.Mobile.ConfigurationView>(main);
             await ShownPages.Until(() => Pages.VisibleTexts(configuration).Contains("66012345"), () => "No serial number shown.");
             Assert.Subset(new HashSet<string>(await ShownPages.Texts(configuration)),
                 new HashSet<string> { "flowIQ® 2200 (KWM2200)", $"{Res.SoftwareAbbreviation}: 01020304 (C4)", $"{Res.CRC}: 43981" });
