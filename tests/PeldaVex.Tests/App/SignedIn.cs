@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Keystone.Ports;
 using PeldaVex.Host;
 using PeldaVex.Mobile.Login;
 using PeldaVex.Mobile.Login.Models;
@@ -38,6 +39,18 @@ namespace PeldaVex.Tests.AppStart
         {
             foreach (var key in Keys)
                 Preferences.Remove(key);
+            ForgetPort();
+            while (Dialogs.Answers.TryDequeue(out _))
+            {
+            }
+        }
+
+        /// <summary>As a new process: no port chosen and none kept in the picker.</summary>
+        public static void ForgetPort()
+        {
+            PeldaVex.Common.ComportPicker.CurrentPort = null;
+            PeldaVex.Common.ComportPicker.AutoFindPort = false;
+            typeof(PeldaVex.Common.ComportPicker).GetProperty(nameof(PeldaVex.Common.ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
         }
     }
 }

@@ -34,6 +34,7 @@ namespace PeldaVex.Tests.CommonLayer
         [Fact]
         public async Task ReadsSerialSoftwareAndCrcOverThePickedPort()
         {
+            AppStart.SignedIn.ForgetPort();
             var picker = Picker(new NullNativeSerial(), Meter());
             Assert.Equal(new[] { SimulatedMeterPort.SimulatedPortName }, picker.GetAvailableComportNames());
             ComportPicker.CurrentPort = SimulatedMeterPort.SimulatedPortName;
@@ -55,6 +56,7 @@ namespace PeldaVex.Tests.CommonLayer
         [Fact]
         public async Task WithoutPortsNothingIsPickedAndNothingRead()
         {
+            AppStart.SignedIn.ForgetPort();
             var picker = Picker(new NullNativeSerial());
             ComportPicker.CurrentPort = "";
 

@@ -56,11 +56,6 @@ namespace PeldaVex.Tests.Jobs
             SignedIn.Forget();
             foreach (var key in PortKeys)
                 Preferences.Remove(key);
-            ComportPicker.CurrentPort = null;
-            typeof(ComportPicker).GetProperty(nameof(ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
-            while (Dialogs.Answers.TryDequeue(out _))
-            {
-            }
         }
 
         /// <summary>Connects from the Configuration tab; returns the screen once its first read is over.</summary>
@@ -272,7 +267,8 @@ namespace PeldaVex.Tests.Jobs
             await Type(page, Res.CustomerNo, 0, "42");
             await Tap(page, "WriteButton");
 
-            Assert.Contains((Res.Error, Res.ItIsNotPossibleToEnterTheSetupLoop), _alerts.All);
+            await ShownPages.Until(() => _alerts.All.Length > 0);
+            Assert.Equal(new[] { (Res.Error, Res.ItIsNotPossibleToEnterTheSetupLoop) }, _alerts.All);
             Assert.Equal(nameof(RegisterState.EnterSetupLoopFailed), await State(page, Res.CustomerNo));
             Assert.Equal(12345678m, Register(1010));
             Assert.False(await Device.InvokeOnMainThreadAsync(() => page.FindByName<Button>("WriteButton").IsEnabled));
@@ -289,11 +285,14 @@ namespace PeldaVex.Tests.Jobs
 
             await ShownPages.Until(() => _alerts.All.Length > 0);
             Assert.Equal(new[] { (Res.Error, Res.PleaseReconnectTheMeterBeforeReadingIt) }, _alerts.All);
-            Assert.False(await Device.InvokeOnMainThreadAsync(() => page.FindByName<Button>("WriteButton").IsEnabled));
+            await ShownPages.Until(() => !page.FindByName<Button>("WriteButton").IsEnabled, () => "Write stayed enabled.");
             Assert.Equal(new[] { "12345678" }, await Entries(page, Res.CustomerNo));
         }
 
-        /// <summary>The camera sees TOffsetQr.png beside this file, a QR code of "PT500 (TOFF: -0.12)".</summary>
+        /// <summary>
+        /// The camera sees TOffsetQr.png beside this file, a QR code of "PT500 (TOFF: -0.12)" (made
+        /// with ZXing.Net's writer; the served package writes pixels, not PNG files).
+        /// </summary>
         [Fact]
         public async Task TheQrScanTakesTheTOffsetFromTheCodeAndWriteSendsIt()
         {

@@ -52,11 +52,6 @@ namespace PeldaVex.Tests.Jobs
                 Preferences.Remove(key);
             Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, null);
             Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
-            ComportPicker.CurrentPort = null;
-            typeof(ComportPicker).GetProperty(nameof(ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
-            while (Host.Dialogs.Answers.TryDequeue(out _))
-            {
-            }
         }
 
         [Fact]

@@ -66,11 +66,6 @@ namespace PeldaVex.Tests.Jobs
             foreach (var key in ChoiceKeys)
                 Xamarin.Essentials.Preferences.Remove(key);
             ClsFeatures.SetLoggerFeatures(DefaultLoggers);
-            ComportPicker.CurrentPort = null;
-            typeof(ComportPicker).GetProperty(nameof(ComportPicker.PortImplementation)).SetValue(null, default((string, INativeSerial)));
-            while (Dialogs.Answers.TryDequeue(out _))
-            {
-            }
         }
 
         /// <summary>Connects from the LogView tab, giving the key file's password; returns the loaded meter screen.</summary>
