@@ -33,12 +33,6 @@ namespace Caliburn.Micro.Xamarin.Forms
             return PushViewModelAsync(IoC.GetInstance(typeof(T), null), null, animated);
         }
 
-        /// <summary>Navigates to this view model instance, shown by the view for the context.</summary>
-        public Task NavigateToViewModelAsync<T>(T viewModel, string context, bool animated = true)
-        {
-            return PushViewModelAsync(viewModel, context, animated);
-        }
-
         protected virtual ContentPage CreateContentPage(ContentView view, object viewModel)
         {
             var page = new ContentPage { Content = view, BindingContext = viewModel };

@@ -55,7 +55,7 @@ namespace PeldaVex.Tests.LogViewMobile
             container.RegisterInstance(new ComportPicker(new List<INativeSerial> { _port }, null, _dialogs));
             container.RegisterInstance<IDialogService>(_dialogs);
             container.RegisterInstance<ITrackEvents>(new RecordingEvents());
-            container.RegisterInstance<Interfaces.IExtendedNavigationService>(new AdapterNavigation(new NavigationPageAdapter(_navigationPage)));
+            container.RegisterInstance<Interfaces.IExtendedNavigationService>(new ExtendedNavigationPageAdapter(_navigationPage));
             container.RegisterType<ClsMain>();
             container.RegisterType<TasksViewModel>(Invoke.Constructor(Resolve.Parameter(), Resolve.Parameter(), Resolve.Parameter(), Resolve.Parameter(), Resolve.Parameter(), Resolve.Parameter()));
             return container;
@@ -137,20 +137,6 @@ namespace PeldaVex.Tests.LogViewMobile
                 Assert.Null(view.FindByName<CollectionView>("LoggerList").SelectedItem);
                 Assert.Equal(5, page.Children.Count);
             });
-        }
-
-        /// <summary>The app's navigation service (008's ExtendedNavigationPageAdapter) on Caliburn's adapter.</summary>
-        private class AdapterNavigation : Interfaces.IExtendedNavigationService
-        {
-            private readonly NavigationPageAdapter _adapter;
-
-            public AdapterNavigation(NavigationPageAdapter adapter) => _adapter = adapter;
-
-            public Task GoBackAsync(bool animated = true) => _adapter.GoBackAsync(animated);
-
-            public Task NavigateToViewModelAsync<T>(T viewModel, bool animated = true) => _adapter.NavigateToViewModelAsync(viewModel, null, animated);
-
-            public Task NavigateToViewModelAsync<T>(T viewModel, string context, bool animated = true) => _adapter.NavigateToViewModelAsync(viewModel, context, animated);
         }
     }
 }
