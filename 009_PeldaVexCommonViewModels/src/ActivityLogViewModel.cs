@@ -249,13 +249,13 @@ namespace PeldaVex.Common.ViewModels
         }
 
         /// <summary>
-        /// The string message is treated as a new log path; the list is reloaded from it without
-        /// awaiting the reload.
+        /// The string message is treated as a new log path; the list is reloaded from it on the
+        /// main thread, as the other reloads are, without awaiting the reload.
         /// </summary>
         public System.Threading.Tasks.Task HandleAsync(string message, System.Threading.CancellationToken cancellationToken)
         {
             _activityLog.ChangePath(message);
-            OnActivateAsync(cancellationToken);
+            Xamarin.Essentials.MainThread.InvokeOnMainThreadAsync(() => OnActivateAsync(cancellationToken));
             return System.Threading.Tasks.Task.FromResult(true);
         }
     }

@@ -36,7 +36,7 @@ namespace PeldaVex.ConfigView.MC21
             MeterName = "MULTICAL® 21 LinkIQ";
             MeterShortName = "MC21";
             SupportedMeterTypes = new List<ushort> { 0x2901 };
-            Icon = $"{Constants.BaseName}.Icons.Meters.Meters.MC21-cold.png";
+            Icon = $"{Constants.BaseName}.Icons.Meters.MC21-cold.png";
         }
         #endregion
 

@@ -9,6 +9,13 @@ namespace PeldaVex.Host
         /// <summary>Starts the app and runs it until the input ends (Ctrl+D).</summary>
         public static void Main(string[] args)
         {
+            // The rate-app mail goes to the relay stand-in on this machine unless a setting names another.
+            using var relay = Environment.GetEnvironmentVariable("PELDAVEX_SMTP_HOST") == null ? SmtpRelay.SmtpRelayServer.Start() : null;
+            if (relay != null)
+            {
+                Environment.SetEnvironmentVariable("PELDAVEX_SMTP_HOST", relay.Host);
+                Environment.SetEnvironmentVariable("PELDAVEX_SMTP_PORT", relay.Port.ToString());
+            }
             HostApp.Start();
             while (Console.ReadLine() != null)
             {

@@ -11,6 +11,8 @@ using PeldaVex.ConfigView;
 using PeldaVex.ConfigView.Mobile.Dependencies;
 using PeldaVex.Interfaces;
 using PeldaVex.Modules;
+using RecordingNavigation = PeldaVex.Tests.Export.RecordingNavigation;
+using PeldaVex.Tests.LogViewLayer;
 using Unity;
 using Unity.Injection;
 using Xunit;
@@ -25,8 +27,8 @@ namespace PeldaVex.Tests.ConfigViewMobile
     public partial class ConfigurationViewTests
     {
         private readonly SimulatedMeterPort _port = new SimulatedMeterPort(Path.Combine(AppContext.BaseDirectory, "meters", "MC603.json"));
-        private readonly ConfigDialogs _dialogs = new ConfigDialogs();
-        private readonly ConfigEvents _events = new ConfigEvents();
+        private readonly RecordingDialogs _dialogs = new RecordingDialogs();
+        private readonly RecordingEvents _events = new RecordingEvents();
 
         /// <summary>The registrations App makes for the Configuration tab.</summary>
         private IUnityContainer Container(ComportPicker picker)
@@ -52,7 +54,7 @@ namespace PeldaVex.Tests.ConfigViewMobile
             await connect.Connect(activityLog);
 
             Assert.Empty(_dialogs.Messages);
-            return Assert.IsType<ConfigurationViewModel>(navigation.ViewModel);
+            return Assert.IsType<ConfigurationViewModel>(navigation.Pages.Last());
         }
 
         [Fact]

@@ -131,6 +131,14 @@ namespace PeldaVex.Tests.Jobs
             await ShownPages.Until(() => Pages.VisibleTexts(configuration).Contains("66012345"), () => "No serial number shown.");
             Assert.Subset(new HashSet<string>(await ShownPages.Texts(configuration)),
                 new HashSet<string> { "flowIQ® 2200 (KWM2200)", $"{Res.SoftwareAbbreviation}: 01020304 (C4)", $"{Res.CRC}: 43981" });
+            // Every tab of the meter is read: each tab's state label (the second of its head) says ReadOk.
+            var model = (PeldaVex.ConfigView.ConfigurationViewModel)configuration.BindingContext;
+            await ShownPages.Until(() => model.CanReadData && !model.IsReading, () => "The first read did not end.");
+            var states = await Device.InvokeOnMainThreadAsync(() => configuration.FindByName<StackLayout>("Tabs").Children.Cast<StackLayout>()
+                .Select(t => ((Label)((StackLayout)t.Children[0]).Children[1]).Text).ToList());
+            Assert.Equal(model.Items.Select(_ => nameof(PeldaVex.ConfigView.RegisterState.ReadOk)), states);
+            Assert.Equal(8, states.Count);
+            Assert.Empty(alerts.All);
         }
 
         [Fact]
