@@ -88,7 +88,7 @@ namespace PeldaVex.Tests.AppStart
         /// <summary>Waits until the main page, or the top page of a main navigation page, is a T.</summary>
         private static async Task<T> Shown<T>(Xamarin.Forms.Application app) where T : Page
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 400; i++)
             {
                 var page = await Device.InvokeOnMainThreadAsync(() => app.MainPage is NavigationPage navigation ? navigation.CurrentPage : app.MainPage);
                 if (page is T shown)

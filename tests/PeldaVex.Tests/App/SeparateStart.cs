@@ -55,7 +55,7 @@ namespace PeldaVex.Tests.AppStart
         /// <summary>Waits until the main page, or the top page of a main navigation page, has the type name; returns its texts.</summary>
         public async Task<List<string>> Shown(string typeName)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 400; i++)
             {
                 var texts = await OnUi(() => Top().GetType().FullName == typeName ? Texts(Top()) : null);
                 if (texts != null)

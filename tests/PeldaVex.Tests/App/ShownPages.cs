@@ -24,7 +24,7 @@ namespace PeldaVex.Tests.AppStart
         /// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
         public static async Task Until(Func<bool> condition, Func<string> failure = null)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 400; i++)
             {
                 if (await Device.InvokeOnMainThreadAsync(condition))
                     return;

@@ -128,9 +128,8 @@ namespace PeldaVex.Tests.Jobs
             await DetailPages.Connect(main, 1);
 
             var configuration = await DetailPages.OnTop<PeldaVex.ConfigView.Mobile.ConfigurationView>(main);
-            await ShownPages.Until(() => Pages.VisibleTexts(configuration).Contains("66012345"), () => "No serial number shown.");
-            Assert.Subset(new HashSet<string>(await ShownPages.Texts(configuration)),
-                new HashSet<string> { "flowIQ® 2200 (KWM2200)", $"{Res.SoftwareAbbreviation}: 01020304 (C4)", $"{Res.CRC}: 43981" });
+            var shown = new HashSet<string> { "flowIQ® 2200 (KWM2200)", "66012345", $"{Res.SoftwareAbbreviation}: 01020304 (C4)", $"{Res.CRC}: 43981" };
+            await ShownPages.Until(() => shown.IsSubsetOf(Pages.VisibleTexts(configuration)), () => "The meter card is not shown.");
             // Every tab of the meter is read: each tab's state label (the second of its head) says ReadOk.
             var model = (PeldaVex.ConfigView.ConfigurationViewModel)configuration.BindingContext;
             await ShownPages.Until(() => model.CanReadData && !model.IsReading, () => "The first read did not end.");
