@@ -12,7 +12,7 @@ using XFPINView;
 namespace PeldaVex.Tests.AppStart
 {
     /// <summary>
-    /// A start with the licence accepted and a user stored, signed in with the PIN: the main view.
+    /// A start with a user stored: the licence accepted on its page, then signed in with the PIN: the main view.
     /// Forget removes what it stored.
     /// </summary>
     internal static class SignedIn
@@ -24,12 +24,16 @@ namespace PeldaVex.Tests.AppStart
 
         public static async Task<(App App, MainView Main)> Start()
         {
-            global::PeldaVex.LogView.Common.Preferences.GeneralLicensingConditionsAccepted = true;
             Preferences.Set("userId", UserId);
             Preferences.Set("userName", "Test User");
             Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, Pin)));
 
             var app = HostApp.Start();
+            // The start is behind the licence check: until accepted in this run, the test accepts the terms on their page.
+            Page first = null;
+            await ShownPages.Until(() => (first = app.MainPage is NavigationPage navigation ? navigation.CurrentPage : app.MainPage) is AcceptGeneralLicensingConditionsView || first is PincodePage);
+            if (first is AcceptGeneralLicensingConditionsView licence)
+                await ShownPages.Tap(licence, Metertool.Localization.Resources.Accept);
             var pinPage = await ShownPages.Shown<PincodePage>(app);
             await Device.InvokeOnMainThreadAsync(() => pinPage.FindByName<PINView>("pintest").PINValue = Pin);
             return (app, await ShownPages.Shown<MainView>(app));
