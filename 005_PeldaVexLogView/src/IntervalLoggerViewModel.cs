@@ -115,7 +115,7 @@ namespace PeldaVex.LogView
 
                     AvailableRegisters.Add(new RegisterSelection { Register = register, Selected = true });
 
-                    // Only integer registers get a chart series; their column values are cast
+                    // Only decimal registers get a chart series; their column values are cast
                     // straight to decimal, so a null cell in the saved data would throw.
                     if ((int)register.RegisterType == (int)ClsRegister.EnumRegisterType.IsDecimal)
                     {

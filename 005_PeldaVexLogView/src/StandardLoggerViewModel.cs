@@ -188,7 +188,7 @@ namespace PeldaVex.LogView
 					};
 					AvailableRegisters.Add(new RegisterSelection() { Register = redisterTemp, Selected = true });
 
-					// Only standard registers get a chart series when reopening, while a live read
+					// Only decimal registers get a chart series when reopening, while a live read
 					// also charts the temperature and flow types.
 					if (redisterTemp.RegisterType == ClsRegister.EnumRegisterType.IsDecimal)
 					{
