@@ -10,6 +10,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using XFPINView;
 using Xunit;
+using static PeldaVex.Tests.AppStart.ShownPages;
 using Res = Metertool.Localization.Resources;
 
 namespace PeldaVex.Tests.AppStart
@@ -84,24 +85,5 @@ namespace PeldaVex.Tests.AppStart
             Preferences.Set("userName", "Test User");
             Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, pin)));
         }
-
-        /// <summary>Waits until the main page, or the top page of a main navigation page, is a T.</summary>
-        private static async Task<T> Shown<T>(Xamarin.Forms.Application app) where T : Page
-        {
-            for (int i = 0; i < 400; i++)
-            {
-                var page = await Device.InvokeOnMainThreadAsync(() => app.MainPage is NavigationPage navigation ? navigation.CurrentPage : app.MainPage);
-                if (page is T shown)
-                    return shown;
-                await Task.Delay(50);
-            }
-            throw new TimeoutException($"{typeof(T).Name} was not shown; main page: {app.MainPage}");
-        }
-
-        private static Task<List<string>> Texts(Page page) =>
-            Device.InvokeOnMainThreadAsync(() => Pages.VisibleTexts(page).ToList());
-
-        private static IEnumerable<Element> Descendants(Element element) =>
-            ((IElementController)element).LogicalChildren.SelectMany(child => Descendants(child).Prepend(child));
     }
 }
