@@ -47,7 +47,8 @@ namespace PeldaVex.Tests.Export
             logList.HandleAsync(Path.Combine(_dir, "user"), CancellationToken.None).Wait();
 
             activityLog.StartLog("MC603", "mc603.png", Serial, 0x1A01);
-            activityLog.SaveActivity("DailyLog", "Standard", DateTime.Now, Readout());
+            activityLog.SaveActivity("DailyLog", "Standard", DateTime.Now,
+                Readout(Serial, (new DateTime(2024, 1, 31), 1234.5m, 56.78m), (new DateTime(2024, 2, 1), 1240.25m, 57.01m)));
             activityLog.EndLog();
             ((IActivate)logList).ActivateAsync(CancellationToken.None).Wait();
 
@@ -57,8 +58,8 @@ namespace PeldaVex.Tests.Export
             _shareFile = (ShareFileViewModel)navigation.Pages.Single();
         }
 
-        /// <summary>A daily log as the LogView keeps it: units, registers in use, serial number, rows.</summary>
-        private static DataSet Readout()
+        /// <summary>A daily log as the LogView keeps it: units, registers in use, serial number, rows (E1, V1).</summary>
+        internal static DataSet Readout(string serial, params (DateTime Date, decimal Energy, decimal Volume)[] rows)
         {
             var ds = new DataSet("LoggerDataSet") { Namespace = "http://tempuri.org/LogViewDataSet.xsd" };
             var unit = ds.Tables.Add("RegisterUnit");
@@ -75,9 +76,9 @@ namespace PeldaVex.Tests.Export
             }
             unit.Rows.Add((byte)2, (byte)40);
             inUse.Rows.Add(true, true);
-            ds.Tables["SerialNo"].Rows.Add(Serial);
-            register.Rows.Add(1, new DateTime(2024, 1, 31), 1234.5m, 56.78m);
-            register.Rows.Add(2, new DateTime(2024, 2, 1), 1240.25m, 57.01m);
+            ds.Tables["SerialNo"].Rows.Add(serial);
+            for (int i = 0; i < rows.Length; i++)
+                register.Rows.Add(i + 1, rows[i].Date, rows[i].Energy, rows[i].Volume);
             return ds;
         }
 

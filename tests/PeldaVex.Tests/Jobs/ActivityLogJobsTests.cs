@@ -75,33 +75,10 @@ namespace PeldaVex.Tests.Jobs
             }
             else
             {
-                log.SaveActivity("Daily", "StandardLogger", at, Readout(serial, at, energy));
+                log.SaveActivity("Daily", "StandardLogger", at, PeldaVex.Tests.Export.ExportTests.Readout(serial, (at.Date, energy, 56.78m)));
                 log.EndLog();
             }
             return log.ReturnCurrentActivity();
-        }
-
-        /// <summary>A daily logger readout as the LogView keeps it: units, registers in use, serial number, rows.</summary>
-        private static DataSet Readout(string serial, DateTime at, decimal energy)
-        {
-            var ds = new DataSet("LoggerDataSet") { Namespace = "http://tempuri.org/LogViewDataSet.xsd" };
-            var unit = ds.Tables.Add("RegisterUnit");
-            var inUse = ds.Tables.Add("RegisterInUse");
-            ds.Tables.Add("SerialNo").Columns.Add("SerialNo", typeof(string));
-            var register = ds.Tables.Add("Register");
-            register.Columns.Add("Id", typeof(int));
-            register.Columns.Add(new DataColumn("Date", typeof(DateTime)) { DateTimeMode = DataSetDateTime.Utc });
-            foreach (var name in new[] { "r000060", "r000068" })
-            {
-                unit.Columns.Add(name, typeof(byte));
-                inUse.Columns.Add(name, typeof(bool));
-                register.Columns.Add(name, typeof(decimal));
-            }
-            unit.Rows.Add((byte)2, (byte)40);
-            inUse.Rows.Add(true, true);
-            ds.Tables["SerialNo"].Rows.Add(serial);
-            register.Rows.Add(1, at.Date, energy, 56.78m);
-            return ds;
         }
 
         private static async Task<(App App, MainView Main, DeviceView Device)> SignIn()
