@@ -159,6 +159,10 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { "0.15" }, await Entries(page, "T Offset"));
             Assert.Equal("(3) kWh", (await Picker(page, "Measuring unit")).SelectedItem);
             Assert.Equal("No reset", (await Picker(page, "Reset")).SelectedItem);
+            Assert.Equal(10, Model(page).Items.Count);
+            // Each tab shows its own view, none the label a view not found leaves.
+            Assert.DoesNotContain(await Device.InvokeOnMainThreadAsync(() => page.FindByName<StackLayout>("Tabs").Children
+                .Select(t => ((ContentView)((StackLayout)t).Children[1]).Content).ToList()), view => view is Label);
             foreach (var tab in Model(page).Items)
                 Assert.Equal(nameof(RegisterState.ReadOk), await State(page, tab.Name));
             Assert.True(await Device.InvokeOnMainThreadAsync(() => page.FindByName<Button>("WriteButton").IsEnabled));

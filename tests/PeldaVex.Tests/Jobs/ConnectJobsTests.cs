@@ -167,6 +167,30 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { (Res.ConnectionFailed, Res.PleaseVerifyThatYouOpticalEyeIsWorking) }, alerts.All);
         }
 
+        /// <summary>
+        /// The rule behind "Meter type unknown": connect takes the one meter class of the tab that
+        /// lists the meter's type. Each meter class of a tab is among those the app resolves, and
+        /// no meter type is listed by two of them.
+        /// </summary>
+        [Fact]
+        public void EachMeterTypeMapsToExactlyOneMeterClassOfEachTab()
+        {
+            HostApp.Start();
+            var container = HostApp.Container.Resolve<PeldaVex.Modules.IContainer>();
+
+            OneClassPerType(container.GetAll<PeldaVex.LogView.ILogViewMeter>());
+            OneClassPerType(container.GetAll<PeldaVex.ConfigView.IConfigViewMeter>());
+        }
+
+        private static void OneClassPerType<T>(IEnumerable<T> resolved) where T : IDevice
+        {
+            var meters = resolved.ToList();
+            var meterClasses = typeof(T).Assembly.GetTypes().Where(t => typeof(T).IsAssignableFrom(t) && !t.IsAbstract);
+            Assert.Equal(meterClasses.Select(t => t.FullName).OrderBy(n => n), meters.Select(m => m.GetType().FullName).OrderBy(n => n));
+            foreach (var type in meters.SelectMany(m => m.SupportedMeterTypes).Distinct())
+                Assert.Single(meters, m => m.SupportedMeterTypes.Contains(type));
+        }
+
         private static SimulatedMeterPort UsbEye() => (SimulatedMeterPort)HostApp.Container.Resolve<INativeSerial>("Usb");
 
         /// <summary>Opens the menu's Communication page, turns automatic selection off.</summary>

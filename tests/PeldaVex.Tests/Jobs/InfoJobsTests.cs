@@ -110,12 +110,23 @@ namespace PeldaVex.Tests.Jobs
                         ((TapGestureRecognizer)fourth.GestureRecognizers.Single()).SendTapped(fourth);
                     });
                     Assert.True(send.IsEnabled);
+                    await Device.InvokeOnMainThreadAsync(() =>
+                    {
+                        var fifth = (Image)popup.FindByName<RattingBar>("customRattingBar1").Children[4];
+                        ((TapGestureRecognizer)fifth.GestureRecognizers.Single()).SendTapped(fifth);
+                        Descendants(popup).OfType<Entry>().Single().Text = "user@example.com";
+                        Descendants(popup).OfType<Editor>().Single().Text = "Reads fine";
+                    });
                     await Tap(popup, Res.Rate_Ok_Button_Text);
 
                     var mail = Assert.Single(relay.Messages);
+                    Assert.Equal(Res.FeedbackMail, mail.From);
                     Assert.Equal(new[] { Res.FeedbackMail }, mail.To);
-                    Assert.Contains("Useful rating (1-5): </b>4", mail.Data.Replace("=\r\n", ""));
+                    var text = mail.Data.Replace("=\r\n", "");
+                    foreach (var part in new[] { "Subject: PeldaVex App Feedback", "Useful rating (1-5): </b>4", "Ease of use rating (1-5): </b>5", "user@example.com", "Reads fine" })
+                        Assert.Contains(part, text);
                     Assert.Empty(PopupNavigation.Instance.PopupStack);
+                    Assert.True(Preferences.Get("ShowRatingViewAgain", false));
                 }
                 finally
                 {

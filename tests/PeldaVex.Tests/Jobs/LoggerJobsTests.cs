@@ -131,9 +131,11 @@ namespace PeldaVex.Tests.Jobs
         public async Task DailyLoggerReadFillsTableAndChartAndIsSavedToTheActivityLog()
         {
             var (app, main, tasks) = await MeterScreen();
-            Assert.Contains((Res.ProtectedLogger, Res.SelectGarlenorFile), _alerts.All);
+            Assert.Equal(new[] { (Res.ProtectedLogger, Res.SelectGarlenorFile) }, _alerts.All);
             Assert.Empty(Dialogs.Answers);
+            Assert.All(((TasksViewModel)tasks.BindingContext).Items.Cast<StandardLoggerViewModel>(), screen => Assert.True(screen.CanRead));
             var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+            Assert.Equal(5, logger.Children.Count);
 
             await Read(logger);
             Assert.Contains((Res.SelectRegisters, Res.SelectOneOrMoreRegisters), _alerts.All);
@@ -154,6 +156,7 @@ namespace PeldaVex.Tests.Jobs
             await ShowOnY1(logger.Children[1], volume);
             var series = Assert.IsType<FastLineSeries>(Assert.Single(chart.Series));
             Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, series.ItemsSource.Cast<DataPoint>().Select(p => p.Value));
+            Assert.DoesNotContain(_alerts.All, alert => alert.Title == Res.Error);
 
             await DetailPages.Back(app);
             await DetailPages.Back(app);
@@ -195,6 +198,28 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(3, series.ItemsSource.Cast<DataPoint>().Count());
         }
 
+        /// <summary>Below its list the meter screen picks a logger, whose register switches Select all and Select none set; Read without one asks for it.</summary>
+        [Fact]
+        public async Task TheMeterScreensPickerSelectsAllOrNoRegistersAndReadAsksForOne()
+        {
+            var (_, _, tasks) = await MeterScreen();
+            var picker = tasks.FindByName<Picker>("LoggerPicker");
+            await Device.InvokeOnMainThreadAsync(() => picker.SelectedItem = picker.ItemsSource.Cast<ContextualScreen>()
+                .Single(s => s.DisplayName == ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog)));
+            var registers = (StackLayout)((StackLayout)tasks.Content).Children.OfType<ScrollView>().Single().Content;
+            await ShownPages.Until(() => registers.Children.Count > 0, () => "The logger's registers are not shown.");
+
+            foreach (var (button, on) in new[] { ("SelectAllButton", true), ("SelectNoneButton", false) })
+                await Device.InvokeOnMainThreadAsync(() =>
+                {
+                    tasks.FindByName<Button>(button).SendClicked();
+                    Assert.All(ShownPages.Descendants(registers).OfType<Switch>(), register => Assert.Equal(on, register.IsToggled));
+                });
+            await Device.InvokeOnMainThreadAsync(() => tasks.FindByName<Button>("ReadButton").SendClicked());
+
+            await ShownPages.Until(() => _alerts.Contains(Res.SelectRegisters, Res.SelectOneOrMoreRegisters), () => "Read did not ask for registers.");
+        }
+
         /// <summary>A wrong key-file password: the unlock fails, which the code reports as a lost connection, and no logger can be read.</summary>
         [Fact]
         public async Task WrongKeyFilePasswordSaysConnectionLostAndLeavesTheLoggersUnreadable()
@@ -202,6 +227,7 @@ namespace PeldaVex.Tests.Jobs
             var (_, main, tasks) = await MeterScreen("Wrong");
 
             Assert.Equal((Res.Error, Res.LostTheConnectionToTheMeter), _alerts.All.Last());
+            Assert.All(((TasksViewModel)tasks.BindingContext).Items.Cast<StandardLoggerViewModel>(), screen => Assert.Equal(Res.TheLogIsEmpty, screen.ActualLogDepth));
             var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
             Assert.False(await Device.InvokeOnMainThreadAsync(() => Single<Forms9Patch.StateButton>(logger).IsEnabled));
         }

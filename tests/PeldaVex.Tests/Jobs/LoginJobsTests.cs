@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PeldaVex.Host;
@@ -139,8 +140,10 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(Res.WrongPincodePleaseTryAgain, await Device.InvokeOnMainThreadAsync(() => pinPage.FindByName<Label>("pin_login_error_message").Text));
             await EnterPin(pinPage, "1234");
 
-            await Shown<MainView>(app);
+            var main = await Shown<MainView>(app);
             Assert.Equal(0, Attempts.LogInAttemptCounter);
+            var tabsAndMenu = new HashSet<string> { Res.LogView, Res.Configuration, Res.Communication, Res.About, Res.HelpDesk, Res.Feedback };
+            await Until(() => tabsAndMenu.IsSubsetOf(Pages.VisibleTexts(main)), () => "The main view lacks a tab or a menu entry.");
         }
 
         /// <summary>The PIN page reached through the licence page, not through OnStart's login branch.</summary>

@@ -12,43 +12,18 @@ using Xunit;
 namespace PeldaVex.Tests.KeystoneLayer
 {
     /// <summary>
-    /// The KMP jobs through 014's meter classes, created as 009 ConnectToMeterViewModel and 016
-    /// MeterCommunication create them, against the simulated MC603.
+    /// The KMP jobs through 014's LoggerReadout, created as 016 MeterCommunication creates it,
+    /// against the simulated MC603.
     /// </summary>
     public class MeterCommunicationTests
     {
         private const uint SerialNo = 71234567;
         private readonly SimulatedMeterPort _port = new SimulatedMeterPort(Path.Combine(AppContext.BaseDirectory, "meters", "MC603.json"));
 
-        private KeystoneBaseModule Module(int timeout = 4000) =>
-            new KeystoneBaseModule(SimulatedMeterPort.SimulatedPortName, 1200, 1u, timeout, _port, StopBits.Two, null);
-
         private LoggerReadout Reader() =>
             new LoggerReadout(SimulatedMeterPort.SimulatedPortName, 1200, 3, 3000, _port);
 
         private static ushort Password => new CyclicRedundancyCheck().CalculateChecksum(SerialNo);
-
-        [Fact]
-        public void IdentifiesMeterTypeAndFirmware()
-        {
-            var module = Module();
-            module.SetBasicAddress(0x3F);
-
-            Assert.True(module.GetType(out List<byte> lid, out string error, out _), error);
-
-            Assert.Equal(0x1B01, (lid[0] << 8) | lid[1]);
-            Assert.Equal(new byte[] { 2, 5 }, lid.GetRange(2, 2));
-        }
-
-        [Fact]
-        public void ReadsRegistersWithUnitAndValue()
-        {
-            Assert.True(Reader().GetRegister(new List<ushort> { 1001, 60, 68, 86 }, out var registers, out string error, out _), error);
-
-            Assert.Equal(new ushort[] { 1001, 60, 68, 86 }, registers.ConvertAll(r => r.RegisterId));
-            Assert.Equal(new[] { RegisterUnit.number, RegisterUnit.kWh, RegisterUnit.m3, RegisterUnit.C }, registers.ConvertAll(r => r.RegisterUnit));
-            Assert.Equal(new[] { 71234567m, 12345m, 1234.56m, 65.23m }, registers.ConvertAll(r => r.ConvertToDecimal()));
-        }
 
         [Fact]
         public void WritesRegisterAndReadsItBack()
@@ -95,18 +70,6 @@ namespace PeldaVex.Tests.KeystoneLayer
 
             Assert.Empty(registers);
             Assert.Contains("failed because: Checksum", error);
-        }
-
-        [Fact]
-        public void NoReplyTimesOut()
-        {
-            _port.Fault = ReplyFault.Silent;
-            var module = Module(200);
-
-            Assert.False(module.GetType(out List<byte> lid, out string error, out _));
-
-            Assert.Empty(lid);
-            Assert.Contains("failed because: SilentTimeout", error);
         }
     }
 }

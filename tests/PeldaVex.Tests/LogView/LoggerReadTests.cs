@@ -114,22 +114,6 @@ namespace PeldaVex.Tests.LogViewLayer
         }
 
         [Fact]
-        public async Task ReadsDailyLoggerOverDateRange()
-        {
-            var daily = await DailyLogger(await Connect(), new DateTime(2024, 3, 1), new DateTime(2024, 3, 5));
-
-            await Read(daily);
-
-            var rows = daily.Data.Tables["Register"].Rows.Cast<System.Data.DataRow>().ToList();
-            Assert.Equal(Enumerable.Range(0, 5).Select(d => new DateTime(2024, 3, 5).AddDays(-d)), rows.Select(r => (DateTime)r["Date"]));
-            Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, rows.Select(r => (decimal)r["r000068"]));
-            Assert.Equal((byte)40, daily.Data.Tables["RegisterUnit"].Rows[0]["r000068"]);
-            string heading = daily.RegisterInfo.Single(i => i.RegisterName == "r000068").RegisterTranslation;
-            Assert.True(heading.StartsWith(Resources.ResourceManager.GetString("r000068")) && heading.EndsWith("[m3]"), heading);
-            Assert.DoesNotContain(_dialogs.Messages, m => m.Title == Resources.Error);
-        }
-
-        [Fact]
         public async Task RangeWithoutEntriesReadsNothingAndSaysNothing()
         {
             var daily = await DailyLogger(await Connect(), new DateTime(2023, 6, 1), new DateTime(2023, 6, 30));
@@ -151,58 +135,6 @@ namespace PeldaVex.Tests.LogViewLayer
 
             Assert.Equal(16, daily.Data.Tables["Register"].Rows.Count);
             Assert.Contains((Resources.Error, Resources.LostTheConnectionToTheMeter), _dialogs.Messages);
-        }
-
-        [Fact]
-        public async Task UnlocksProtectedLoggerWithKeyFileAndPassword()
-        {
-            var tasks = await Connect();
-
-            Assert.Equal(new[] { (Resources.ProtectedLogger, Resources.SelectGarlenorFile) }, _dialogs.Messages);
-            Assert.All(tasks.Items.Cast<StandardLoggerViewModel>(), s => Assert.True(s.CanRead));
-        }
-
-        [Fact]
-        public async Task WrongPasswordLeavesLoggersEmptyAndSaysConnectionLost()
-        {
-            var tasks = await Connect("Wrong");
-
-            Assert.Equal((Resources.Error, Resources.LostTheConnectionToTheMeter), _dialogs.Messages.Last());
-            Assert.All(tasks.Items.Cast<StandardLoggerViewModel>(), s => Assert.Equal(Resources.TheLogIsEmpty, s.ActualLogDepth));
-        }
-
-        [Fact]
-        public async Task ReadsIntervalLoggerOnceFeatureIsOn()
-        {
-            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.IntervalLogger });
-            var tasks = await Connect();
-            var interval = Assert.Single(tasks.Items);
-            await ((IActivate)interval).ActivateAsync(CancellationToken.None);
-            await tasks.ActivateItemAsync(interval);
-            Property<BindableCollection<RegisterSelection>>(interval, "AvailableRegisters").Single(r => r.Register.RegisterId == 68).Selected = true;
-            var data = Property<System.Data.DataSet>(interval, "Data");
-
-            tasks.Read();
-            await WaitFor(() => data.Tables["Register"].Rows.Count == 1 && !Property<bool>(interval, "IsReading"));
-
-            Assert.Equal(109.75m, data.Tables["Register"].Rows[0]["r000068"]);
-            Assert.Equal((byte)40, data.Tables["RegisterUnit"].Rows[0]["r000068"]);
-        }
-
-        [Fact]
-        public async Task ReadsHistogramOnceFeatureIsOn()
-        {
-            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.Histogram });
-            var tasks = await Connect();
-            var histogram = Assert.Single(tasks.Items);
-            await tasks.ActivateItemAsync(histogram);
-
-            tasks.Read();
-            await WaitFor(() => Property<IList>(histogram, "GraphRegisters").Count == 12 && !Property<bool>(histogram, "IsReading"));
-
-            var bins = Property<IList>(histogram, "GraphRegisters").Cast<HistogramDataPoint>().ToList();
-            Assert.Equal(("0 <= x < 0.01", 0.5), (bins[0].HistogramRange, bins[0].HistogramValue));
-            Assert.Equal(("4 <= x < 10", 0.5), (bins[11].HistogramRange, bins[11].HistogramValue));
         }
     }
 }
