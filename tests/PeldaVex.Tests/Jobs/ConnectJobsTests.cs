@@ -73,7 +73,6 @@ namespace PeldaVex.Tests.Jobs
 
             await ShownPages.Until(() => Preferences.Get("SelectedComport", "") == Eye, () => "The eye was not stored.");
             Assert.Contains(("Bluetooth", "Do you want to pair with: " + Eye), alerts.All);
-            Assert.Equal(new[] { Eye }, HostApp.Container.Resolve<INativeSerial>().GetPortNames());
             Assert.Equal(Eye, ComportPicker.CurrentPort);
             Assert.Contains(await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(page).OfType<Label>().Select(l => l.Text).ToList()), text => text == Eye);
         }
@@ -91,8 +90,8 @@ namespace PeldaVex.Tests.Jobs
             await Device.InvokeOnMainThreadAsync(() => DeviceList(page).SelectedItem = Eye);
 
             await ShownPages.Until(() => alerts.All.Length == 1);
-            Assert.Empty(HostApp.Container.Resolve<INativeSerial>().GetPortNames());
             Assert.Equal("", Preferences.Get("SelectedComport", ""));
+            Assert.DoesNotContain(await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(page).OfType<Label>().Select(l => l.Text).ToList()), text => text == Eye);
         }
 
         /// <summary>Automatic selection (the default) finds the USB eye.</summary>

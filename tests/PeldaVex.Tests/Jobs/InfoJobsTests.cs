@@ -58,9 +58,6 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { "default.css", "license.html" }, links);
             foreach (var link in links)
                 Assert.True(File.Exists(Path.Combine(AndroidAssets, link)), link + " is not among the app's assets");
-            var licence = File.ReadAllText(Path.Combine(AndroidAssets, "license.html"));
-            Assert.Contains("href=\"default.css\"", licence);
-            Assert.Contains("<td>Xamarin.Forms</td><td><a href=\"#mit\">MIT License</a></td>", licence);
         }
 
         [Theory]

@@ -78,6 +78,7 @@ namespace PeldaVex.Tests.Jobs
             await start.Shown(typeof(LoginPage).FullName);
         }
 
+        /// <summary>The next start unlocks with the PIN set up.</summary>
         [Fact]
         public async Task SignInSetsUpThePinAndOpensTheMainViewWithTheUser()
         {
@@ -94,8 +95,10 @@ namespace PeldaVex.Tests.Jobs
             await Tap(setup, Res.Next);
 
             var main = await Shown<MainView>(app);
-            Assert.Equal(Convert.ToBase64String(PasswordHash.GenerateSaltedHash("b2c/user-42", "2468")), Preferences.Get("storedHash", null));
             await Until(() => Pages.VisibleTexts(main.Master).Contains("Ada Lovelace"));
+            app = HostApp.Start();
+            await EnterPin(await Shown<PincodePage>(app), "2468");
+            await Shown<MainView>(app);
         }
 
         [Fact]
