@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -13,40 +12,45 @@ using MeterSimulator;
 using PeldaVex.Common;
 using PeldaVex.Common.ViewModels;
 using PeldaVex.Host;
+using PeldaVex.LogView.Common;
 using PeldaVex.LogView.Mobile;
 using PeldaVex.Tests.AppStart;
-using PeldaVex.Tests.Export;
+using PeldaVex.Tests.LogViewLayer;
 using PeldaVex.Views;
-using Syncfusion.SfDataGrid.XForms;
 using Unity;
 using Xamarin.Forms;
 using Xunit;
 using Res = Metertool.Localization.Resources;
 using Share = Xamarin.Essentials.Share;
+using StandardTabbed = PeldaVex.LogView.Mobile.StandardLogger.Tabbed;
 
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
     /// J15-J17 from the host's start: the activity log tabs of the signed-in user's main view list,
-    /// search, delete, re-open and share the sessions that the app's own ActivityLog stored as a
-    /// read stores them (StartLog on connect, the logger's readout, EndLog when the meter screen
-    /// closes).
+    /// search and delete the sessions that the app's own ActivityLog stored (StartLog, an entry,
+    /// EndLog), and re-open and share the one a daily read from the start stored.
     /// </summary>
     [Collection("Forms")]
     public class ActivityLogJobsTests : IDisposable
     {
         private const string Serial = "71234567";
+        /// <summary>The serial number of the J9 test's meter, which names the files a share makes.</summary>
+        private const string ReadSerial = "66012345";
         private const string OtherUser = "user-other";
         private static readonly string AppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         private static readonly DateTime Early = new DateTime(2024, 3, 15, 2, 5, 9);
         private static readonly DateTime Late = new DateTime(2024, 3, 15, 14, 5, 9);
         private readonly AlertsShown _alerts = new AlertsShown();
+        /// <summary>The J9 test's meter and key file, for the sessions its read stores.</summary>
+        private readonly LoggerJobsTests _loggerJob = new LoggerJobsTests();
 
         public ActivityLogJobsTests() => Clean();
 
         public void Dispose()
         {
             _alerts.Dispose();
+            _loggerJob.Dispose();
             Dialogs.Answers.Clear();
             SignedIn.Forget();
             Clean();
@@ -56,14 +60,18 @@ namespace PeldaVex.Tests.Jobs
         {
             foreach (var folder in new[] { SignedIn.UserId, OtherUser }.Select(f => Path.Combine(AppData, f)).Where(Directory.Exists))
                 Directory.Delete(folder, true);
-            foreach (var file in Directory.GetFiles(AppData, Serial + "*.*"))
+            foreach (var file in Directory.GetFiles(AppData, ReadSerial + "*.*"))
                 File.Delete(file);
         }
 
-        /// <summary>One session as a read stores it, with the clock at the given time.</summary>
-        private static Activity Stored(string serial, DateTime at, decimal energy = 1234.5m, string user = SignedIn.UserId, string configuration = null)
+        /// <summary>
+        /// One session stored by the app's ActivityLog with the clock at the given time: the configuration
+        /// read, or a readout file the list never opens.
+        /// </summary>
+        private static Activity Stored(string serial, DateTime at, string user = SignedIn.UserId, string configuration = null)
         {
-            var log = new ActivityLog(new FailingEvents());
+            var events = new RecordingEvents();
+            var log = new ActivityLog(events);
             log.SetupLog(configuration != null ? new PeldaVex.Common.ConfigView() : (IActivityLogSettings)new PeldaVex.Common.LogView());
             log.ChangePath(user);
             log.StartLog("MULTICAL® 603", "PeldaVex.Icons.Meters.MC603.png", serial, 6913, "02.05", "CRC: 43981");
@@ -75,10 +83,29 @@ namespace PeldaVex.Tests.Jobs
             }
             else
             {
-                log.SaveActivity("Daily", "StandardLogger", at, PeldaVex.Tests.Export.ExportTests.Readout(serial, (at.Date, energy, 56.78m)));
+                log.SaveActivity("Daily", "StandardLogger", at, "readout");
                 log.EndLog();
             }
+            Assert.Empty(events.Errors);
             return log.ReturnCurrentActivity();
+        }
+
+        /// <summary>
+        /// Reads 1-5 March 2024 from the daily logger with all its registers as the J9 test does, then
+        /// leaves the meter screen, which stores the session. Gives the texts of the meter card and the rows read.
+        /// </summary>
+        private static async Task<(App App, MainView Main, DeviceView Device, List<string> Meter, List<Dictionary<string, object>> Rows)> ReadDaily()
+        {
+            var (app, main, tasks) = await LoggerJobsTests.MeterScreen();
+            var meter = await MeterCard(tasks);
+            var logger = await LoggerJobsTests.Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
+            await LoggerJobsTests.PickDays(logger, 1, 5);
+            await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(logger).OfType<CheckBox>().Single().IsChecked = true);
+            await LoggerJobsTests.Read(logger);
+            var rows = await LoggerJobsTests.Rows(logger);
+            await DetailPages.Back(app);
+            await DetailPages.Back(app);
+            return (app, main, await DetailPages.OnTop<DeviceView>(main), meter, rows);
         }
 
         private static async Task<(App App, MainView Main, DeviceView Device)> SignIn()
@@ -86,6 +113,9 @@ namespace PeldaVex.Tests.Jobs
             var (app, main) = await SignedIn.Start();
             return (app, main, await DetailPages.OnTop<DeviceView>(main));
         }
+
+        /// <summary>The texts of the meter screen's card: name, software and checksum.</summary>
+        private static Task<List<string>> MeterCard(TasksView tasks) => ShownPages.Texts(((StackLayout)tasks.Content).Children[0]);
 
         private static CollectionView List(DeviceView device, int tab) =>
             ShownPages.Descendants(device.Children[tab]).OfType<CollectionView>().Single();
@@ -157,8 +187,8 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task DeleteAsksAndRemovesTheSessionFilesOnlyOnYes()
         {
-            var early = Stored(Serial, Early, 1111.5m);
-            var late = Stored(Serial, Late, 2222.25m);
+            var early = Stored(Serial, Early);
+            var late = Stored(Serial, Late);
             var folder = Path.Combine(AppData, SignedIn.UserId, "LogView");
             var stored = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
             Assert.Equal(4, stored.Length);
@@ -179,33 +209,24 @@ namespace PeldaVex.Tests.Jobs
             Assert.DoesNotContain(early.ReadoutPaths.Single(), left);
         }
 
+        /// <summary>The session a daily read stored re-opens its meter and the rows read, with no meter at the eye and Read off.</summary>
         [Fact]
-        public async Task TappingAnEntryReopensItsOwnReadoutReadOnlyWithoutAMeter()
+        public async Task TappingAnEntryReopensItsReadoutReadOnlyWithoutAMeter()
         {
-            Stored(Serial, Early, 1111.5m);
-            Stored(Serial, Late, 2222.25m);
-            var (app, main, device) = await SignIn();
+            var (_, main, device, meter, rows) = await ReadDaily();
             foreach (var port in new[] { HostApp.Container.Resolve<INativeSerial>(), HostApp.Container.Resolve<INativeSerial>("Usb") })
                 ((SimulatedMeterPort)port).Attached = false;
+            await Listed(device, 0, 1);
 
-            foreach (var (at, energy) in new[] { (Early, 1111.5m), (Late, 2222.25m) })
-            {
-                await Listed(device, 0, 2);
-                await Device.InvokeOnMainThreadAsync(() => List(device, 0).SelectedItem = Entries(List(device, 0)).Single(e => e.LogDate == at));
-                var tasks = await DetailPages.OnTop<TasksView>(main);
-                Assert.Equal("MULTICAL® 603", tasks.Title);
-                var loggers = tasks.FindByName<CollectionView>("LoggerList");
-                await Device.InvokeOnMainThreadAsync(() => loggers.SelectedItem = ((IEnumerable<object>)loggers.ItemsSource).Single());
+            await Device.InvokeOnMainThreadAsync(() => List(device, 0).SelectedItem = Entries(List(device, 0)).Single());
+            var tasks = await DetailPages.OnTop<TasksView>(main);
+            Assert.Equal(meter, await MeterCard(tasks));
+            var loggers = tasks.FindByName<CollectionView>("LoggerList");
+            await Device.InvokeOnMainThreadAsync(() => loggers.SelectedItem = ((IEnumerable<object>)loggers.ItemsSource).Single());
 
-                var logger = await DetailPages.OnTop<PeldaVex.LogView.Mobile.StandardLogger.Tabbed>(main);
-                var row = (IDictionary<string, object>)Assert.Single(ShownPages.Descendants(logger).OfType<SfDataGrid>().Single().View.Records);
-                Assert.Equal((energy, 56.78m), (row["r000060"], row["r000068"]));
-                Assert.False(ShownPages.Descendants(logger).OfType<Forms9Patch.StateButton>().Single(b => b.Content is Label l && l.Text == Res.Read).IsEnabled);
-
-                await DetailPages.Back(app);
-                await DetailPages.Back(app);
-                await DetailPages.OnTop<DeviceView>(main);
-            }
+            var logger = await DetailPages.OnTop<StandardTabbed>(main);
+            Assert.Equal(rows.Select(r => r.Values), (await LoggerJobsTests.Rows(logger)).Select(r => r.Values));
+            Assert.False(ShownPages.Descendants(logger).OfType<Forms9Patch.StateButton>().Single(b => b.Content is Label l && l.Text == Res.Read).IsEnabled);
         }
 
         [Fact]
@@ -225,14 +246,14 @@ namespace PeldaVex.Tests.Jobs
             Assert.False(page.FindByName<StackLayout>("Tabs").IsEnabled);
         }
 
-        /// <summary>Swipes Share on the stored readout: the share page.</summary>
-        private async Task<(ShareFileView Page, Activity Stored)> SharePage()
+        /// <summary>Swipes Share on the session a daily read stored: the share page, the readout file and the rows read.</summary>
+        private static async Task<(ShareFileView Page, string Readout, List<Dictionary<string, object>> Rows)> SharePage()
         {
-            var stored = Stored(Serial, Early);
-            var (_, main, device) = await SignIn();
+            var (_, main, device, _, rows) = await ReadDaily();
             await Listed(device, 0, 1);
-            await Swipe(await EntryView(device, 0, Early), right: false);
-            return (await DetailPages.OnTop<ShareFileView>(main), stored);
+            var entry = await Device.InvokeOnMainThreadAsync(() => Entries(List(device, 0)).Single());
+            await Swipe(await EntryView(device, 0, entry.LogDate), right: false);
+            return (await DetailPages.OnTop<ShareFileView>(main), entry.Activity.ReadoutPaths.Single(), rows);
         }
 
         private static Task Choose(ShareFileView page, string fileType, string password = null, string verify = null) => Device.InvokeOnMainThreadAsync(() =>
@@ -256,40 +277,62 @@ namespace PeldaVex.Tests.Jobs
             return Share.LastRequest.File.FullPath;
         }
 
-        [Fact]
-        public async Task ShareAsExcelHandsOnASheetOfTheReadout()
+        /// <summary>With a password the sheet comes in a zip that opens only with it.</summary>
+        [Theory]
+        [InlineData(null)]
+        [InlineData("m3ter")]
+        public async Task ShareAsExcelHandsOnASheetOfTheReadout(string password)
         {
-            var (page, _) = await SharePage();
-            await Choose(page, "Excel");
+            var (page, _, read) = await SharePage();
+            using var alerts = new AlertsShown();
+            await Choose(page, "Excel", password, password);
 
             var shared = await Shared(page);
+            var xlsx = new MemoryStream();
+            using (var zip = password == null ? null : ZipFile.Read(shared))
+            {
+                if (zip == null)
+                    xlsx.Write(File.ReadAllBytes(shared));
+                else
+                {
+                    var entry = zip.Entries.Single();
+                    shared = entry.FileName;
+                    Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
+                    entry.ExtractWithPassword(xlsx, password);
+                }
+            }
             Assert.EndsWith(".xlsx", shared);
-            using (var document = SpreadsheetDocument.Open(shared, false))
+            using (var document = SpreadsheetDocument.Open(xlsx, false))
             {
                 var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
                 var rows = sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
                     r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
-                Assert.Equal(new[] { Res.SerialNumber, Serial }, rows[1]);
-                Assert.Equal(new[] { "Id", "Date", "Energy E1 [kWh]", "Volume V1 [m3]" }, rows[3]);
-                Assert.Equal(new[] { "1", Early.Date.ToOADate().ToString(CultureInfo.InvariantCulture), "1234.5", "56.78" }, rows[4]);
+                Assert.Equal(new[] { Res.SerialNumber, ReadSerial }, rows[1]);
+                Assert.Equal(new[] { "Id", "Date", "Volume V1 [m3]" }, rows[3]);
+                Assert.Equal(read.Select(r => r.Values.Select(v => v is DateTime date ? date.ToOADate().ToString(CultureInfo.InvariantCulture) : ((decimal)v).ToString(CultureInfo.InvariantCulture))),
+                    rows.Where(r => r.Key > 3).Select(r => r.Value.Skip(1)));
             }
-            Assert.Empty(_alerts.All);
+            Assert.Empty(alerts.All);
         }
 
-        [Fact]
-        public async Task ShareAsZipWithPasswordOpensOnlyWithIt()
+        /// <summary>With a password the zip opens only with it.</summary>
+        [Theory]
+        [InlineData(null)]
+        [InlineData("m3ter")]
+        public async Task ShareAsZipHandsOnTheStoredReadout(string password)
         {
-            var (page, stored) = await SharePage();
-            await Choose(page, "Zip", "m3ter", "m3ter");
+            var (page, readout, _) = await SharePage();
+            await Choose(page, "Zip", password, password);
 
             using (var zip = ZipFile.Read(await Shared(page)))
             {
                 var entry = zip.Entries.Single();
-                Assert.Equal(Path.GetFileName(stored.ReadoutPaths.Single()), entry.FileName);
-                Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
+                Assert.Equal((Path.GetFileName(readout), password != null), (entry.FileName, entry.UsesEncryption));
+                if (password != null)
+                    Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
                 var content = new MemoryStream();
-                entry.ExtractWithPassword(content, "m3ter");
-                Assert.Equal(File.ReadAllBytes(stored.ReadoutPaths.Single()), content.ToArray());
+                entry.ExtractWithPassword(content, password);
+                Assert.Equal(File.ReadAllBytes(readout), content.ToArray());
             }
         }
 
@@ -299,13 +342,14 @@ namespace PeldaVex.Tests.Jobs
         [InlineData("Zip", "m3ter", "meter", "Doesn't match")]
         public async Task ShareRefusesWithTheCodesMessage(string fileType, string password, string verify, string message)
         {
-            var (page, _) = await SharePage();
+            var (page, _, _) = await SharePage();
+            using var alerts = new AlertsShown();
             var before = Share.LastRequest;
             await Choose(page, fileType, password, verify);
 
             await ShownPages.Tap(page, "Share");
-            await ShownPages.Until(() => _alerts.All.Length > 0);
-            Assert.Equal(message, Assert.Single(_alerts.All).Message);
+            await ShownPages.Until(() => alerts.All.Length > 0);
+            Assert.Equal(message, Assert.Single(alerts.All).Message);
             Assert.Same(before, Share.LastRequest);
         }
     }

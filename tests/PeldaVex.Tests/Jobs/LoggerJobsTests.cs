@@ -69,7 +69,7 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>Connects from the LogView tab, giving the key file's password; returns the loaded meter screen.</summary>
-        private static async Task<(App, MainView, TasksView)> MeterScreen(string password = Password)
+        internal static async Task<(App, MainView, TasksView)> MeterScreen(string password = Password)
         {
             Dialogs.Answers.Enqueue(Res.OK);
             Dialogs.Answers.Enqueue(password);
@@ -81,7 +81,7 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>Taps the logger in the meter screen's list; returns the page that opens.</summary>
-        private static async Task<T> Open<T>(MainView main, TasksView tasks, EnumLoggerName logger) where T : Page
+        internal static async Task<T> Open<T>(MainView main, TasksView tasks, EnumLoggerName logger) where T : Page
         {
             await Device.InvokeOnMainThreadAsync(() =>
             {
@@ -92,7 +92,7 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>Opens each date picker of the Select page, picks the day of March 2024 and closes it.</summary>
-        private static Task PickDays(Page page, int from, int to) => Device.InvokeOnMainThreadAsync(() =>
+        internal static Task PickDays(Page page, int from, int to) => Device.InvokeOnMainThreadAsync(() =>
         {
             var pickers = ShownPages.Descendants(page).OfType<PeldaVex.LogView.Mobile.Controls.DateTimePicker>().ToList();
             foreach (var (picker, day) in pickers.Zip(new[] { from, to }))
@@ -105,7 +105,7 @@ namespace PeldaVex.Tests.Jobs
         });
 
         /// <summary>Taps the Select page's read button; waits until the spinner stops.</summary>
-        private static async Task Read(StandardTabbed page)
+        internal static async Task Read(StandardTabbed page)
         {
             await Device.InvokeOnMainThreadAsync(() => ((IButtonController)ShownPages.Descendants(page).OfType<Forms9Patch.StateButton>().Single()).SendClicked());
             await ShownPages.Until(() => !((StandardLoggerViewModel)page.BindingContext).IsReading, () => "The read did not end.");
@@ -114,7 +114,7 @@ namespace PeldaVex.Tests.Jobs
         private static T Single<T>(Page page) where T : Element => ShownPages.Descendants(page).OfType<T>().Single();
 
         /// <summary>The grid's rows, each cell under its column's heading.</summary>
-        private static Task<List<Dictionary<string, object>>> Rows(Page page) => Device.InvokeOnMainThreadAsync(() =>
+        internal static Task<List<Dictionary<string, object>>> Rows(Page page) => Device.InvokeOnMainThreadAsync(() =>
         {
             var grid = Single<SfDataGrid>(page);
             return grid.View.Records.Cast<IDictionary<string, object>>().Select(row => grid.Columns.ToDictionary(c => c.HeaderText, c => row[c.MappingName])).ToList();
