@@ -24,10 +24,7 @@ namespace PeldaVex.Tests.AppStart
 
         public static async Task<(App App, MainView Main)> Start()
         {
-            Preferences.Set("userId", UserId);
-            Preferences.Set("userName", "Test User");
-            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, Pin)));
-
+            StoreUser();
             var app = HostApp.Start();
             // The start is behind the licence check: until accepted in this run, the test accepts the terms on their page.
             Page first = null;
@@ -37,6 +34,14 @@ namespace PeldaVex.Tests.AppStart
             var pinPage = await ShownPages.Shown<PincodePage>(app);
             await Device.InvokeOnMainThreadAsync(() => pinPage.FindByName<PINView>("pintest").PINValue = Pin);
             return (app, await ShownPages.Shown<MainView>(app));
+        }
+
+        /// <summary>The user and the hash of the PIN, as a sign-in with PIN set-up stores them.</summary>
+        public static void StoreUser()
+        {
+            Preferences.Set("userId", UserId);
+            Preferences.Set("userName", "Test User");
+            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, Pin)));
         }
 
         public static void Forget()

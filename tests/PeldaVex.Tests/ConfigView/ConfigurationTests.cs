@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using MeterSimulator;
-using Metertool.Localization;
 using PeldaVex.Common;
 using PeldaVex.ConfigView;
 using PeldaVex.Tests.LogViewLayer;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Caliburn.Micro;
 using Keystone.Ports;
 using MeterSimulator;
 using PeldaVex.Common;
@@ -195,11 +194,7 @@ namespace PeldaVex.Tests.Jobs
         /// <summary>Opens the menu's Communication page, turns automatic selection off.</summary>
         private static async Task<OpticalEyePortView> OpenCommunication(MainView main)
         {
-            await Device.InvokeOnMainThreadAsync(() =>
-            {
-                var menu = ShownPages.Descendants(main.Master).OfType<CollectionView>().Single();
-                menu.SelectedItem = menu.ItemsSource.Cast<Screen>().Single(item => item.DisplayName == Res.Communication);
-            });
+            await DrawerMenu.Choose(main, Res.Communication);
             var page = await DetailPages.OnTop<OpticalEyePortView>(main);
             await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(page).OfType<Switch>().Single().IsToggled = false);
             return page;

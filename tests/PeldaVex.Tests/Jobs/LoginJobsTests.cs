@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using PeldaVex.Host;
 using PeldaVex.Mobile.Login;
 using PeldaVex.Mobile.Login.Helpers;
-using PeldaVex.Mobile.Login.Models;
 using PeldaVex.Tests.AppStart;
 using PeldaVex.Views;
 using Xamarin.Essentials;
@@ -135,13 +134,14 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task ALaterStartUnlocksWithTheRightPinAfterAWrongOne()
         {
-            StoreUser("1234");
+            Licence.GeneralLicensingConditionsAccepted = true;
+            SignedIn.StoreUser();
             var app = HostApp.Start();
             var pinPage = await Shown<PincodePage>(app);
 
             await EnterPin(pinPage, "4321");
             Assert.Equal(Res.WrongPincodePleaseTryAgain, await Device.InvokeOnMainThreadAsync(() => pinPage.FindByName<Label>("pin_login_error_message").Text));
-            await EnterPin(pinPage, "1234");
+            await EnterPin(pinPage, SignedIn.Pin);
 
             var main = await Shown<MainView>(app);
             Assert.Equal(0, Attempts.LogInAttemptCounter);
@@ -153,7 +153,7 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task FifthWrongPinAfterTheLicenceLogsOutToTheSignIn()
         {
-            StoreUser("1234");
+            SignedIn.StoreUser();
             Licence.GeneralLicensingConditionsAccepted = false;
             var app = HostApp.Start();
             await Tap(await Shown<AcceptGeneralLicensingConditionsView>(app), Res.Accept);
@@ -172,7 +172,8 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task ANewPinAfterTheLockOutStartsWithFullTries()
         {
-            StoreUser("1234");
+            Licence.GeneralLicensingConditionsAccepted = true;
+            SignedIn.StoreUser();
             var app = HostApp.Start();
             var pinPage = await Shown<PincodePage>(app);
             for (int i = 0; i < 5; i++)
@@ -193,7 +194,8 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task ResetPinClearsTheStoredDataOnlyOnceConfirmed()
         {
-            StoreUser("1234");
+            Licence.GeneralLicensingConditionsAccepted = true;
+            SignedIn.StoreUser();
             var app = HostApp.Start();
             await Tap(await Shown<PincodePage>(app), Res.ForgotYourPin);
             var reset = await Shown<ResetPincodePage>(app);
@@ -237,14 +239,6 @@ namespace PeldaVex.Tests.Jobs
             Environment.SetEnvironmentVariable("PELDAVEX_SIGNIN_NAME", name);
             Environment.SetEnvironmentVariable("PELDAVEX_SIGNIN_EMAIL", "ada@example.org");
             Environment.SetEnvironmentVariable("PELDAVEX_SIGNIN_TENANT", "Acme Heating");
-        }
-
-        private static void StoreUser(string pin)
-        {
-            Licence.GeneralLicensingConditionsAccepted = true;
-            Preferences.Set("userId", UserId);
-            Preferences.Set("userName", "Test User");
-            Preferences.Set("storedHash", Convert.ToBase64String(PasswordHash.GenerateSaltedHash(UserId, pin)));
         }
 
         private static async Task SetUpPin(Application app, string pin)

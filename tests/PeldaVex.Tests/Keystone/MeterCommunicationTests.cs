@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Keystone;
 using Keystone.Meters;
-using Keystone.Ports;
 using Keystone.Protocol.Dll;
 using Keystone.Utilities.Registers;
 using MeterSimulator;

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,6 +13,8 @@ using PeldaVex.Common;
 using PeldaVex.LogView;
 using PeldaVex.LogView.Common;
 using PeldaVex.LogView.KWM;
+using PeldaVex.Host;
+using PeldaVex.Tests.AppStart;
 using Xunit;
 
 namespace PeldaVex.Tests.LogViewLayer
@@ -46,6 +47,8 @@ namespace PeldaVex.Tests.LogViewLayer
             string key = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "meters", "KWM2200.key")).Trim();
             _keyFile = GarlenorKeyFile.Make(Password, "66012345", key);
             Environment.SetEnvironmentVariable(PickFileSetting, _keyFile);
+            // The waits check on the Forms UI thread.
+            FormsPlatform.Init();
         }
 
         public void Dispose()
@@ -72,15 +75,8 @@ namespace PeldaVex.Tests.LogViewLayer
 
             var tasks = new TasksViewModel(_meter, activityLog, main, _dialogs, null, _events);
             tasks.InitializeLoggers();
-            await WaitFor(() => tasks.IsLoaded);
+            await ShownPages.Until(() => tasks.IsLoaded, () => "The loggers were not loaded.");
             return tasks;
-        }
-
-        private static async Task WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 600 && !condition(); i++)
-                await Task.Delay(100);
-            Assert.True(condition());
         }
 
         private static async Task<StandardLoggerViewModel> DailyLogger(TasksViewModel tasks, DateTime from, DateTime to)
@@ -97,10 +93,8 @@ namespace PeldaVex.Tests.LogViewLayer
         private static async Task Read(StandardLoggerViewModel logger)
         {
             logger.PrepareRead();
-            await WaitFor(() => !logger.IsReading);
+            await ShownPages.Until(() => !logger.IsReading, () => "The read did not end.");
         }
-
-        private static T Property<T>(object screen, string name) => (T)screen.GetType().GetProperty(name).GetValue(screen);
 
         [Fact]
         public async Task ListsTheLoggersThatFeaturesAllow()
