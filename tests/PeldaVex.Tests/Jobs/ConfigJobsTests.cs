@@ -70,7 +70,9 @@ namespace PeldaVex.Tests.Jobs
 
         private static ConfigurationViewModel Model(Page page) => (ConfigurationViewModel)page.BindingContext;
 
-        private static SimulatedMeter Meter => ((SimulatedMeterPort)HostApp.Container.Resolve<INativeSerial>("Usb")).Meter;
+        private static SimulatedMeterPort UsbEye => (SimulatedMeterPort)HostApp.Container.Resolve<INativeSerial>("Usb");
+
+        private static SimulatedMeter Meter => UsbEye.Meter;
 
         private static decimal Register(ushort id) => Meter.Registers[id].ToNumber();
 
@@ -176,6 +178,27 @@ namespace PeldaVex.Tests.Jobs
             Assert.Empty(_alerts.All);
             var reads = (await Logged(app, main, "71234567")).Where(e => (e.Name, e.Type) == ("Configuration", "Read")).ToList();
             Assert.Contains(reads, e => JsonSerializer.Deserialize<Dictionary<string, string>>(e.Data)["4112"] == "87654321");
+        }
+
+        /// <summary>Once the first tab is read again the meter's replies fail their checksum: the read stops there.</summary>
+        [Fact]
+        public async Task AReadThatFailsPartWayMarksTheRemainingTabsReadFailed()
+        {
+            var (_, _, page) = await Configuration();
+            var first = Model(page).Items[0];
+            first.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(first.RegisterState) && first.RegisterState == RegisterState.ReadOk)
+                    UsbEye.Fault = ReplyFault.BadCrc;
+            };
+
+            await Device.InvokeOnMainThreadAsync(() => page.FindByName<Button>("ReadButton").SendClicked());
+
+            await ShownPages.Until(() => _alerts.All.Length > 0);
+            Assert.Equal(new[] { (Res.Error, Res.UnableToReadValues) }, _alerts.All);
+            Assert.Equal(nameof(RegisterState.ReadOk), await State(page, first.Name));
+            foreach (var tab in Model(page).Items.Skip(1))
+                Assert.Equal(nameof(RegisterState.ReadFailed), await State(page, tab.Name));
         }
 
         /// <summary>

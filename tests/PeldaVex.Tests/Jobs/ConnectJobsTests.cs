@@ -165,6 +165,20 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { (Res.ConnectionFailed, Res.PleaseVerifyThatYouOpticalEyeIsWorking) }, alerts.All);
         }
 
+        /// <summary>meters/UnknownMeter.json (test data): a meter whose type no meter class lists.</summary>
+        [Fact]
+        public async Task AMeterOfATypeNoMeterClassListsSaysMeterTypeUnknown()
+        {
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, Path.Combine(AppContext.BaseDirectory, "meters", "UnknownMeter.json"));
+            var (_, main) = await SignedIn.Start();
+
+            await DetailPages.Connect(main, 0);
+
+            await ShownPages.Until(() => alerts.All.Length > 0);
+            Assert.Equal(new[] { (Res.MeterTypeUnknown, Res.WeDoNotSupportTheConnectedMeterType) }, alerts.All);
+            await DetailPages.OnTop<DeviceView>(main);
+        }
+
         /// <summary>
         /// The rule behind "Meter type unknown": connect takes the one meter class of the tab that
         /// lists the meter's type. Each meter class of a tab is among those the app resolves, and

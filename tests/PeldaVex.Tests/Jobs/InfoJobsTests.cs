@@ -133,6 +133,19 @@ namespace PeldaVex.Tests.Jobs
             }
         }
 
+        /// <summary>Shown within the last 7 days: past the threshold a start schedules no showing, so the next shows none.</summary>
+        [Fact]
+        public async Task RateTheAppShownInTheLastSevenDaysIsNotShownAgain()
+        {
+            global::PeldaVex.Common.Preferences.ConfigConnectCounter = 25;
+            Preferences.Set("ShownDate", DateTime.Now.AddDays(-7));
+
+            await SignedIn.Start();
+            await SignedIn.Start();
+
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+        }
+
         /// <summary>
         /// A comment alone turns Send on. From the second showing the popup offers "don't show
         /// again"; Cancel with it ticked closes the popup and keeps it away.

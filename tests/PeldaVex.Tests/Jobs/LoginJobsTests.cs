@@ -149,6 +149,18 @@ namespace PeldaVex.Tests.Jobs
             await Until(() => tabsAndMenu.IsSubsetOf(Pages.VisibleTexts(main)), () => "The main view lacks a tab or a menu entry.");
         }
 
+        /// <summary>App.OnResume: more than an hour after the sign-in the PIN page comes back.</summary>
+        [Fact]
+        public async Task ResumingMoreThanAnHourAfterTheSignInAsksForThePinAgain()
+        {
+            var (app, _) = await SignedIn.Start();
+            Preferences.Set("LoginTime", DateTime.Now.AddMinutes(-61));
+
+            await Device.InvokeOnMainThreadAsync(app.SendResume);
+
+            await Shown<PincodePage>(app);
+        }
+
         /// <summary>The PIN page reached through the licence page, not through OnStart's login branch.</summary>
         [Fact]
         public async Task FifthWrongPinAfterTheLicenceLogsOutToTheSignIn()
