@@ -221,6 +221,7 @@ namespace PeldaVex.Tests.Jobs
             await Device.InvokeOnMainThreadAsync(() => List(device, 0).SelectedItem = Entries(List(device, 0)).Single());
             var tasks = await DetailPages.OnTop<TasksView>(main);
             Assert.Equal(meter, await MeterCard(tasks));
+            Assert.Equal(meter[0], tasks.Title);
             var loggers = tasks.FindByName<CollectionView>("LoggerList");
             await Device.InvokeOnMainThreadAsync(() => loggers.SelectedItem = ((IEnumerable<object>)loggers.ItemsSource).Single());
 

@@ -161,7 +161,7 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { "0.15" }, await Entries(page, "T Offset"));
             Assert.Equal("(3) kWh", (await Picker(page, "Measuring unit")).SelectedItem);
             Assert.Equal("No reset", (await Picker(page, "Reset")).SelectedItem);
-            Assert.Equal(10, Model(page).Items.Count);
+            Assert.Equal(("MULTICAL® 603", Model(page).DisplayName, 10), (Model(page).ConnectedMeter.Name, page.Title, Model(page).Items.Count));
             // Each tab shows its own view, none the label a view not found leaves.
             Assert.DoesNotContain(await Device.InvokeOnMainThreadAsync(() => page.FindByName<StackLayout>("Tabs").Children
                 .Select(t => ((ContentView)((StackLayout)t).Children[1]).Content).ToList()), view => view is Label);

@@ -107,6 +107,7 @@ namespace PeldaVex.Tests.Jobs
             var tasks = await DetailPages.OnTop<PeldaVex.LogView.Mobile.TasksView>(main);
             Assert.Same(uiThread, pushedOn);
             await ShownPages.Until(() => ((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).IsLoaded);
+            Assert.Equal(((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).DisplayName, tasks.Title);
             Assert.Subset(new HashSet<string>(await ShownPages.Texts(tasks)),
                 new HashSet<string> { "MULTICAL® 603", $"{Res.SoftwareAbbreviation}: 02050205 (B5)", $"{Res.CRC}: 28398", "71234567" });
         }
