@@ -29,6 +29,8 @@ namespace PeldaVex
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
 	using PeldaVex.Mobile.Login.Models;
+	// PeldaVex.Common.ViewModels has a MainViewModel too; the app's is this one.
+	using MainViewModel = PeldaVex.ViewModels.MainViewModel;
 	
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class App : FormsApplication

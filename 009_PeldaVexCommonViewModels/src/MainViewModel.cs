@@ -8,7 +8,7 @@ namespace PeldaVex.Common.ViewModels {
     /// Conductor that keeps one screen active at a time and separately exposes MainContent for the
     /// view to bind to.
     /// </summary>
-    internal class MainViewModel : Conductor<Screen>.Collection.OneActive {
+    public class MainViewModel : Conductor<Screen>.Collection.OneActive {
         private ConnectToMeterViewModel _connectToMeterViewModel;
         private Loader _loader;
         private object _mainContent;

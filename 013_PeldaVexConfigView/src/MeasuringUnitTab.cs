@@ -13,9 +13,9 @@ namespace PeldaVex.ConfigView
         /// Register 271 holds the measuring unit code; only MC302 passes its own list of codes.
         /// </summary>
         public MeasuringUnitTab(Requirements requirements, List<AllowedItem> allowedItems = null, uint minVersion = 0, byte destinationAddress = 63)
-            : base("Measuring unit", RegisterType.MeasuringUnit, requirements, new List<IItems>
+            : base(Resources.MeasuringUnit, RegisterType.MeasuringUnit, requirements, new List<IItems>
             {
-                new RegisterItem(271, "Measuring unit", "", null, null, allowedItems ?? new List<AllowedItem>
+                new RegisterItem(271, Resources.MeasuringUnit, "", null, null, allowedItems ?? new List<AllowedItem>
                 {
                     new AllowedItem(2, "(2) GJ"), new AllowedItem(3, "(3) kWh"), new AllowedItem(4, "(4) MWh"),
                     new AllowedItem(6, "(6) GJ"), new AllowedItem(7, "(7) kWh")

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Metertool.Localization;
 
 namespace PeldaVex.ConfigView
 {
@@ -17,12 +18,12 @@ namespace PeldaVex.ConfigView
         /// One choice list; its values are the selections SetValue runs (EEPROM meters: 0 and 1 only).
         /// </summary>
         public ResetTab(Requirements requirements = Requirements.None, bool useEeprom = false, uint minVersion = 0, byte destinationAddress = 63)
-            : base("Reset", RegisterType.StandardRegister, requirements, new List<IItems>
+            : base(Resources.Reset, RegisterType.StandardRegister, requirements, new List<IItems>
             {
-                new RegisterItem(useEeprom ? (ushort)0x0D9A : (ushort)232, "Reset", "", null, null, new List<AllowedItem>
+                new RegisterItem(useEeprom ? (ushort)0x0D9A : (ushort)232, Resources.Reset, "", null, null, new List<AllowedItem>
                 {
-                    new AllowedItem(0, "No reset"), new AllowedItem(1, "Data logger"), new AllowedItem(2, "Total operation hour counter"),
-                    new AllowedItem(3, "User operation hour counter"), new AllowedItem(4, "Total error counter"), new AllowedItem(5, "Total reset")
+                    new AllowedItem(0, Resources.NoReset), new AllowedItem(1, Resources.DataLogger), new AllowedItem(2, Resources.TotalOperationHourCounter),
+                    new AllowedItem(3, Resources.UserOperationHourCounter), new AllowedItem(4, Resources.TotalErrorCounter), new AllowedItem(5, Resources.TotalReset)
                 }.GetRange(0, useEeprom ? 2 : 6))
             }, minVersion, destinationAddress)
         {

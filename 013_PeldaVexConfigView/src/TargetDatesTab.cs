@@ -57,7 +57,7 @@ namespace PeldaVex.ConfigView
 		/// (yearly/monthly date 1 and 2), or the EEPROM addresses that SetValue writes.
 		/// </summary>
 		public TargetDatesTab(Requirements requirements, TargetDateMeterType targetDateMeterType, uint minVersion = 0, byte destinationAddress = 63)
-			: base("Target dates", RegisterType.TargetDates, requirements, Items(targetDateMeterType), minVersion, destinationAddress)
+			: base(Resources.TargetDates, RegisterType.TargetDates, requirements, Items(targetDateMeterType), minVersion, destinationAddress)
 		{
 			_targetDateMeterType = targetDateMeterType;
 			_destinationAddress = destinationAddress;
@@ -73,26 +73,26 @@ namespace PeldaVex.ConfigView
 			switch (targetDateMeterType)
 			{
 				case TargetDateMeterType.MC302:
-					return new List<IItems> {Yearly(0x183, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 2)};
+					return new List<IItems> {Yearly(0x183, Resources.TargetDate, TargetDate1YearlyMin, TargetDate1YearlyMax, 2)};
 				case TargetDateMeterType.MC302MinF9:
 					return new List<IItems>
 					{
-						Yearly(0x62, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax),
-						new EepromItem(0x19F, 2, 0, false, "Monthly target date", MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat)
+						Yearly(0x62, Resources.TargetDate, TargetDate1YearlyMin, TargetDate1YearlyMax),
+						new EepromItem(0x19F, 2, 0, false, Resources.MonthlyTargetDate, MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat)
 					};
 				case TargetDateMeterType.MC402:
-					return new List<IItems> {Yearly(0xA08, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 4)};
+					return new List<IItems> {Yearly(0xA08, Resources.TargetDate, TargetDate1YearlyMin, TargetDate1YearlyMax, 4)};
 				case TargetDateMeterType.MC601:
 				case TargetDateMeterType.MC602:
 				case TargetDateMeterType.MC801:
-					return new List<IItems> {Yearly(0xD74, "Target date", TargetDate1YearlyMin, TargetDate1YearlyMax, 4, true)};
+					return new List<IItems> {Yearly(0xD74, Resources.TargetDate, TargetDate1YearlyMin, TargetDate1YearlyMax, 4, true)};
 				default:
 					return new List<IItems>
 					{
-						Yearly(327, "Target date 1", TargetDate1YearlyMin, TargetDate1YearlyMax),
-						new RegisterItem(329, "Monthly target date 1", MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat),
-						Yearly(328, "Target date 2", TargetDate2YearlyMin, TargetDate2YearlyMax),
-						new RegisterItem(330, "Monthly target date 2", MonthlyDescription, monthly2, new List<decimal> {31, 0}, null, MonthFormat)
+						Yearly(327, Resources.TargetDate1, TargetDate1YearlyMin, TargetDate1YearlyMax),
+						new RegisterItem(329, Resources.MonthlyTargetDate1, MonthlyDescription, monthly1, new List<decimal> {31}, null, MonthFormat),
+						Yearly(328, Resources.TargetDate2, TargetDate2YearlyMin, TargetDate2YearlyMax),
+						new RegisterItem(330, Resources.MonthlyTargetDate2, MonthlyDescription, monthly2, new List<decimal> {31, 0}, null, MonthFormat)
 					};
 			}
 		}

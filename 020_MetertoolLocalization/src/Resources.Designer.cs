@@ -2302,6 +2302,15 @@ namespace Metertool.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Measuring unit.
+        /// </summary>
+        public static string MeasuringUnit {
+            get {
+                return ResourceManager.GetString("MeasuringUnit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Message.
         /// </summary>
         public static string Message {
@@ -2500,6 +2509,33 @@ namespace Metertool.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Monthly target date.
+        /// </summary>
+        public static string MonthlyTargetDate {
+            get {
+                return ResourceManager.GetString("MonthlyTargetDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Monthly target date 1.
+        /// </summary>
+        public static string MonthlyTargetDate1 {
+            get {
+                return ResourceManager.GetString("MonthlyTargetDate1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Monthly target date 2.
+        /// </summary>
+        public static string MonthlyTargetDate2 {
+            get {
+                return ResourceManager.GetString("MonthlyTargetDate2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to A MyMideno login is required to reset the pincode..
         /// </summary>
         public static string MyMidenoLoginRequired {
@@ -2541,6 +2577,15 @@ namespace Metertool.Localization {
         public static string NoPortsAvailable {
             get {
                 return ResourceManager.GetString("NoPortsAvailable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No reset.
+        /// </summary>
+        public static string NoReset {
+            get {
+                return ResourceManager.GetString("NoReset", resourceCulture);
             }
         }
         
@@ -5497,6 +5542,15 @@ namespace Metertool.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Reset.
+        /// </summary>
+        public static string Reset {
+            get {
+                return ResourceManager.GetString("Reset", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Reset pincode.
         /// </summary>
         public static string ResetPinCode {
@@ -5749,6 +5803,42 @@ namespace Metertool.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Target date.
+        /// </summary>
+        public static string TargetDate {
+            get {
+                return ResourceManager.GetString("TargetDate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target date 1.
+        /// </summary>
+        public static string TargetDate1 {
+            get {
+                return ResourceManager.GetString("TargetDate1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target date 2.
+        /// </summary>
+        public static string TargetDate2 {
+            get {
+                return ResourceManager.GetString("TargetDate2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Target dates.
+        /// </summary>
+        public static string TargetDates {
+            get {
+                return ResourceManager.GetString("TargetDates", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The log is empty.
         /// </summary>
         public static string TheLogIsEmpty {
@@ -5790,6 +5880,33 @@ namespace Metertool.Localization {
         public static string TopModule {
             get {
                 return ResourceManager.GetString("TopModule", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total error counter.
+        /// </summary>
+        public static string TotalErrorCounter {
+            get {
+                return ResourceManager.GetString("TotalErrorCounter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total operation hour counter.
+        /// </summary>
+        public static string TotalOperationHourCounter {
+            get {
+                return ResourceManager.GetString("TotalOperationHourCounter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Total reset.
+        /// </summary>
+        public static string TotalReset {
+            get {
+                return ResourceManager.GetString("TotalReset", resourceCulture);
             }
         }
         
@@ -5862,6 +5979,15 @@ namespace Metertool.Localization {
         public static string UsePhoneTime {
             get {
                 return ResourceManager.GetString("UsePhoneTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to User operation hour counter.
+        /// </summary>
+        public static string UserOperationHourCounter {
+            get {
+                return ResourceManager.GetString("UserOperationHourCounter", resourceCulture);
             }
         }
         
@@ -5943,6 +6069,15 @@ namespace Metertool.Localization {
         public static string WiredInterfaceConfiguration {
             get {
                 return ResourceManager.GetString("WiredInterfaceConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Write.
+        /// </summary>
+        public static string Write {
+            get {
+                return ResourceManager.GetString("Write", resourceCulture);
             }
         }
         

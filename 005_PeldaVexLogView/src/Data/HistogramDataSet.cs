@@ -22,22 +22,16 @@ namespace PeldaVex.LogView.Data
 
         public RegisterDataTable Register => (RegisterDataTable)Tables[nameof(Register)];
 
-        public class HistogramDataDataTable : DataTable, IEnumerable<HistogramDataRow>
+        public class HistogramDataDataTable : DataTable
         {
             public HistogramDataDataTable() : base(nameof(HistogramData))
             {
-                SerialNo = Columns.Add(nameof(SerialNo), typeof(string));
-                StartTime = Columns.Add(nameof(StartTime), typeof(DateTime));
-                LastUpdateTime = Columns.Add(nameof(LastUpdateTime), typeof(DateTime));
-                LimitUnit = Columns.Add(nameof(LimitUnit), typeof(byte));
-                ValueUnit = Columns.Add(nameof(ValueUnit), typeof(byte));
+                Columns.Add(nameof(HistogramDataRow.SerialNo), typeof(string));
+                Columns.Add(nameof(HistogramDataRow.StartTime), typeof(DateTime));
+                Columns.Add(nameof(HistogramDataRow.LastUpdateTime), typeof(DateTime));
+                Columns.Add(nameof(HistogramDataRow.LimitUnit), typeof(byte));
+                Columns.Add(nameof(HistogramDataRow.ValueUnit), typeof(byte));
             }
-
-            public DataColumn SerialNo { get; }
-            public DataColumn StartTime { get; }
-            public DataColumn LastUpdateTime { get; }
-            public DataColumn LimitUnit { get; }
-            public DataColumn ValueUnit { get; }
 
             public HistogramDataRow NewHistogramDataRow() => (HistogramDataRow)NewRow();
 
@@ -48,14 +42,6 @@ namespace PeldaVex.LogView.Data
             protected override Type GetRowType() => typeof(HistogramDataRow);
 
             protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => new HistogramDataRow(builder);
-
-            public IEnumerator<HistogramDataRow> GetEnumerator()
-            {
-                foreach (HistogramDataRow row in Rows)
-                    yield return row;
-            }
-
-            IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         }
 
         public class HistogramDataRow : DataRow

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using PeldaVex.LogView.Common;
+using Localization = Metertool.Localization;
 
 namespace PeldaVex.LogView.MC601
 {
-    using Localization = Metertool.Localization;
-
     public class ClsMeters
     {
         private static bool _useSerialNo = false;

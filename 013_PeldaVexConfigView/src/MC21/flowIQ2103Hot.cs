@@ -1,4 +1,5 @@
 using PeldaVex.Common;
+using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 
 namespace PeldaVex.ConfigView.MC21

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using PeldaVex.Common;
+using Microsoft.Extensions.Logging;
 
 namespace PeldaVex.ConfigView.MC21
 {

@@ -13,15 +13,11 @@ namespace PeldaVex.Interfaces
         bool IsEnabeled { get; }
         bool IsScanning { get; }
         void StartDiscovery();
-        Task<bool> StartDiscoveryAsync();
         void StopDiscovery();
-        Task<bool> StopDiscoveryhAsync();
         void EnableBluetooth();
-        Task<bool> EnableBluetoothAsync();
         bool LocationServiceCheck();
         void ShowLocationServiceMessage();
         Task<bool> PermissionCheck();
-        void Bond(string name);
         Task<bool> BondAsync(string name);
     }
 }

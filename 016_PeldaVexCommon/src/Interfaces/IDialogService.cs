@@ -14,8 +14,6 @@ namespace PeldaVex.Interfaces
         /// </summary>
         Task<bool> ShowMessage(string title, string message, string cancelCaption, string acceptCaption);
 
-        Task<string> ShowActions(string title, string acceptCaption, string cancelCaption, params string[] actions);
-
         /// <summary>
         /// The text entered, or null when the prompt was cancelled.
         /// </summary>

@@ -47,33 +47,17 @@ namespace PeldaVex.Host
                 PortFound?.Invoke(device);
         }
 
-        public Task<bool> StartDiscoveryAsync()
-        {
-            StartDiscovery();
-            return Task.FromResult(true);
-        }
-
         public void StopDiscovery() => IsScanning = false;
-
-        public Task<bool> StopDiscoveryhAsync()
-        {
-            StopDiscovery();
-            return Task.FromResult(true);
-        }
 
         public void EnableBluetooth()
         {
         }
-
-        public Task<bool> EnableBluetoothAsync() => Task.FromResult(true);
 
         public bool LocationServiceCheck() => true;
 
         public void ShowLocationServiceMessage() => Console.WriteLine("Location settings opened");
 
         public Task<bool> PermissionCheck() => Task.FromResult(true);
-
-        public void Bond(string name) => BondAsync(name);
 
         /// <summary>True when paired already or now; false when no device of that name is in range.</summary>
         public Task<bool> BondAsync(string name)

@@ -4,10 +4,9 @@ using System.IO;
 namespace Keystone.Protocol.Phl
 {
     /// <summary>
-    /// The byte-level link: writes, plus a circular buffer that read callbacks fill.
+    /// The byte-level link: this part adds SerialError; IPhysicalMedia.cs holds the writes, plus
+    /// the circular buffer that read callbacks fill.
     /// </summary>
-    // IPhysicalMedia.cs holds the rest of this interface (SerialDataReceived, SerialInputBuffer,
-    // Write, Open, Close); this part adds SerialError.
     public partial interface IPhysicalMedia
     {
         event System.Action<IOException> SerialError;
