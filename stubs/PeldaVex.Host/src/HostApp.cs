@@ -1,7 +1,8 @@
-// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity.OnCreate.
+// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity (OnCreate, the back key).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Caliburn.Micro.Xamarin.Forms;
 using Keystone.Ports;
@@ -59,6 +60,17 @@ namespace PeldaVex.Host
                 app.SendStart();
                 return app;
             }).GetAwaiter().GetResult();
+        }
+
+        /// <summary>
+        /// The back key, as 003's MainActivity hands it (and the toolbar's up button) to
+        /// App.OnBackPressed; the pop that follows goes through only once App.OnSoftwareBackPressed
+        /// agrees, the check of 003's navigation renderer (see Pages). True when the app was at its
+        /// root, where the phone shows its home screen.
+        /// </summary>
+        public static Task<bool> Back()
+        {
+            return Device.InvokeOnMainThreadAsync(() => IoC.Get<App>().OnBackPressed());
         }
 
         /// <summary>003's registrations, with stand-ins for the Android ports and Bluetooth.</summary>

@@ -1,9 +1,12 @@
-// Stand-in for the Android head's screen: shows each page that becomes the main page as text.
+// Stand-in for the Android head's screen: shows each page that becomes the main page as text; its navigation renderer's pop check (003).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Caliburn.Micro;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace PeldaVex.Host
 {
@@ -30,8 +33,23 @@ namespace PeldaVex.Host
         {
             if (element is Page page)
                 page.IsPlatformEnabled = true;
+            if (element is INavigationPageController navigation)
+            {
+                navigation.PopRequested -= CheckPop;
+                navigation.PopRequested += CheckPop;
+            }
             foreach (var child in ((IElementController)element).LogicalChildren)
                 Render(child);
+        }
+
+        /// <summary>
+        /// 003's navigation renderer (ExtendedNavigationPageRenderer.OnPopViewAsync): a pop goes
+        /// through only when App.OnSoftwareBackPressed agrees.
+        /// </summary>
+        private static void CheckPop(object sender, NavigationRequestedEventArgs e)
+        {
+            var app = IoC.Get<App>();
+            e.Task = app == null ? Task.FromResult(false) : app.OnSoftwareBackPressed();
         }
 
         private static void Print(Page page)

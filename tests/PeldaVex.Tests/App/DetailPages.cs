@@ -6,8 +6,8 @@ using Xamarin.Forms;
 namespace PeldaVex.Tests.AppStart
 {
     /// <summary>
-    /// The pages of the main view's navigation (its detail): the one on top, the round connect
-    /// button of a tab, and the back key as the Android head handles it.
+    /// The pages of the main view's navigation (its detail): the one on top and the round connect
+    /// button of a tab.
     /// </summary>
     internal static class DetailPages
     {
@@ -29,15 +29,5 @@ namespace PeldaVex.Tests.AppStart
                 ((IButtonController)ShownPages.Descendants(device.Children[tab]).OfType<Forms9Patch.StateButton>().Single()).SendClicked();
             });
         }
-
-        /// <summary>
-        /// The back key: MainActivity.OnBackPressed, whose pop 003's navigation renderer lets
-        /// through only when App.OnSoftwareBackPressed agrees.
-        /// </summary>
-        public static Task Back(App app) => Device.InvokeOnMainThreadAsync(async () =>
-        {
-            if (await app.OnSoftwareBackPressed())
-                app.OnBackPressed();
-        });
     }
 }

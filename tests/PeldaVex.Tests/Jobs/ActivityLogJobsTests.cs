@@ -184,7 +184,7 @@ namespace PeldaVex.Tests.Jobs
         {
             Stored(Serial, Early, 1111.5m);
             Stored(Serial, Late, 2222.25m);
-            var (app, main, device) = await SignIn();
+            var (_, main, device) = await SignIn();
             foreach (var port in new[] { HostApp.Container.Resolve<INativeSerial>(), HostApp.Container.Resolve<INativeSerial>("Usb") })
                 ((SimulatedMeterPort)port).Attached = false;
 
@@ -202,8 +202,8 @@ namespace PeldaVex.Tests.Jobs
                 Assert.Equal((energy, 56.78m), (row["r000060"], row["r000068"]));
                 Assert.False(ShownPages.Descendants(logger).OfType<Forms9Patch.StateButton>().Single(b => b.Content is Label l && l.Text == Res.Read).IsEnabled);
 
-                await DetailPages.Back(app);
-                await DetailPages.Back(app);
+                await HostApp.Back();
+                await HostApp.Back();
                 await DetailPages.OnTop<DeviceView>(main);
             }
         }

@@ -135,9 +135,9 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>Leaves the screen, which ends its log; returns the entries of the meter's newest session.</summary>
-        private static async Task<List<(string Name, string Type, DateTime Date, string Data)>> Logged(App app, MainView main, string serialNo)
+        private static async Task<List<(string Name, string Type, DateTime Date, string Data)>> Logged(MainView main, string serialNo)
         {
-            await DetailPages.Back(app);
+            await HostApp.Back();
             await DetailPages.OnTop<DeviceView>(main);
             var log = new ActivityLog(null);
             log.SetupLog(new PeldaVex.Common.ConfigView());
@@ -149,7 +149,7 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task ConnectReadsEveryTabOfTheMc603AndReadAgainShowsTheMetersNewValues()
         {
-            var (app, main, page) = await Configuration();
+            var (_, main, page) = await Configuration();
 
             Assert.Equal(new DateTime(2024, 3, 15, 14, 25, 30).ToString("g"), await ShownTime(page));
             Assert.Equal(new[] { "12345678" }, await Entries(page, Res.CustomerNo));
@@ -170,7 +170,7 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal(new[] { "87654321" }, await Entries(page, Res.CustomerNo));
             Assert.Equal($"12{Sep}31", (await Entries(page, "Target dates"))[0]);
             Assert.Empty(_alerts.All);
-            var reads = (await Logged(app, main, "71234567")).Where(e => (e.Name, e.Type) == ("Configuration", "Read")).ToList();
+            var reads = (await Logged(main, "71234567")).Where(e => (e.Name, e.Type) == ("Configuration", "Read")).ToList();
             Assert.Contains(reads, e => JsonSerializer.Deserialize<Dictionary<string, string>>(e.Data)["4112"] == "87654321");
         }
 
@@ -181,7 +181,7 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task WriteSendsTheChangedTabsInTheSetupLoopAndReadShowsThem()
         {
-            var (app, main, page) = await Configuration();
+            var (_, main, page) = await Configuration();
             SetRegister(345, -1.5m);
 
             await PickTime(page, "2025", "06", "01", "09", "30");
@@ -208,7 +208,7 @@ namespace PeldaVex.Tests.Jobs
             Assert.Equal("(2) GJ", (await Picker(page, "Measuring unit")).SelectedItem);
             Assert.Equal(new[] { "-1.50" }, await Entries(page, "T Offset"));
             Assert.Empty(_alerts.All);
-            var write = Assert.Single(await Logged(app, main, "71234567"), e => e.Type == "Write");
+            var write = Assert.Single(await Logged(main, "71234567"), e => e.Type == "Write");
             Assert.Equal("1234567890", JsonSerializer.Deserialize<Dictionary<string, string>>(write.Data)["4112"]);
         }
 

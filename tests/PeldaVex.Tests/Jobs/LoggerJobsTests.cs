@@ -155,8 +155,8 @@ namespace PeldaVex.Tests.Jobs
             var series = Assert.IsType<FastLineSeries>(Assert.Single(chart.Series));
             Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, series.ItemsSource.Cast<DataPoint>().Select(p => p.Value));
 
-            await DetailPages.Back(app);
-            await DetailPages.Back(app);
+            await HostApp.Back();
+            await HostApp.Back();
             await DetailPages.OnTop<DeviceView>(main);
             var log = new ActivityLog(null);
             log.SetupLog(new PeldaVex.Common.LogView());
@@ -171,7 +171,7 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task AxisChoiceSwitchesBetweenLineAndBarAndIsKeptForTheNextRead()
         {
-            var (app, main, tasks) = await MeterScreen();
+            var (_, main, tasks) = await MeterScreen();
             var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
             await PickDays(logger, 9, 11);
             await Device.InvokeOnMainThreadAsync(() => Single<CheckBox>(logger).IsChecked = true);
@@ -182,7 +182,7 @@ namespace PeldaVex.Tests.Jobs
             await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(logger.Children[1]).OfType<Switch>().First().IsToggled = true);
             Assert.IsType<ColumnSeries>(Assert.Single(Single<SfChart>(logger).Series));
 
-            await DetailPages.Back(app);
+            await HostApp.Back();
             logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
             await Read(logger);
             Assert.Empty(Single<SfChart>(logger).Series);
