@@ -296,7 +296,8 @@ namespace PeldaVex.Common
 				File.Delete(readoutPath);
 			}
 
-			File.Delete(paths);
+			if (File.Exists(paths))
+				File.Delete(paths);
 		}
 
 		public void DeleteCurrentActivity()

@@ -502,7 +502,7 @@ namespace Metertool.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The log of the current meter is empty. Do you want to read it?.
+        ///   Looks up a localized string similar to The log of the current meter is empty. Do you want to keep it in your previous readings?.
         /// </summary>
         public static string CurrentMeterLogIsEmpty {
             get {

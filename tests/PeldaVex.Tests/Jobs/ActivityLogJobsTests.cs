@@ -179,6 +179,23 @@ namespace PeldaVex.Tests.Jobs
             Assert.DoesNotContain(early.ReadoutPaths.Single(), left);
         }
 
+        /// <summary>A first use: the back key on a meter screen with nothing read, and No to keeping it.</summary>
+        [Fact]
+        public async Task LeavingAnUnreadMeterScreenDropsItsEmptySessionAndShowsTheTabs()
+        {
+            var (_, main, device) = await SignIn();
+            await DetailPages.Connect(main, 0);
+            var tasks = await DetailPages.OnTop<TasksView>(main);
+            await ShownPages.Until(() => ((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).IsLoaded, () => "The loggers were not loaded.");
+
+            Dialogs.Answers.Enqueue(Res.No);
+            await HostApp.Back();
+
+            Assert.Same(device, await DetailPages.OnTop<DeviceView>(main));
+            Assert.Equal(new[] { (Res.CurrentMeterLogIsEmptyHeader, Res.CurrentMeterLogIsEmpty) }, _alerts.All);
+            Assert.False(Directory.Exists(Path.Combine(AppData, SignedIn.UserId, "LogView")));
+        }
+
         [Fact]
         public async Task TappingAnEntryReopensItsOwnReadoutReadOnlyWithoutAMeter()
         {
