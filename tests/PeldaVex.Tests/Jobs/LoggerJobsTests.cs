@@ -26,10 +26,11 @@ using IntervalTabbed = PeldaVex.LogView.Mobile.IntervalLogger.Tabbed;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// Reading the loggers of the simulated flowIQ 2200, whose logger is protected (J9-J12): from a
-    /// signed-in start, the LogView tab's connect button (the key file from the file picker, its
-    /// password from the prompt), then a logger tapped on the meter's screen and read on its own
-    /// page. Each test starts with no register or axis choice stored and the default loggers.
+    /// Reading the loggers (J9-J12) of the default meter, the simulated MULTICAL 603, and of the
+    /// simulated flowIQ 2200, whose logger is protected: from a signed-in start, the LogView tab's
+    /// connect button (for the flowIQ the key file from the file picker, its password from the
+    /// prompt), then a logger tapped on the meter's screen and read on its own page. Each test
+    /// starts with no register or axis choice stored and the default loggers.
     /// </summary>
     [Collection("Forms")]
     public class LoggerJobsTests : IDisposable
@@ -68,11 +69,14 @@ namespace PeldaVex.Tests.Jobs
             ClsFeatures.SetLoggerFeatures(DefaultLoggers);
         }
 
-        /// <summary>Connects from the LogView tab, giving the key file's password; returns the loaded meter screen.</summary>
+        /// <summary>Connects from the LogView tab, giving the key file's password (none for an open logger); returns the loaded meter screen.</summary>
         private static async Task<(App, MainView, TasksView)> MeterScreen(string password = Password)
         {
-            Dialogs.Answers.Enqueue(Res.OK);
-            Dialogs.Answers.Enqueue(password);
+            if (password != null)
+            {
+                Dialogs.Answers.Enqueue(Res.OK);
+                Dialogs.Answers.Enqueue(password);
+            }
             var (app, main) = await SignedIn.Start();
             await DetailPages.Connect(main, 0);
             var tasks = await DetailPages.OnTop<TasksView>(main);
@@ -130,9 +134,8 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task DailyLoggerReadFillsTableAndChartAndIsSavedToTheActivityLog()
         {
-            var (app, main, tasks) = await MeterScreen();
-            Assert.Contains((Res.ProtectedLogger, Res.SelectGarlenorFile), _alerts.All);
-            Assert.Empty(Dialogs.Answers);
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
+            var (_, main, tasks) = await MeterScreen(null);
             var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
 
             await Read(logger);
@@ -145,15 +148,15 @@ namespace PeldaVex.Tests.Jobs
             var volume = Translation("r000068");
             var rows = await Rows(logger);
             Assert.Equal(Enumerable.Range(1, 5).Reverse().Select(day => (object)new DateTime(2024, 3, day)), rows.Select(r => r[Res.Date]));
-            var heading = rows[0].Keys.Single(k => k != Res.Date);
-            Assert.True(heading.StartsWith(volume) && heading.EndsWith("[m3]"), heading);
-            Assert.Equal(new object[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, rows.Select(r => r[heading]));
+            var heading = rows[0].Keys.Single(k => k.StartsWith(volume));
+            Assert.True(heading.EndsWith("[m3]"), heading);
+            Assert.Equal(new object[] { 1221.96m, 1220.76m, 1219.56m, 1218.36m, 1217.16m }, rows.Select(r => r[heading]));
 
             var chart = Single<SfChart>(logger);
             Assert.Empty(chart.Series);
             await ShowOnY1(logger.Children[1], volume);
             var series = Assert.IsType<FastLineSeries>(Assert.Single(chart.Series));
-            Assert.Equal(new[] { 108.25m, 108m, 107.75m, 107.5m, 107.25m }, series.ItemsSource.Cast<DataPoint>().Select(p => p.Value));
+            Assert.Equal(new[] { 1221.96m, 1220.76m, 1219.56m, 1218.36m, 1217.16m }, series.ItemsSource.Cast<DataPoint>().Select(p => p.Value));
 
             await HostApp.Back();
             await HostApp.Back();
@@ -161,7 +164,7 @@ namespace PeldaVex.Tests.Jobs
             var log = new ActivityLog(null);
             log.SetupLog(new PeldaVex.Common.LogView());
             log.ChangePath(SignedIn.UserId);
-            var session = log.GetActivities().Where(a => a.SerialNumber == "66012345").OrderBy(a => a.ActivityDate).Last();
+            var session = log.GetActivities().Where(a => a.SerialNumber == "71234567").OrderBy(a => a.ActivityDate).Last();
             var saved = Assert.Single(log.LoadLogEntries(session));
             Assert.Equal((ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog), "StandardLogger", 5),
                 (saved.Name, saved.Type, saved.Data.Tables["Register"].Rows.Count));
@@ -201,6 +204,8 @@ namespace PeldaVex.Tests.Jobs
         {
             var (_, main, tasks) = await MeterScreen("Wrong");
 
+            Assert.Contains((Res.ProtectedLogger, Res.SelectGarlenorFile), _alerts.All);
+            Assert.Empty(Dialogs.Answers);
             Assert.Equal((Res.Error, Res.LostTheConnectionToTheMeter), _alerts.All.Last());
             var logger = await Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
             Assert.False(await Device.InvokeOnMainThreadAsync(() => Single<Forms9Patch.StateButton>(logger).IsEnabled));
