@@ -25,6 +25,9 @@ namespace PeldaVex.Host
     /// </summary>
     public static class HostApp
     {
+        /// <summary>When set, the USB eye is unplugged: the "Usb" port is registered with Attached false.</summary>
+        public const string UsbUnpluggedSetting = "PELDAVEX_USB_UNPLUGGED";
+
         public static string ClientId = "00000000-0000-0000-0000-000000000000";
         public static string Authority = "https://identity-tenant.example/tfp/identity-tenant.example/B2C_1A_2_SignIn";
 
@@ -86,7 +89,8 @@ namespace PeldaVex.Host
             unityContainer.RegisterType<IContainer, UnityWrapper>();
             // A simulated port holds its meter's state, so each registration is one port and meter for the run.
             unityContainer.RegisterType<INativeSerial, BluetoothSerialPort>(TypeLifetime.Singleton, new InjectionConstructor());
-            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor());
+            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor(),
+                new InjectionProperty(nameof(SimulatedMeterPort.Attached), string.IsNullOrEmpty(Environment.GetEnvironmentVariable(UsbUnpluggedSetting))));
             unityContainer.RegisterInstance<IBluetoothService>(new BluetoothService());
 
             PublicClient.ClientId = ClientId;

@@ -44,13 +44,14 @@ namespace PeldaVex.Tests.Jobs
             Forget();
         }
 
-        /// <summary>As a new process: no eye in range, the MC603 file, no port kept in the picker.</summary>
+        /// <summary>As a new process: no eye in range, the USB eye plugged in, the MC603 file, no port kept in the picker.</summary>
         private static void Forget()
         {
             SignedIn.Forget();
             foreach (var key in PortKeys)
                 Preferences.Remove(key);
             Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, null);
+            Environment.SetEnvironmentVariable(HostApp.UsbUnpluggedSetting, null);
             Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
         }
 
@@ -140,12 +141,13 @@ namespace PeldaVex.Tests.Jobs
             Assert.Empty(alerts.All);
         }
 
+        /// <summary>The USB eye unplugged by the host's setting.</summary>
         [Fact]
         public async Task WithoutAChosenPortAndAutomaticSelectionOffConnectSaysPortNotConfigured()
         {
             Preferences.Set("Comport_AutomaticSelection", false);
+            Environment.SetEnvironmentVariable(HostApp.UsbUnpluggedSetting, "1");
             var (_, main) = await SignedIn.Start();
-            UsbEye().Attached = false;
 
             await DetailPages.Connect(main, 0);
 
