@@ -179,12 +179,29 @@ namespace PeldaVex.Tests.Jobs
             Assert.DoesNotContain(early.ReadoutPaths.Single(), left);
         }
 
+        /// <summary>A first use: the back key on a meter screen with nothing read, and No to keeping it.</summary>
+        [Fact]
+        public async Task LeavingAnUnreadMeterScreenDropsItsEmptySessionAndShowsTheTabs()
+        {
+            var (_, main, device) = await SignIn();
+            await DetailPages.Connect(main, 0);
+            var tasks = await DetailPages.OnTop<TasksView>(main);
+            await ShownPages.Until(() => ((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).IsLoaded, () => "The loggers were not loaded.");
+
+            Dialogs.Answers.Enqueue(Res.No);
+            await HostApp.Back();
+
+            Assert.Same(device, await DetailPages.OnTop<DeviceView>(main));
+            Assert.Equal(new[] { (Res.CurrentMeterLogIsEmptyHeader, Res.CurrentMeterLogIsEmpty) }, _alerts.All);
+            Assert.False(Directory.Exists(Path.Combine(AppData, SignedIn.UserId, "LogView")));
+        }
+
         [Fact]
         public async Task TappingAnEntryReopensItsOwnReadoutReadOnlyWithoutAMeter()
         {
             Stored(Serial, Early, 1111.5m);
             Stored(Serial, Late, 2222.25m);
-            var (app, main, device) = await SignIn();
+            var (_, main, device) = await SignIn();
             foreach (var port in new[] { HostApp.Container.Resolve<INativeSerial>(), HostApp.Container.Resolve<INativeSerial>("Usb") })
                 ((SimulatedMeterPort)port).Attached = false;
 
@@ -202,8 +219,8 @@ namespace PeldaVex.Tests.Jobs
                 Assert.Equal((energy, 56.78m), (row["r000060"], row["r000068"]));
                 Assert.False(ShownPages.Descendants(logger).OfType<Forms9Patch.StateButton>().Single(b => b.Content is Label l && l.Text == Res.Read).IsEnabled);
 
-                await DetailPages.Back(app);
-                await DetailPages.Back(app);
+                await HostApp.Back();
+                await HostApp.Back();
                 await DetailPages.OnTop<DeviceView>(main);
             }
         }
