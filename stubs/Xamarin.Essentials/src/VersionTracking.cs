@@ -14,7 +14,7 @@ namespace Xamarin.Essentials
         /// </summary>
         static VersionTracking()
         {
-            CurrentVersion = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "1.0";
+            CurrentVersion = Assembly.GetEntryAssembly()?.GetName().Version?.ToString(3) ?? "1.0";
             var versions = (Store.Get(VersionsKey) ?? "").Split('|').Where(v => v != "").ToList();
             IsFirstLaunchEver = versions.Count == 0;
             IsFirstLaunchForCurrentVersion = !versions.Contains(CurrentVersion);
