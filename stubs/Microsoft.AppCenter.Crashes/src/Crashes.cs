@@ -1,4 +1,4 @@
-// Stands in for App Center Crashes: keeps the reported errors in memory and writes them to stderr.
+// Stands in for App Center Crashes: writes the reported errors to stderr instead of sending them.
 using System;
 using System.Collections.Generic;
 
@@ -6,20 +6,10 @@ namespace Microsoft.AppCenter.Crashes
 {
     public static class Crashes
     {
-        private static readonly List<Exception> Errors = new List<Exception>();
-
-        /// <summary>The errors reported while Crashes was started and App Center enabled.</summary>
-        public static IReadOnlyList<Exception> TrackedErrors
-        {
-            get { lock (Errors) return Errors.ToArray(); }
-        }
-
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
         {
-            if (!AppCenter.IsCollecting(typeof(Crashes)))
+            if (!AppCenter.IsEnabledAsync().Result)
                 return;
-            lock (Errors)
-                Errors.Add(exception);
             Console.Error.WriteLine("Crashes.TrackError: " + exception);
         }
     }
