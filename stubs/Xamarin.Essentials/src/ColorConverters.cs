@@ -8,19 +8,11 @@ namespace Xamarin.Essentials
     public static class ColorConverters
     {
         /// <summary>
-        /// Takes #RGB, #ARGB, #RRGGBB or #AARRGGBB; the leading '#' may be left out.
+        /// Takes #RRGGBB or #AARRGGBB; the leading '#' may be left out.
         /// </summary>
         public static Color FromHex(string hex)
         {
             hex = hex.TrimStart('#');
-            if (hex.Length == 3 || hex.Length == 4)
-            {
-                var doubled = "";
-                foreach (var c in hex)
-                    doubled += new string(c, 2);
-                hex = doubled;
-            }
-
             if (hex.Length == 6)
                 hex = "FF" + hex;
             if (hex.Length != 8)
