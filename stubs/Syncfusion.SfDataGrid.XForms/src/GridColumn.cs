@@ -27,13 +27,9 @@ namespace Syncfusion.SfDataGrid.XForms
             set => SetValue(HeaderTextProperty, value);
         }
 
-        /// <summary>Fixed width; NaN lets the grid's sizer choose.</summary>
         public double Width { get; set; } = double.NaN;
 
         public ColumnSizer ColumnSizer { get; set; }
-
-        /// <summary>Width given by the grid's last sizing.</summary>
-        public double ActualWidth { get; internal set; }
     }
 
     public class GridTextColumn : GridColumn

@@ -1,10 +1,6 @@
-// Stands in for Syncfusion's SfDataGrid (rows from ItemsSource, columns set or generated from the rows).
+// Stands in for Syncfusion's SfDataGrid (rows from ItemsSource, the columns it is given).
 using System;
-using System.Collections;
 using System.Collections.ObjectModel;
-using System.Data;
-using System.Linq;
-using System.Reflection;
 using Syncfusion.Data;
 using Xamarin.Forms;
 
@@ -22,16 +18,12 @@ namespace Syncfusion.SfDataGrid.XForms
 
         private bool _loaded;
 
-        public SfDataGrid()
-        {
-            GridColumnSizer = new GridColumnSizer(this);
-        }
-
         /// <summary>Raised once, when the grid first joins a page.</summary>
         public event EventHandler<GridLoadedEventArgs> GridLoaded;
 
         public event EventHandler<GridItemsSourceChangedEventArgs> ItemsSourceChanged;
 
+        /// <summary>Never raised: no columns are generated here.</summary>
         public event EventHandler<AutoGeneratingColumnEventArgs> AutoGeneratingColumn;
 
         public object ItemsSource
@@ -77,7 +69,7 @@ namespace Syncfusion.SfDataGrid.XForms
         /// <summary>The rows over the current ItemsSource; null while there is none.</summary>
         public RecordsView View { get; private set; }
 
-        public GridColumnSizer GridColumnSizer { get; }
+        public GridColumnSizer GridColumnSizer { get; } = new GridColumnSizer();
 
         /// <summary>Reads the rows again from the source.</summary>
         public void Refresh()
@@ -98,55 +90,19 @@ namespace Syncfusion.SfDataGrid.XForms
         {
             View?.Detach();
             View = ItemsSource == null ? null : new RecordsView(ItemsSource);
-            if (AutoGenerateColumns && View != null)
-                GenerateColumns();
             ItemsSourceChanged?.Invoke(this, new GridItemsSourceChangedEventArgs());
-        }
-
-        /// <summary>
-        /// One text column per table column or per public property of the rows, skipping names
-        /// that already have a column.
-        /// </summary>
-        private void GenerateColumns()
-        {
-            var names = View.SourceCollection is DataView dataView
-                ? dataView.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)
-                : View.Records.FirstOrDefault()?.GetType().GetRuntimeProperties()
-                      .Where(p => p.CanRead && p.GetMethod.IsPublic && !p.GetMethod.IsStatic && p.GetIndexParameters().Length == 0)
-                      .Select(p => p.Name)
-                  ?? Enumerable.Empty<string>();
-            foreach (var name in names.ToList())
-            {
-                if (Columns.Any(c => c.MappingName == name))
-                    continue;
-                var args = new AutoGeneratingColumnEventArgs(new GridTextColumn { MappingName = name, HeaderText = name });
-                AutoGeneratingColumn?.Invoke(this, args);
-                if (!args.Cancel)
-                    Columns.Add(args.Column);
-            }
         }
     }
 
-    /// <summary>Works out the column widths from each column's own width and the grid's sizer.</summary>
+    /// <summary>Sizes the columns on a phone; nothing is laid out here.</summary>
     public class GridColumnSizer
     {
-        private readonly SfDataGrid _grid;
-
-        internal GridColumnSizer(SfDataGrid grid)
+        internal GridColumnSizer()
         {
-            _grid = grid;
         }
 
         public void Refresh(bool canInvalidate)
         {
-            var share = _grid.Width > 0 && _grid.Columns.Count > 0 ? _grid.Width / _grid.Columns.Count : _grid.DefaultColumnWidth;
-            foreach (var column in _grid.Columns)
-            {
-                if (!double.IsNaN(column.Width))
-                    column.ActualWidth = column.Width;
-                else
-                    column.ActualWidth = _grid.ColumnSizer == ColumnSizer.Star ? share : _grid.DefaultColumnWidth;
-            }
         }
     }
 
@@ -160,13 +116,5 @@ namespace Syncfusion.SfDataGrid.XForms
 
     public class AutoGeneratingColumnEventArgs : EventArgs
     {
-        public AutoGeneratingColumnEventArgs(GridColumn column)
-        {
-            Column = column;
-        }
-
-        public GridColumn Column { get; set; }
-
-        public bool Cancel { get; set; }
     }
 }
