@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 
 namespace Keystone.Ports
@@ -8,9 +7,8 @@ namespace Keystone.Ports
     /// here, opens it, then hands it a SerialBuffer: the implementation moves bytes between the
     /// device and that buffer on its own read and write tasks, started by StartMonitor.
     /// </summary>
-    public interface INativeSerial : IDisposable
+    public interface INativeSerial
     {
-        string Version { get; }
         string PortName { get; set; }
 
         string[] GetPortNames();
@@ -25,30 +23,9 @@ namespace Keystone.Ports
         int DataBits { get; set; }
         Parity Parity { get; set; }
         StopBits StopBits { get; set; }
-        bool DiscardNull { get; set; }
-        byte ParityReplace { get; set; }
-        bool TxContinueOnXOff { get; set; }
-        int XOffLimit { get; set; }
-        int XOnLimit { get; set; }
-        bool BreakState { get; set; }
-        int DriverInQueue { get; set; }
-        int DriverOutQueue { get; set; }
-        int BytesToRead { get; }
-        int BytesToWrite { get; }
-        bool CDHolding { get; }
-        bool CtsHolding { get; }
-        bool DsrHolding { get; }
-        bool RingHolding { get; }
         bool DtrEnable { get; set; }
-        bool RtsEnable { get; set; }
-        Handshake Handshake { get; set; }
 
         bool IsOpen { get; }
-        bool IsRunning { get; }
-
-        void DiscardInBuffer();
-        void DiscardOutBuffer();
-        void GetPortSettings();
 
         /// <summary>
         /// Sends the settings to the device; called after Open.
@@ -68,9 +45,5 @@ namespace Keystone.Ports
         /// buffer.Serial.ReadBuffer from it.
         /// </summary>
         void StartMonitor(SerialBuffer buffer, string name);
-
-        event EventHandler<SerialDataReceivedEventArgs> DataReceived;
-        event EventHandler<SerialErrorReceivedEventArgs> ErrorReceived;
-        event EventHandler<SerialPinChangedEventArgs> PinChanged;
     }
 }

@@ -7,7 +7,7 @@ namespace MeterSimulator
     /// Physical-layer framing as a meter sees it: requests start with 0x80, replies with 0x40,
     /// both end with 0x0D; inside a frame 80 40 0D 06 1B are sent as 1B and the byte XOR 0xFF.
     /// </summary>
-    public static class KmpWire
+    internal static class KmpWire
     {
         public const byte RequestStart = 0x80;
         public const byte ReplyStart = 0x40;
@@ -50,7 +50,8 @@ namespace MeterSimulator
                     wire.Add(Escape);
                     wire.Add((byte)(b ^ 0xFF));
                 }
-                else wire.Add(b);
+                else
+                    wire.Add(b);
             }
             wire.Add(Stop);
             return wire.ToArray();
@@ -77,20 +78,23 @@ namespace MeterSimulator
                     _escaped = false;
                     return null;
                 }
-                if (_body == null) return null;
+                if (_body == null)
+                    return null;
                 if (_escaped)
                 {
                     _body.Add((byte)(b ^ 0xFF));
                     _escaped = false;
                 }
-                else if (b == Escape) _escaped = true;
+                else if (b == Escape)
+                    _escaped = true;
                 else if (b == Stop)
                 {
                     var body = _body;
                     _body = null;
                     return body;
                 }
-                else _body.Add(b);
+                else
+                    _body.Add(b);
                 return null;
             }
         }

@@ -24,7 +24,7 @@ namespace MeterSimulator
         public List<byte> Firmware { get; set; } = new List<byte>();
 
         /// <summary>
-        /// Serial number: register 1001 (unless the file lists that register) and the GetSerialNo reply.
+        /// Serial number: register 1001 (unless the file lists that register).
         /// </summary>
         public uint SerialNo { get; set; }
 

@@ -17,19 +17,18 @@ namespace MeterSimulator
     /// 1001, four bytes big-endian). With another password the meter stays silent. Register 1032
     /// is the setup loop: 2, 3 or 4 enters it when register 288 and 290 are 1 and 291 is above 0
     /// (otherwise the write is answered and 1032 keeps its value), with register 282 counting the
-    /// seconds left; another value leaves it. Register 348 is the clock packed as bytes (year-2000,
-    /// month, day, hour, minute, second) and follows every write of 1002 and 1003.
+    /// seconds left; another value leaves it. Register 348 (TimeRegister) follows every write of 1002
+    /// and 1003.
     /// </summary>
     public partial class SimulatedMeter
     {
         public const ushort SetupLoopRegister = 1032;
         public const ushort SetupTimeLeftRegister = 282;
-        public const ushort PackedClockRegister = 348;
         public const int SetupLoopSeconds = 900;
 
         private readonly Dictionary<ushort, byte> _eeprom = new Dictionary<ushort, byte>();
 
-        public ushort Password => KmpWire.Crc(MeterRegister.ToBytes((ulong)Registers[SerialNoRegister].ToNumber(), 4));
+        private ushort Password => KmpWire.Crc(MeterRegister.ToBytes((ulong)Registers[SerialNoRegister].ToNumber(), 4));
 
         private void AddConfigurationCommands()
         {
@@ -44,7 +43,7 @@ namespace MeterSimulator
             Commands[0x11] = apl => WithPassword(apl, request => AndClock(SetupLoop(request, putRegister)));
         }
 
-        public bool InSetupLoop => IsSetupState(Value(SetupLoopRegister));
+        private bool InSetupLoop => IsSetupState(Value(SetupLoopRegister));
 
         private static bool IsSetupState(decimal state) => state == 2 || state == 3 || state == 4;
 
@@ -61,20 +60,25 @@ namespace MeterSimulator
             decimal before = Value(SetupLoopRegister);
             Registers.TryGetValue(SetupLoopRegister, out var previous);
             var reply = putRegister(apl);
-            if (previous == null || Value(SetupLoopRegister) == before) return reply;
+            if (previous == null || Value(SetupLoopRegister) == before)
+                return reply;
             bool possible = Value(288) == 1 && Value(290) == 1 && Value(291) > 0;
-            if (InSetupLoop && !possible) Registers[SetupLoopRegister] = previous;
-            else SetNumber(SetupTimeLeftRegister, InSetupLoop ? SetupLoopSeconds : 0);
+            if (InSetupLoop && !possible)
+                Registers[SetupLoopRegister] = previous;
+            else
+                SetNumber(SetupTimeLeftRegister, InSetupLoop ? SetupLoopSeconds : 0);
             return reply;
         }
 
         private List<byte> AndClock(List<byte> reply)
         {
-            if (!Registers.TryGetValue(PackedClockRegister, out var clock)) return reply;
+            if (!Registers.TryGetValue(TimeRegister, out var clock))
+                return reply;
             long date = (long)Value(DateRegister), time = (long)Value(ClockRegister);
             var packed = new List<byte> { (byte)(date / 10000), (byte)(date / 100 % 100), (byte)(date % 100), (byte)(time / 10000), (byte)(time / 100 % 100), (byte)(time % 100) };
-            while (packed.Count < clock.Length) packed.Insert(0, 0);
-            Registers[PackedClockRegister] = new MeterRegister(PackedClockRegister, clock.Unit, 0, packed);
+            while (packed.Count < clock.Length)
+                packed.Insert(0, 0);
+            Registers[TimeRegister] = new MeterRegister(TimeRegister, clock.Unit, 0, packed);
             return reply;
         }
 
@@ -83,7 +87,8 @@ namespace MeterSimulator
         /// </summary>
         private List<byte> ReadEeprom(List<byte> apl)
         {
-            if (apl.Count < 4) return null;
+            if (apl.Count < 4)
+                return null;
             ushort address = (ushort)((apl[1] << 8) | apl[2]);
             var reply = new List<byte> { 0x04 };
             for (int i = 0; i < apl[3]; i++)
@@ -96,9 +101,11 @@ namespace MeterSimulator
         /// </summary>
         private List<byte> WriteEeprom(List<byte> apl)
         {
-            if (apl.Count < 6 || apl.Count < 6 + apl[5]) return null;
+            if (apl.Count < 6 || apl.Count < 6 + apl[5])
+                return null;
             ushort address = (ushort)((apl[3] << 8) | apl[4]);
-            for (int i = 0; i < apl[5]; i++) _eeprom[(ushort)(address + i)] = apl[6 + i];
+            for (int i = 0; i < apl[5]; i++)
+                _eeprom[(ushort)(address + i)] = apl[6 + i];
             return new List<byte> { 0x03 };
         }
 
@@ -130,7 +137,8 @@ namespace MeterSimulator
         {
             _eeprom.Clear();
             foreach (var block in Data.Eeprom)
-                for (int i = 0; i < block.Bytes.Count; i++) _eeprom[(ushort)(block.Address + i)] = block.Bytes[i];
+                for (int i = 0; i < block.Bytes.Count; i++)
+                    _eeprom[(ushort)(block.Address + i)] = block.Bytes[i];
         }
     }
 }

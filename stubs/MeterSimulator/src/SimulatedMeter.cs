@@ -16,6 +16,11 @@ namespace MeterSimulator
         public const ushort SerialNoRegister = 1001;
         public const ushort ClockRegister = 1002;
         public const ushort DateRegister = 1003;
+        /// <summary>
+        /// The time, in two encodings: the meter's own register holds the clock packed as bytes
+        /// (year-2000, month, day, hour, minute, second); a logger entry gives it as seconds since 2000.
+        /// </summary>
+        public const ushort TimeRegister = 348;
 
         public SimulatedMeter(MeterData data)
         {
@@ -26,7 +31,6 @@ namespace MeterSimulator
                 Registers[SerialNoRegister] = MeterRegister.FromNumber(SerialNoRegister, 51, 4, 0, data.SerialNo);
 
             Commands[0x01] = GetType;
-            Commands[0x02] = GetSerialNo;
             Commands[0x09] = SetClock;
             Commands[0x10] = GetRegister;
             Commands[0x11] = PutRegister;
@@ -36,16 +40,20 @@ namespace MeterSimulator
 
         public MeterData Data { get; }
         public Dictionary<ushort, MeterRegister> Registers { get; } = new Dictionary<ushort, MeterRegister>();
-        public Dictionary<byte, Func<List<byte>, List<byte>>> Commands { get; } = new Dictionary<byte, Func<List<byte>, List<byte>>>();
+        private Dictionary<byte, Func<List<byte>, List<byte>>> Commands { get; } = new Dictionary<byte, Func<List<byte>, List<byte>>>();
 
         public List<byte> Answer(List<byte> body)
         {
-            if (body.Count < 3 || KmpWire.Crc(body) != 0) return null;
+            if (body.Count < 3 || KmpWire.Crc(body) != 0)
+                return null;
             var frame = body.GetRange(0, body.Count - 2);
-            if (frame[0] == 0xFE) return AnswerExtended(frame);
-            if (frame[0] != Data.Address) return null;
+            if (frame[0] == 0xFE)
+                return AnswerExtended(frame);
+            if (frame[0] != Data.Address)
+                return null;
             var reply = Execute(frame.GetRange(1, frame.Count - 1));
-            if (reply == null) return null;
+            if (reply == null)
+                return null;
             reply.Insert(0, Data.Address);
             return KmpWire.WithCrc(reply);
         }
@@ -56,16 +64,19 @@ namespace MeterSimulator
         /// </summary>
         private List<byte> AnswerExtended(List<byte> frame)
         {
-            if (frame.Count < 9 || ((frame[2] << 8) | frame[3]) != Data.ExtendedAddress) return null;
+            if (frame.Count < 9 || ((frame[2] << 8) | frame[3]) != Data.ExtendedAddress)
+                return null;
             var reply = Execute(frame.GetRange(8, frame.Count - 8));
-            if (reply == null) return null;
+            if (reply == null)
+                return null;
             reply.InsertRange(0, new[] { (byte)0xFE, frame[1], frame[4], frame[5], frame[2], frame[3], frame[6], (byte)0x01 });
             return KmpWire.WithCrc(reply);
         }
 
         private List<byte> Execute(List<byte> apl)
         {
-            if (apl.Count == 0 || !Commands.TryGetValue(apl[0], out var command)) return null;
+            if (apl.Count == 0 || !Commands.TryGetValue(apl[0], out var command))
+                return null;
             return command(apl);
         }
 
@@ -73,13 +84,6 @@ namespace MeterSimulator
         {
             var reply = new List<byte> { 0x01, (byte)(Data.MeterType >> 8), (byte)Data.MeterType };
             reply.AddRange(Data.Firmware);
-            return reply;
-        }
-
-        private List<byte> GetSerialNo(List<byte> apl)
-        {
-            var reply = new List<byte> { 0x02 };
-            reply.AddRange(MeterRegister.ToBytes((ulong)Registers[SerialNoRegister].ToNumber(), 4));
             return reply;
         }
 
@@ -92,7 +96,8 @@ namespace MeterSimulator
             for (int i = 0; i < apl[1] && 3 + 2 * i < apl.Count; i++)
             {
                 ushort id = (ushort)((apl[2 + 2 * i] << 8) | apl[3 + 2 * i]);
-                if (Registers.TryGetValue(id, out var register)) reply.AddRange(register.ToBytes());
+                if (Registers.TryGetValue(id, out var register))
+                    reply.AddRange(register.ToBytes());
             }
             return reply;
         }
@@ -104,7 +109,8 @@ namespace MeterSimulator
         private List<byte> PutRegister(List<byte> apl)
         {
             var reply = new List<byte> { 0x11 };
-            if (apl.Count < 8) return reply;
+            if (apl.Count < 8)
+                return reply;
             ushort id = (ushort)((apl[3] << 8) | apl[4]);
             int length = apl[6];
             if (Registers.ContainsKey(id) && apl.Count >= 8 + length)
@@ -182,7 +188,8 @@ namespace MeterSimulator
         public static List<byte> ToBytes(ulong value, int length)
         {
             var bytes = new List<byte>();
-            for (int i = length - 1; i >= 0; i--) bytes.Add((byte)(value >> (8 * i)));
+            for (int i = length - 1; i >= 0; i--)
+                bytes.Add((byte)(value >> (8 * i)));
             return bytes;
         }
     }

@@ -41,10 +41,11 @@ namespace MeterSimulator
             Meter = new SimulatedMeter(MeterData.Load(meterFile));
         }
 
-        public static string DefaultMeterFile()
+        private static string DefaultMeterFile()
         {
             string file = Environment.GetEnvironmentVariable(MeterFileSetting);
-            if (!string.IsNullOrEmpty(file)) return file;
+            if (!string.IsNullOrEmpty(file))
+                return file;
             return Path.Combine(Path.GetDirectoryName(typeof(SimulatedMeterPort).Assembly.Location), "meters", "MC603.json");
         }
 
@@ -54,7 +55,6 @@ namespace MeterSimulator
         /// <summary>False: the eye is unplugged, so the port lists no name and finds none.</summary>
         public bool Attached { get; set; } = true;
 
-        public string Version => "0.1";
         public string PortName { get; set; }
 
         public string[] GetPortNames()
@@ -76,38 +76,9 @@ namespace MeterSimulator
         public int DataBits { get; set; }
         public Parity Parity { get; set; }
         public StopBits StopBits { get; set; }
-        public bool DiscardNull { get; set; }
-        public byte ParityReplace { get; set; }
-        public bool TxContinueOnXOff { get; set; }
-        public int XOffLimit { get; set; }
-        public int XOnLimit { get; set; }
-        public bool BreakState { get; set; }
-        public int DriverInQueue { get; set; }
-        public int DriverOutQueue { get; set; }
-        public int BytesToRead => 0;
-        public int BytesToWrite => 0;
-        public bool CDHolding => false;
-        public bool CtsHolding => false;
-        public bool DsrHolding => false;
-        public bool RingHolding => false;
         public bool DtrEnable { get; set; }
-        public bool RtsEnable { get; set; }
-        public Handshake Handshake { get; set; }
 
         public bool IsOpen { get; private set; }
-        public bool IsRunning { get; private set; }
-
-        public void DiscardInBuffer()
-        {
-        }
-
-        public void DiscardOutBuffer()
-        {
-        }
-
-        public void GetPortSettings()
-        {
-        }
 
         public void SetPortSettings()
         {
@@ -121,7 +92,6 @@ namespace MeterSimulator
         public void Close()
         {
             _cancel?.Cancel();
-            IsRunning = false;
             IsOpen = false;
         }
 
@@ -134,7 +104,6 @@ namespace MeterSimulator
         public void StartMonitor(SerialBuffer buffer, string name)
         {
             _cancel = new CancellationTokenSource();
-            IsRunning = true;
             var token = _cancel.Token;
             Task.Factory.StartNew(() => Run(buffer, token), TaskCreationOptions.LongRunning);
         }
@@ -149,7 +118,8 @@ namespace MeterSimulator
             var sent = new byte[buffer.Serial.WriteBuffer.Array.Length];
             while (!token.IsCancellationRequested)
             {
-                if (!buffer.Serial.WriteBufferNotEmpty.WaitOne(100)) continue;
+                if (!buffer.Serial.WriteBufferNotEmpty.WaitOne(100))
+                    continue;
                 int count = 0;
                 lock (buffer.WriteLock)
                 {
@@ -165,16 +135,19 @@ namespace MeterSimulator
                 for (int i = 0; i < count; i++)
                 {
                     var request = reader.Feed(sent[i]);
-                    if (request == null) continue;
+                    if (request == null)
+                        continue;
                     var reply = Meter.Answer(request);
-                    if (reply != null && Fault != ReplyFault.Silent) Reply(buffer, reply);
+                    if (reply != null && Fault != ReplyFault.Silent)
+                        Reply(buffer, reply);
                 }
             }
         }
 
         private void Reply(SerialBuffer buffer, List<byte> reply)
         {
-            if (Fault == ReplyFault.BadCrc) reply[reply.Count - 1] ^= 0x01;
+            if (Fault == ReplyFault.BadCrc)
+                reply[reply.Count - 1] ^= 0x01;
             byte[] wire = KmpWire.Reply(reply);
             lock (buffer.ReadLock)
             {
@@ -188,14 +161,5 @@ namespace MeterSimulator
                 }
             }
         }
-
-        public void Dispose()
-        {
-            Close();
-        }
-
-        public event EventHandler<SerialDataReceivedEventArgs> DataReceived;
-        public event EventHandler<SerialErrorReceivedEventArgs> ErrorReceived;
-        public event EventHandler<SerialPinChangedEventArgs> PinChanged;
     }
 }
