@@ -1,6 +1,5 @@
-// Stands in for Plugin.SimpleAudioPlayer; this machine has no speaker, so a played sound is written to the debug log.
+// Stands in for Plugin.SimpleAudioPlayer; this machine has no speaker, so a played sound is written to the console.
 using System;
-using System.Diagnostics;
 using System.IO;
 
 namespace Plugin.SimpleAudioPlayer
@@ -41,7 +40,7 @@ namespace Plugin.SimpleAudioPlayer
         {
             if (_audio == null)
                 return;
-            Debug.WriteLine($"SimpleAudioPlayer: playing {_audio.Length} bytes of audio");
+            Console.WriteLine($"SimpleAudioPlayer: playing {_audio.Length} bytes of audio");
         }
     }
 }

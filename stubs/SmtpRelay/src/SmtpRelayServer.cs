@@ -18,22 +18,22 @@ namespace SmtpRelay
     }
 
     /// <summary>
-    /// Listens on 127.0.0.1 (port 0 picks a free one), speaks enough SMTP for a plain client
-    /// (HELO/EHLO, MAIL, RCPT, DATA, RSET, NOOP, QUIT) and keeps every message it accepts.
+    /// Listens on a free port of 127.0.0.1, speaks the SMTP the app's SmtpClient sends (EHLO,
+    /// MAIL, RCPT, DATA, QUIT) and keeps every message it accepts.
     /// </summary>
     public sealed class SmtpRelayServer : IDisposable
     {
         private readonly TcpListener _listener;
         private readonly List<ReceivedMail> _messages = new List<ReceivedMail>();
 
-        private SmtpRelayServer(int port)
+        private SmtpRelayServer()
         {
-            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener = new TcpListener(IPAddress.Loopback, 0);
             _listener.Start();
             Task.Run(AcceptLoop);
         }
 
-        public static SmtpRelayServer Start(int port = 0) => new SmtpRelayServer(port);
+        public static SmtpRelayServer Start() => new SmtpRelayServer();
 
         public string Host => IPAddress.Loopback.ToString();
 
@@ -74,14 +74,8 @@ namespace SmtpRelay
                         var command = line.Length >= 4 ? line.Substring(0, 4).ToUpperInvariant() : line.ToUpperInvariant();
                         switch (command)
                         {
-                            case "HELO":
                             case "EHLO":
-                            case "NOOP":
                                 writer.WriteLine("250 localhost");
-                                break;
-                            case "RSET":
-                                mail = new ReceivedMail();
-                                writer.WriteLine("250 OK");
                                 break;
                             case "MAIL":
                                 mail.From = Address(line);
