@@ -29,19 +29,16 @@ namespace Caliburn.Micro.Xamarin.Forms
         private static readonly Regex Syntax = new Regex(
             @"\[\s*(?:Event\s+)?(?<event>\w+)\s*\]\s*=\s*\[\s*(?:Action\s+)?(?<method>\w+)\s*(?:\((?<parameters>[^)]*)\))?\s*\]");
 
-
-        private readonly string eventName;
-        private readonly string methodName;
-        private readonly string[] parameters;
-        private BindableObject source;
-        private EventInfo eventInfo;
-        private Delegate handler;
+        private readonly string _eventName;
+        private readonly string _methodName;
+        private readonly string[] _parameters;
+        private BindableObject _source;
 
         private ActionMessage(string eventName, string methodName, string[] parameters)
         {
-            this.eventName = eventName;
-            this.methodName = methodName;
-            this.parameters = parameters;
+            _eventName = eventName;
+            _methodName = methodName;
+            _parameters = parameters;
         }
 
         internal static IEnumerable<ActionMessage> Parse(string text)
@@ -55,17 +52,12 @@ namespace Caliburn.Micro.Xamarin.Forms
 
         internal void Attach(BindableObject element)
         {
-            source = element;
-            eventInfo = element.GetType().GetEvent(eventName)
-                ?? throw new InvalidOperationException($"{element.GetType()} has no event {eventName}.");
-            handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
+            _source = element;
+            var eventInfo = element.GetType().GetEvent(_eventName)
+                ?? throw new InvalidOperationException($"{element.GetType()} has no event {_eventName}.");
+            var handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
                 typeof(ActionMessage).GetMethod(nameof(OnEvent), BindingFlags.Instance | BindingFlags.NonPublic));
             eventInfo.AddEventHandler(element, handler);
-        }
-
-        internal void Detach()
-        {
-            eventInfo?.RemoveEventHandler(source, handler);
         }
 
         private void OnEvent(object sender, EventArgs eventArgs)
@@ -74,7 +66,7 @@ namespace Caliburn.Micro.Xamarin.Forms
             {
                 var (target, method) = FindTarget();
                 var values = method.GetParameters()
-                    .Select((parameter, index) => ConvertTo(Evaluate(parameters[index], eventArgs), parameter.ParameterType))
+                    .Select((parameter, index) => ConvertTo(Evaluate(_parameters[index], eventArgs), parameter.ParameterType))
                     .ToArray();
 
                 if (method.Invoke(target, values) is Task task)
@@ -103,7 +95,7 @@ namespace Caliburn.Micro.Xamarin.Forms
 
         private (object Target, MethodInfo Method) FindTarget()
         {
-            for (var node = source; node != null; node = (node as Element)?.Parent)
+            for (var node = _source; node != null; node = (node as Element)?.Parent)
             {
                 var target = node.GetValue(TargetProperty);
                 var method = target == null ? null : FindMethod(target);
@@ -111,42 +103,40 @@ namespace Caliburn.Micro.Xamarin.Forms
                     return (target, method);
             }
 
-            var context = source.BindingContext;
+            var context = _source.BindingContext;
             var fallback = context == null ? null : FindMethod(context);
             return fallback != null
                 ? (context, fallback)
-                : throw new InvalidOperationException($"No target found for method {methodName}.");
+                : throw new InvalidOperationException($"No target found for method {_methodName}.");
         }
 
         private MethodInfo FindMethod(object target)
         {
             return target.GetType()
                 .GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(method => method.Name == methodName && method.GetParameters().Length == parameters.Length);
+                .FirstOrDefault(method => method.Name == _methodName && method.GetParameters().Length == _parameters.Length);
         }
 
         private object Evaluate(string parameter, EventArgs eventArgs)
         {
             if (parameter.Length >= 2 && parameter[0] == '\'' && parameter[parameter.Length - 1] == '\'')
                 return parameter.Substring(1, parameter.Length - 2);
-            if (!parameter.StartsWith("$"))
-                return parameter;
 
             var path = parameter.Split('.');
             object value;
             switch (path[0].ToLowerInvariant())
             {
                 case "$this":
-                    value = source;
+                    value = _source;
                     break;
                 case "$datacontext":
-                    value = source.BindingContext;
+                    value = _source.BindingContext;
                     break;
                 case "$selecteditem":
-                    value = PropertyOf(eventArgs, "SelectedItem") ?? PropertyOf(source, "SelectedItem");
+                    value = PropertyOf(eventArgs, "SelectedItem") ?? PropertyOf(_source, "SelectedItem");
                     break;
                 default:
-                    throw new InvalidOperationException($"Unknown parameter {parameter} in {methodName}.");
+                    throw new InvalidOperationException($"Unknown parameter {parameter} in {_methodName}.");
             }
 
             return path.Skip(1).Aggregate(value, PropertyOf);

@@ -34,15 +34,7 @@ namespace Caliburn.Micro.Xamarin.Forms
 
         public Func<CancellationToken, Task> GetViewCloseAction(object viewModel, ICollection<object> views, bool? dialogResult)
         {
-            return async cancellationToken =>
-            {
-                if (viewModel is IChild child && child.Parent is IConductor conductor)
-                {
-                    await conductor.CloseItemAsync(viewModel, cancellationToken);
-                    return;
-                }
-                await ScreenExtensions.TryDeactivateAsync(viewModel, true, cancellationToken);
-            };
+            return cancellationToken => ScreenExtensions.TryDeactivateAsync(viewModel, true, cancellationToken);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for Caliburn.Micro.Xamarin.Forms: the Message.Attach attached property.
-using System.Collections.Generic;
 using System.Linq;
 using global::Xamarin.Forms;
 
@@ -15,20 +14,14 @@ namespace Caliburn.Micro.Xamarin.Forms
         public static readonly BindableProperty AttachProperty =
             BindableProperty.CreateAttached("Attach", typeof(string), typeof(Message), null, propertyChanged: OnAttachChanged);
 
-        private static readonly BindableProperty MessagesProperty =
-            BindableProperty.CreateAttached("Messages", typeof(List<ActionMessage>), typeof(Message), null);
-
         public static string GetAttach(BindableObject bindable) => (string)bindable.GetValue(AttachProperty);
 
         public static void SetAttach(BindableObject bindable, string value) => bindable.SetValue(AttachProperty, value);
 
+        /// <summary>Each Attach text is a fixed literal, so it is set once and never replaced.</summary>
         private static void OnAttachChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            (bindable.GetValue(MessagesProperty) as List<ActionMessage>)?.ForEach(message => message.Detach());
-
-            var messages = ActionMessage.Parse((string)newValue).ToList();
-            messages.ForEach(message => message.Attach(bindable));
-            bindable.SetValue(MessagesProperty, messages);
+            ActionMessage.Parse((string)newValue).ToList().ForEach(message => message.Attach(bindable));
         }
     }
 }

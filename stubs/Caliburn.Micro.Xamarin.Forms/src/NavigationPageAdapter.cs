@@ -13,18 +13,18 @@ namespace Caliburn.Micro.Xamarin.Forms
     /// </summary>
     public class NavigationPageAdapter : INavigationService
     {
-        private readonly NavigationPage navigationPage;
+        private readonly NavigationPage _navigationPage;
 
         public NavigationPageAdapter(NavigationPage navigationPage)
         {
-            this.navigationPage = navigationPage;
+            _navigationPage = navigationPage;
             navigationPage.Pushed += OnPushed;
             navigationPage.Popped += OnPopped;
         }
 
         public Task GoBackAsync(bool animated = true)
         {
-            return navigationPage.PopAsync(animated);
+            return _navigationPage.PopAsync(animated);
         }
 
         /// <summary>Navigates to a view model of type T resolved from IoC.</summary>
@@ -52,12 +52,12 @@ namespace Caliburn.Micro.Xamarin.Forms
 
             ViewModelBinder.Bind(viewModel, view, context);
             var page = view as Page ?? CreateContentPage((ContentView)view, viewModel);
-            return navigationPage.PushAsync(page, animated);
+            return _navigationPage.PushAsync(page, animated);
         }
 
         private void OnPushed(object sender, NavigationEventArgs e)
         {
-            var stack = navigationPage.Navigation.NavigationStack;
+            var stack = _navigationPage.Navigation.NavigationStack;
             if (stack.Count > 1)
                 Observe(ScreenExtensions.TryDeactivateAsync(stack[stack.Count - 2].BindingContext, false));
             Observe(ScreenExtensions.TryActivateAsync(e.Page.BindingContext));
@@ -66,7 +66,7 @@ namespace Caliburn.Micro.Xamarin.Forms
         private void OnPopped(object sender, NavigationEventArgs e)
         {
             Observe(ScreenExtensions.TryDeactivateAsync(e.Page.BindingContext, true));
-            Observe(ScreenExtensions.TryActivateAsync(navigationPage.CurrentPage?.BindingContext));
+            Observe(ScreenExtensions.TryActivateAsync(_navigationPage.CurrentPage?.BindingContext));
         }
 
         private static async void Observe(Task task)

@@ -19,7 +19,7 @@ namespace PeldaVex.Host
         public static readonly ConcurrentQueue<string> Answers = new ConcurrentQueue<string>();
 
         private static readonly object Listener = new object();
-        private static bool listening;
+        private static bool _listening;
 
         internal static void Listen()
         {
@@ -28,9 +28,9 @@ namespace PeldaVex.Host
 
             lock (Listener)
             {
-                if (listening)
+                if (_listening)
                     return;
-                listening = true;
+                _listening = true;
             }
             MessagingCenter.Subscribe<Page, AlertArguments>(Listener, Page.AlertSignalName, (page, alert) =>
                 alert.SetResult(Answer("Alert", alert.Title, alert.Message, alert.Cancel, alert.Accept, alert.Cancel) == alert.Accept));

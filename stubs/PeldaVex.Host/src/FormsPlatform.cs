@@ -20,15 +20,15 @@ namespace PeldaVex.Host
     public static class FormsPlatform
     {
         private static readonly object Gate = new object();
-        private static bool initialized;
+        private static bool _initialized;
 
         public static void Init()
         {
             lock (Gate)
             {
-                if (initialized)
+                if (_initialized)
                     return;
-                initialized = true;
+                _initialized = true;
 
                 Device.PlatformServices = new PlatformServices(new UiDispatcher());
                 Device.Info = new PhoneInfo();
@@ -41,24 +41,22 @@ namespace PeldaVex.Host
 
         private sealed class PlatformServices : IPlatformServices
         {
-            private readonly UiDispatcher dispatcher;
-            private readonly IsolatedStore store = new IsolatedStore(Path.Combine(
-                Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PeldaVex.Host", "IsolatedStorage"));
+            private readonly UiDispatcher _dispatcher;
 
             public PlatformServices(UiDispatcher dispatcher)
             {
-                this.dispatcher = dispatcher;
+                _dispatcher = dispatcher;
             }
 
-            public bool IsInvokeRequired => !dispatcher.IsUiThread;
+            public bool IsInvokeRequired => !_dispatcher.IsUiThread;
 
             public string RuntimePlatform => Device.Android;
 
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            public void BeginInvokeOnMainThread(Action action) => dispatcher.Enqueue(action);
+            public void BeginInvokeOnMainThread(Action action) => _dispatcher.Enqueue(action);
 
-            public Ticker CreateTicker() => new FrameTicker(dispatcher);
+            public Ticker CreateTicker() => new FrameTicker(_dispatcher);
 
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
 
@@ -89,13 +87,10 @@ namespace PeldaVex.Host
 
             public Color GetNamedColor(string name) => Color.Default;
 
-            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
-            {
-                // Only local files: this machine reaches no image servers.
-                return Task.FromResult<Stream>(uri.IsFile && File.Exists(uri.LocalPath) ? File.OpenRead(uri.LocalPath) : null);
-            }
+            // The app loads no image from a URI and keeps nothing in isolated storage.
+            public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => store;
+            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine($"Open URI: {uri}");
 
@@ -103,7 +98,7 @@ namespace PeldaVex.Host
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
-                timer = new Timer(_ => dispatcher.Enqueue(() =>
+                timer = new Timer(_ => _dispatcher.Enqueue(() =>
                 {
                     if (callback())
                         timer.Change(interval, Timeout.InfiniteTimeSpan);
@@ -121,23 +116,23 @@ namespace PeldaVex.Host
         /// <summary>Animation frames every 16 ms on the UI thread while an animation runs.</summary>
         private sealed class FrameTicker : Ticker
         {
-            private readonly UiDispatcher dispatcher;
-            private Timer timer;
+            private readonly UiDispatcher _dispatcher;
+            private Timer _timer;
 
             public FrameTicker(UiDispatcher dispatcher)
             {
-                this.dispatcher = dispatcher;
+                _dispatcher = dispatcher;
             }
 
             protected override void EnableTimer()
             {
-                timer = new Timer(_ => dispatcher.Enqueue(() => SendSignals()), null, 16, 16);
+                _timer = new Timer(_ => _dispatcher.Enqueue(() => SendSignals()), null, 16, 16);
             }
 
             protected override void DisableTimer()
             {
-                timer?.Dispose();
-                timer = null;
+                _timer?.Dispose();
+                _timer = null;
             }
         }
 
@@ -154,39 +149,6 @@ namespace PeldaVex.Host
         private sealed class SystemResources : ISystemResourcesProvider
         {
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-        }
-
-        /// <summary>Application storage in a folder of this machine.</summary>
-        private sealed class IsolatedStore : IIsolatedStorageFile
-        {
-            private readonly string root;
-
-            public IsolatedStore(string root)
-            {
-                this.root = root;
-            }
-
-            public Task CreateDirectoryAsync(string path)
-            {
-                Directory.CreateDirectory(Full(path));
-                return Task.CompletedTask;
-            }
-
-            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
-
-            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
-
-            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
-
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, System.IO.FileShare.Read);
-
-            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, System.IO.FileShare share)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
-                return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
-            }
-
-            private string Full(string path) => Path.Combine(root, path);
         }
     }
 }

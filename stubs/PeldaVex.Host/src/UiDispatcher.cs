@@ -12,18 +12,18 @@ namespace PeldaVex.Host
     /// </summary>
     internal sealed class UiDispatcher : SynchronizationContext
     {
-        private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
-        private readonly Thread thread;
+        private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
+        private readonly Thread _thread;
 
         public UiDispatcher()
         {
-            thread = new Thread(Run) { IsBackground = true, Name = "UI" };
-            thread.Start();
+            _thread = new Thread(Run) { IsBackground = true, Name = "UI" };
+            _thread.Start();
         }
 
-        public bool IsUiThread => Thread.CurrentThread == thread;
+        public bool IsUiThread => Thread.CurrentThread == _thread;
 
-        public void Enqueue(Action action) => queue.Add(action);
+        public void Enqueue(Action action) => _queue.Add(action);
 
         public override void Post(SendOrPostCallback callback, object state) => Enqueue(() => callback(state));
 
@@ -55,7 +55,7 @@ namespace PeldaVex.Host
         private void Run()
         {
             SetSynchronizationContext(this);
-            foreach (var action in queue.GetConsumingEnumerable())
+            foreach (var action in _queue.GetConsumingEnumerable())
             {
                 try
                 {
