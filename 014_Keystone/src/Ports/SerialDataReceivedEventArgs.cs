@@ -1,8 +1,0 @@
-using System;
-
-namespace Keystone.Ports
-{
-    public class SerialDataReceivedEventArgs : EventArgs
-    {
-    }
-}
