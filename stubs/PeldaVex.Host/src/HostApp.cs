@@ -1,7 +1,8 @@
-// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity.OnCreate.
+// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity (OnCreate, the back key).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 using Caliburn.Micro;
 using Caliburn.Micro.Xamarin.Forms;
 using Keystone.Ports;
@@ -24,6 +25,9 @@ namespace PeldaVex.Host
     /// </summary>
     public static class HostApp
     {
+        /// <summary>When set, the USB eye is unplugged: the "Usb" port is registered with Attached false.</summary>
+        public const string UsbUnpluggedSetting = "PELDAVEX_USB_UNPLUGGED";
+
         public static string ClientId = "00000000-0000-0000-0000-000000000000";
         public static string Authority = "https://identity-tenant.example/tfp/identity-tenant.example/B2C_1A_2_SignIn";
 
@@ -61,6 +65,17 @@ namespace PeldaVex.Host
             }).GetAwaiter().GetResult();
         }
 
+        /// <summary>
+        /// The back key, as 003's MainActivity hands it (and the toolbar's up button) to
+        /// App.OnBackPressed; the pop that follows goes through only once App.OnSoftwareBackPressed
+        /// agrees, the check of 003's navigation renderer (see Pages). True when the app was at its
+        /// root, where the phone shows its home screen.
+        /// </summary>
+        public static Task<bool> Back()
+        {
+            return Device.InvokeOnMainThreadAsync(() => IoC.Get<App>().OnBackPressed());
+        }
+
         /// <summary>003's registrations, with stand-ins for the Android ports and Bluetooth.</summary>
         private static IUnityContainer Configure()
         {
@@ -74,7 +89,8 @@ namespace PeldaVex.Host
             unityContainer.RegisterType<IContainer, UnityWrapper>();
             // A simulated port holds its meter's state, so each registration is one port and meter for the run.
             unityContainer.RegisterType<INativeSerial, BluetoothSerialPort>(TypeLifetime.Singleton, new InjectionConstructor());
-            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor());
+            unityContainer.RegisterType<INativeSerial, SimulatedMeterPort>("Usb", TypeLifetime.Singleton, new InjectionConstructor(),
+                new InjectionProperty(nameof(SimulatedMeterPort.Attached), string.IsNullOrEmpty(Environment.GetEnvironmentVariable(UsbUnpluggedSetting))));
             unityContainer.RegisterInstance<IBluetoothService>(new BluetoothService());
 
             PublicClient.ClientId = ClientId;

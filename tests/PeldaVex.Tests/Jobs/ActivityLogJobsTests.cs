@@ -35,22 +35,17 @@ namespace PeldaVex.Tests.Jobs
     public class ActivityLogJobsTests : IDisposable
     {
         private const string Serial = "71234567";
-        /// <summary>The serial number of the J9 test's meter, which names the files a share makes.</summary>
-        private const string ReadSerial = "66012345";
         private const string OtherUser = "user-other";
         private static readonly string AppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         private static readonly DateTime Early = new DateTime(2024, 3, 15, 2, 5, 9);
         private static readonly DateTime Late = new DateTime(2024, 3, 15, 14, 5, 9);
         private readonly AlertsShown _alerts = new AlertsShown();
-        /// <summary>The J9 test's meter and key file, for the sessions its read stores.</summary>
-        private readonly LoggerJobsTests _loggerJob = new LoggerJobsTests();
 
         public ActivityLogJobsTests() => Clean();
 
         public void Dispose()
         {
             _alerts.Dispose();
-            _loggerJob.Dispose();
             Dialogs.Answers.Clear();
             SignedIn.Forget();
             Clean();
@@ -60,7 +55,7 @@ namespace PeldaVex.Tests.Jobs
         {
             foreach (var folder in new[] { SignedIn.UserId, OtherUser }.Select(f => Path.Combine(AppData, f)).Where(Directory.Exists))
                 Directory.Delete(folder, true);
-            foreach (var file in Directory.GetFiles(AppData, ReadSerial + "*.*"))
+            foreach (var file in Directory.GetFiles(AppData, Serial + "*.*"))
                 File.Delete(file);
         }
 
@@ -91,21 +86,21 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>
-        /// Reads 1-5 March 2024 from the daily logger with all its registers as the J9 test does, then
+        /// Reads 1-5 March 2024 from the default meter's daily logger with all its registers as the J9 test does, then
         /// leaves the meter screen, which stores the session. Gives the texts of the meter card and the rows read.
         /// </summary>
-        private static async Task<(App App, MainView Main, DeviceView Device, List<string> Meter, List<Dictionary<string, object>> Rows)> ReadDaily()
+        private static async Task<(MainView Main, DeviceView Device, List<string> Meter, List<Dictionary<string, object>> Rows)> ReadDaily()
         {
-            var (app, main, tasks) = await LoggerJobsTests.MeterScreen();
+            var (_, main, tasks) = await LoggerJobsTests.MeterScreen(null);
             var meter = await MeterCard(tasks);
             var logger = await LoggerJobsTests.Open<StandardTabbed>(main, tasks, EnumLoggerName.DailyLog);
             await LoggerJobsTests.PickDays(logger, 1, 5);
             await Device.InvokeOnMainThreadAsync(() => ShownPages.Descendants(logger).OfType<CheckBox>().Single().IsChecked = true);
             await LoggerJobsTests.Read(logger);
             var rows = await LoggerJobsTests.Rows(logger);
-            await DetailPages.Back(app);
-            await DetailPages.Back(app);
-            return (app, main, await DetailPages.OnTop<DeviceView>(main), meter, rows);
+            await HostApp.Back();
+            await HostApp.Back();
+            return (main, await DetailPages.OnTop<DeviceView>(main), meter, rows);
         }
 
         private static async Task<(App App, MainView Main, DeviceView Device)> SignIn()
@@ -209,11 +204,28 @@ namespace PeldaVex.Tests.Jobs
             Assert.DoesNotContain(early.ReadoutPaths.Single(), left);
         }
 
+        /// <summary>A first use: the back key on a meter screen with nothing read, and No to keeping it.</summary>
+        [Fact]
+        public async Task LeavingAnUnreadMeterScreenDropsItsEmptySessionAndShowsTheTabs()
+        {
+            var (_, main, device) = await SignIn();
+            await DetailPages.Connect(main, 0);
+            var tasks = await DetailPages.OnTop<TasksView>(main);
+            await ShownPages.Until(() => ((PeldaVex.LogView.TasksViewModel)tasks.BindingContext).IsLoaded, () => "The loggers were not loaded.");
+
+            Dialogs.Answers.Enqueue(Res.No);
+            await HostApp.Back();
+
+            Assert.Same(device, await DetailPages.OnTop<DeviceView>(main));
+            Assert.Equal(new[] { (Res.CurrentMeterLogIsEmptyHeader, Res.CurrentMeterLogIsEmpty) }, _alerts.All);
+            Assert.False(Directory.Exists(Path.Combine(AppData, SignedIn.UserId, "LogView")));
+        }
+
         /// <summary>The session a daily read stored re-opens its meter and the rows read, with no meter at the eye and Read off.</summary>
         [Fact]
         public async Task TappingAnEntryReopensItsReadoutReadOnlyWithoutAMeter()
         {
-            var (_, main, device, meter, rows) = await ReadDaily();
+            var (main, device, meter, rows) = await ReadDaily();
             foreach (var port in new[] { HostApp.Container.Resolve<INativeSerial>(), HostApp.Container.Resolve<INativeSerial>("Usb") })
                 ((SimulatedMeterPort)port).Attached = false;
             await Listed(device, 0, 1);
@@ -250,7 +262,7 @@ namespace PeldaVex.Tests.Jobs
         /// <summary>Swipes Share on the session a daily read stored: the share page, the readout file and the rows read.</summary>
         private static async Task<(ShareFileView Page, string Readout, List<Dictionary<string, object>> Rows)> SharePage()
         {
-            var (_, main, device, _, rows) = await ReadDaily();
+            var (main, device, _, rows) = await ReadDaily();
             await Listed(device, 0, 1);
             var entry = await Device.InvokeOnMainThreadAsync(() => Entries(List(device, 0)).Single());
             await Swipe(await EntryView(device, 0, entry.LogDate), right: false);
@@ -308,8 +320,8 @@ namespace PeldaVex.Tests.Jobs
                 var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
                 var rows = sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
                     r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
-                Assert.Equal(new[] { Res.SerialNumber, ReadSerial }, rows[1]);
-                Assert.Equal(new[] { "Id", "Date", "Volume V1 [m3]" }, rows[3]);
+                Assert.Equal(new[] { Res.SerialNumber, Serial }, rows[1]);
+                Assert.Equal(new[] { "Id", "Date", "Energy E1 [kWh]", "Volume V1 [m3]" }, rows[3]);
                 Assert.Equal(read.Select(r => r.Values.Select(v => v is DateTime date ? date.ToOADate().ToString(CultureInfo.InvariantCulture) : ((decimal)v).ToString(CultureInfo.InvariantCulture))),
                     rows.Where(r => r.Key > 3).Select(r => r.Value.Skip(1)));
             }
