@@ -302,19 +302,19 @@ namespace PeldaVex.Tests.Jobs
 
             var shared = await Shared(page);
             var xlsx = new MemoryStream();
-            using (var zip = password == null ? null : ZipFile.Read(shared))
+            if (password == null)
             {
-                if (zip == null)
-                    xlsx.Write(File.ReadAllBytes(shared));
-                else
-                {
-                    var entry = zip.Entries.Single();
-                    shared = entry.FileName;
-                    Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
-                    entry.ExtractWithPassword(xlsx, password);
-                }
+                Assert.EndsWith(".xlsx", shared);
+                xlsx.Write(File.ReadAllBytes(shared));
             }
-            Assert.EndsWith(".xlsx", shared);
+            else
+            {
+                using var zip = ZipFile.Read(shared);
+                var entry = zip.Entries.Single();
+                Assert.EndsWith(".xlsx", entry.FileName);
+                Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
+                entry.ExtractWithPassword(xlsx, password);
+            }
             using (var document = SpreadsheetDocument.Open(xlsx, false))
             {
                 var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);

@@ -209,7 +209,8 @@ namespace PeldaVex.Tests.Jobs
         [Fact]
         public async Task TheMeterScreensPickerSelectsAllOrNoRegistersAndReadAsksForOne()
         {
-            var (_, _, tasks) = await MeterScreen();
+            Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
+            var (_, _, tasks) = await MeterScreen(null);
             var picker = tasks.FindByName<Picker>("LoggerPicker");
             await Device.InvokeOnMainThreadAsync(() => picker.SelectedItem = picker.ItemsSource.Cast<ContextualScreen>()
                 .Single(s => s.DisplayName == ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog)));

@@ -10,10 +10,10 @@ using LogView.Common;
 using MeterSimulator;
 using Metertool.Localization;
 using PeldaVex.Common;
+using PeldaVex.Host;
 using PeldaVex.LogView;
 using PeldaVex.LogView.Common;
 using PeldaVex.LogView.KWM;
-using PeldaVex.Host;
 using PeldaVex.Tests.AppStart;
 using Xunit;
 
