@@ -188,9 +188,9 @@ namespace PeldaVex.Tests.Jobs
         /// no meter type is listed by two of them.
         /// </summary>
         [Fact]
-        public void EachMeterTypeMapsToExactlyOneMeterClassOfEachTab()
+        public async Task EachMeterTypeMapsToExactlyOneMeterClassOfEachTab()
         {
-            HostApp.Start();
+            await SignedIn.Start();
             var container = HostApp.Container.Resolve<PeldaVex.Modules.IContainer>();
 
             OneClassPerType(container.GetAll<PeldaVex.LogView.ILogViewMeter>());
