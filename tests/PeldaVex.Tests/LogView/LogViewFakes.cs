@@ -30,8 +30,6 @@ namespace PeldaVex.Tests.LogViewLayer
             return Task.FromResult(true);
         }
 
-        public Task<string> ShowActions(string title, string acceptCaption, string cancelCaption, params string[] actions) => Task.FromResult(cancelCaption);
-
         public Task<string> ShowDialog(string title, string message, string acceptCaption, string cancelCaption) => Task.FromResult(Password);
     }
 
