@@ -2,6 +2,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using PeldaVex.Views;
 using Xamarin.Forms;
+using Preferences = Xamarin.Essentials.Preferences;
 
 namespace PeldaVex.Tests.AppStart
 {
@@ -11,6 +12,15 @@ namespace PeldaVex.Tests.AppStart
     /// </summary>
     internal static class DetailPages
     {
+        private static readonly string[] PortKeys = { "SelectedComport", "Comport_AutomaticSelection", "PreviousPort" };
+
+        /// <summary>No port kept in the picker, as in a new process.</summary>
+        public static void ForgetPort()
+        {
+            foreach (var key in PortKeys)
+                Preferences.Remove(key);
+        }
+
         /// <summary>Waits until the page on top is a T.</summary>
         public static async Task<T> OnTop<T>(MainView main) where T : Page
         {

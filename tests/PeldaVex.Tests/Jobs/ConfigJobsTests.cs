@@ -20,7 +20,6 @@ using Syncfusion.SfPicker.XForms;
 using Unity;
 using Xamarin.Forms;
 using Xunit;
-using Preferences = Xamarin.Essentials.Preferences;
 using Res = Metertool.Localization.Resources;
 
 namespace PeldaVex.Tests.Jobs
@@ -33,7 +32,6 @@ namespace PeldaVex.Tests.Jobs
     [Collection("Forms")]
     public class ConfigJobsTests : IDisposable
     {
-        private static readonly string[] PortKeys = { "SelectedComport", "Comport_AutomaticSelection", "PreviousPort" };
         /// <summary>Target dates show as month and day with the date separator between.</summary>
         private static readonly string Sep = CultureInfo.CurrentCulture.DateTimeFormat.DateSeparator;
         private readonly AlertsShown _alerts = new AlertsShown();
@@ -54,8 +52,7 @@ namespace PeldaVex.Tests.Jobs
         private static void Forget()
         {
             SignedIn.Forget();
-            foreach (var key in PortKeys)
-                Preferences.Remove(key);
+            DetailPages.ForgetPort();
         }
 
         /// <summary>Connects from the Configuration tab; returns the screen once its first read is over.</summary>

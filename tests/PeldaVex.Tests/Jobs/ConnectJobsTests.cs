@@ -29,7 +29,6 @@ namespace PeldaVex.Tests.Jobs
     public class ConnectJobsTests : IDisposable
     {
         private const string Eye = "K01-Blue 21:C1";
-        private static readonly string[] PortKeys = { "SelectedComport", "Comport_AutomaticSelection", "PreviousPort" };
         private readonly AlertsShown alerts = new AlertsShown();
 
         public ConnectJobsTests()
@@ -47,8 +46,7 @@ namespace PeldaVex.Tests.Jobs
         private static void Forget()
         {
             SignedIn.Forget();
-            foreach (var key in PortKeys)
-                Preferences.Remove(key);
+            DetailPages.ForgetPort();
             Environment.SetEnvironmentVariable(BluetoothService.DevicesSetting, null);
             Environment.SetEnvironmentVariable(HostApp.UsbUnpluggedSetting, null);
             Environment.SetEnvironmentVariable(SimulatedMeterPort.MeterFileSetting, null);
