@@ -28,6 +28,8 @@ namespace PeldaVex.Droid.Renderers
         {
             base.OnLayout(changed, l, t, r, b);
 
+            _bottomNavigationView = FindBottomNavigationView(this);
+
             // Color of bottombarline
             ShapeDrawable colorDrawable = new ShapeDrawable();
             // 127 of 255 gives about half opacity.
@@ -38,12 +40,32 @@ namespace PeldaVex.Droid.Renderers
              var l1 = new LayerDrawable(new Drawable[] { colorDrawable });
             // Bottom inset of height minus 3 leaves a 3-pixel strip at the top; at 168 pixels the
             // inset is 165.
-            l1.SetLayerInset(0, 0, 0, 0, _bottomNavigationView.Height - 3);
+            if (_bottomNavigationView != null)
+            {
+                l1.SetLayerInset(0, 0, 0, 0, _bottomNavigationView.Height - 3);
 
-            _bottomNavigationView.SetBackground(l1);
+                _bottomNavigationView.SetBackground(l1);
+            }
 
 
             this.SetBackgroundColor(Android.Graphics.Color.ParseColor("#E0E0E0"));
+        }
+
+        private static BottomNavigationView FindBottomNavigationView(Android.Views.ViewGroup group)
+        {
+            for (int i = 0; i < group.ChildCount; i++)
+            {
+                var child = group.GetChildAt(i);
+                if (child is BottomNavigationView navigationView)
+                    return navigationView;
+                if (child is Android.Views.ViewGroup childGroup)
+                {
+                    var found = FindBottomNavigationView(childGroup);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
         }
     }
 }
