@@ -45,6 +45,8 @@ namespace Keystone.Ports.Android.Usb
 
         public void Dispose()
         {
+            if (IsOpen)
+                Close();
         }
 
         public string Version { get; }
@@ -264,18 +266,27 @@ namespace Keystone.Ports.Android.Usb
                     // top of the 500 ms read timeout below.
                     Thread.Sleep(200);
 
-                    byte[] buffer = new byte[1024];
+                    int room;
+                    lock (_buffer.ReadLock)
+                        room = _buffer.Serial.ReadBuffer.Free;
+                    if (room < 1)
+                        continue;
+
+                    byte[] buffer = new byte[Math.Min(1024, room)];
 
                     int numBytesRead = _port.Read(buffer, 500);
                     if (numBytesRead > 0)
                     {
                         lock (_buffer.ReadLock)
                         {
-                            // Bytes are copied at the read buffer's End with no check against its
-                            // capacity, so the caller must size the read buffer with room for at
-                            // least 1024 bytes past End.
-                            System.Array.Copy(buffer, 0, _buffer.Serial.ReadBuffer.Array, _buffer.Serial.ReadBuffer.End, numBytesRead);
-                            _buffer.Serial.ReadBufferProduce(numBytesRead);
+                            // Bytes are copied at the read buffer's End, in two parts when they pass the
+                            // array's end; each read is limited to the free space, so no unread byte is
+                            // overwritten.
+                            int first = Math.Min(numBytesRead, _buffer.Serial.ReadBuffer.WriteLength);
+                            System.Array.Copy(buffer, 0, _buffer.Serial.ReadBuffer.Array, _buffer.Serial.ReadBuffer.End, first);
+                            _buffer.Serial.ReadBufferProduce(first);
+                            System.Array.Copy(buffer, first, _buffer.Serial.ReadBuffer.Array, _buffer.Serial.ReadBuffer.End, numBytesRead - first);
+                            _buffer.Serial.ReadBufferProduce(numBytesRead - first);
                         }
                     }
                 } while (!readCancel.IsCancellationRequested);
