@@ -203,9 +203,9 @@ namespace PeldaVex.LogView.Common
                                 if (isSuccess)
                                 {
                                     byte unit2;
-                                    // Additional registers are read at the tab's
-                                    // DestinationAddress, not the one passed in.
-                                    isSuccess = _loggerInteraction.GetHistoricalData(DestinationAddress, LogId, registerId2, (ushort)firstLogIdToRead, (byte)numberOfEntriesToRead, registerValues, out unit2, out errorMessage);
+                                    // Additional registers are read at the same
+                                    // destination address as the main register.
+                                    isSuccess = _loggerInteraction.GetHistoricalData(destinationAddress, LogId, registerId2, (ushort)firstLogIdToRead, (byte)numberOfEntriesToRead, registerValues, out unit2, out errorMessage);
                                 }
 
                                 values.Add(registerValues);
@@ -244,7 +244,7 @@ namespace PeldaVex.LogView.Common
             {
                 List<string> registerValuesString = new List<string>();
 
-                if (_loggerInteraction.GetHistoricalData(DestinationAddress, LogId, registerId, (ushort)firstLogIdToRead, (byte)numberOfEntriesToRead, registerValuesString, out unit, out string errorMessage))
+                if (_loggerInteraction.GetHistoricalData(destinationAddress, LogId, registerId, (ushort)firstLogIdToRead, (byte)numberOfEntriesToRead, registerValuesString, out unit, out string errorMessage))
                 {
                     if (registerValuesString.Count > 0)
                     {
