@@ -145,7 +145,8 @@ namespace PeldaVex.LogView.Common
             {
                 _displayDateEnd = newestDate;
                 cmbItemsList.Add((0.ToString(), newestDate));
-                // _loggerDates is never cleared here, so calling this again appends a second set.
+                // _loggerDates is cleared here, so calling this again replaces the previous set.
+                _loggerDates.Clear();
                 _loggerDates.Add((0.ToString(), newestDate));
 
                 DateTime dateIterator = new DateTime(newestDate.Year, newestDate.Month, newestDate.Day);
