@@ -65,7 +65,11 @@ namespace PeldaVex.LogView.Common
 
             if (result) 
             {
-                MakeListOfDays(out fixedLoggerDates, out registerIds);
+                result = MakeListOfDays(out fixedLoggerDates, out registerIds);
+                if (!result)
+                {
+                    strErrorMessage = Metertool.Localization.Resources.UnableToReadData;
+                }
             }
             else 
             {
@@ -448,8 +452,8 @@ namespace PeldaVex.LogView.Common
                 }
             }
             // The read length covers up to the end of the last selected 4-byte value, plus one
-            // byte.
-            lastOffset += 5;
+            // byte, and never less than the 10 bytes holding the LogId, time and date.
+            lastOffset = Math.Max(lastOffset + 5, 10);
 
             return (byte)lastOffset;
         }
