@@ -127,8 +127,8 @@ namespace PeldaVex.LogView
             DynamicRegisters = table;
         }
         /// <summary>
-        /// CanRead stays false after a failed serial check, so the read button stays off until the
-        /// screen is opened again.
+        /// CanRead is restored after a failed serial check, so the meter can be read again once it
+        /// is reconnected.
         /// </summary>
         public async void PrepareRead()
         {
@@ -138,6 +138,7 @@ namespace PeldaVex.LogView
             if (!_loggerInteraction.ValidateSerialNo(_loggerSettings.DestinationAddress))
             {
                 await _dialogService.ShowMessage(Resources.Message, Resources.PleaseReconnectTheMeterBeforeReadingIt, Resources.OK);
+                CanRead = true;
                 return;
             }
             
