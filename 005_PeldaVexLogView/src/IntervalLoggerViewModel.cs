@@ -186,7 +186,7 @@ namespace PeldaVex.LogView
             IEnumerable<ClsRegister> registersList = _loggerSettings.LoggerSettings.RegisterList().Where(x => _registerIds.Contains(x.RegisterId));
             AvailableRegisters.AddRange(registersList.Select(r => new RegisterSelection { Register = r, Selected = false }));
             // The checkboxes start unchecked and then take the selection restored for this
-            // settings id; the in-use row records that selection as it stood when the tab opened.
+            // settings id; the in-use row starts from that selection and is refreshed when a run starts.
             Preferences.RestoreSelectedSettings(AvailableRegisters, _loggerSettings.SettingsId);
 
             DataRow dataRow = _loggerDataSet.Tables["RegisterInUse"].NewRow();
@@ -405,14 +405,18 @@ namespace PeldaVex.LogView
                 // progress.
                 SelectableY1Registers.AddRange(GraphRegisters.Select(r => new RegisterGraph(r)));
                 SelectableY2Registers.AddRange(GraphRegisters.Select(r => new RegisterGraph(r)));
+                if (_intervalLoggerTimer != null)
+                {
+                    ManualResetEvent callbacksDone = new ManualResetEvent(false);
+                    bool disposed = _intervalLoggerTimer.Dispose(callbacksDone);
+                    _intervalLoggerTimer = null;
+                    if (disposed)
+                        await Task.Run(() => callbacksDone.WaitOne());
+                    callbacksDone.Dispose();
+                }
                 // Saves the whole data set to the activity log each time a run is stopped by hand;
                 // the timer path saves on its own when it finishes.
                 _activityLog.SaveActivity(DisplayName, "IntervalLogger", DateTime.Now, Data);
-                if (_intervalLoggerTimer != null)
-                {
-                    _intervalLoggerTimer.Dispose();
-                    _intervalLoggerTimer = null;
-                }
             }
             else
             {
@@ -448,18 +452,32 @@ namespace PeldaVex.LogView
                 }
 
                 Preferences.SaveSelectedSettings(AvailableRegisters, _loggerSettings.SettingsId);
+                foreach (var register in AvailableRegisters)
+                    _loggerDataSet.Tables["RegisterInUse"].Rows[0][register.Register.Name] = register.Selected;
 
                 // Readings and interval must each parse to 1..1440. On bad input the method
-                // returns with IsReading still true, CanRead false and StayOpen true.
+                // undoes the reading state and returns.
                 if (!int.TryParse(NumberOfReadings, out _numberOfReads)
                     || (_numberOfReads > 1440)
                     || (_numberOfReads < 1))
+                {
+                    IsReading = false;
+                    CanRead = true;
+                    IsBack = false;
+                    _loggerInteraction.StayOpen = false;
                     return;
+                }
 
                 if (!int.TryParse(Interval, out _readingInterval)
                     || (_readingInterval > 1440)
                     || (_readingInterval < 1))
+                {
+                    IsReading = false;
+                    CanRead = true;
+                    IsBack = false;
+                    _loggerInteraction.StayOpen = false;
                     return;
+                }
 
                 // Each reading bumps Progress twice, once before the registers are read and once
                 // after, so the full bar is two steps per reading, e.g. 10 readings give
