@@ -90,13 +90,13 @@ namespace LogView.Common
                         return (GetPassword(serialNo, out strPassword, out strErrMsg), strPassword, strErrMsg);
                     }
                     strErrMsg = Metertool.Localization.Resources.WrongPassword;
-                    return (true, strPassword, strErrMsg);
+                    return (false, strPassword, strErrMsg);
                 }
             }
             else
             {
-                strErrMsg = Metertool.Localization.Resources.WrongPassword;
-                return (true, strPassword, strErrMsg);
+                strErrMsg = Metertool.Localization.Resources.Cancel;
+                return (false, strPassword, strErrMsg);
             }               
         }
 
