@@ -11,7 +11,7 @@ namespace PeldaVex.LogView.MC21
         {
             // Replaces the raw info code with its text form in place; the column must hold a
             // string or the cast throws.
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
                 //Info codes
                 row["r000099"] = clsUtils.MC21InfoCodeToString((string)row["r000099"]);//info code - 000099
