@@ -54,7 +54,7 @@ namespace PeldaVex.LogView.MC302
         {
             // Guards against tables that were read without the info code column, where indexing it
             // would throw.
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
                 //Info codes
                 row["r000099"] = clsUtils.MC302InfoCodeToString((string)row["r000099"]);//info code - 000099
