@@ -115,9 +115,9 @@ namespace PeldaVex.LogView.PressureSensor
         }
         public void UpdateDataRow(DataRow row)
         {
-            // The cast requires the stored value to be a string. A DBNull value passes the null
-            // check and then fails the cast.
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null) 
+            // The cast requires the stored value to be a string. A DBNull value is skipped by the
+            // check.
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099")) 
                 row["r000099"] = clsUtils.PressureMeterInfoCodeToString((string)row["r000099"]);
         }
 
