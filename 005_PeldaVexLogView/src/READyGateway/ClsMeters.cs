@@ -74,10 +74,10 @@ namespace PeldaVex.LogView.READyGateway
         public void UpdateDataRow(DataRow row)
         {
             // Each info column is replaced with its decoded text only when the column exists. The
-            // cast requires the stored value to be a string, and a DBNull value would fail the
-            // cast.
-            if (row.Table.Columns.Contains("r100099") && row["r100099"] != null) row["r100099"] = clsUtils.MAG8000Info((string)row["r100099"]);
-            if (row.Table.Columns.Contains("r200099") && row["r200099"] != null) row["r200099"] = clsUtils.READyGatewayInfo((string)row["r200099"]);
+            // cast requires the stored value to be a string, and a DBNull value is left as it
+            // is.
+            if (row.Table.Columns.Contains("r100099") && !row.IsNull("r100099")) row["r100099"] = clsUtils.MAG8000Info((string)row["r100099"]);
+            if (row.Table.Columns.Contains("r200099") && !row.IsNull("r200099")) row["r200099"] = clsUtils.READyGatewayInfo((string)row["r200099"]);
         }
 
         public string JoinRegisters(List<decimal> values, int ruleNumber)
