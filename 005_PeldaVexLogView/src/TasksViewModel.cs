@@ -137,11 +137,15 @@ namespace PeldaVex.LogView
         {
             if (!_isActivated)
             {
-                // Task.Delay is not awaited, so this loop only exits once _isPortsReady is true,
-                // and it spins until then.
-                while (!_isPortsReady)
+                // Port initialisation is retried here. If it still fails, the readout waits for
+                // the next activation.
+                if (!_isPortsReady)
                 {
-                    Task.Delay(500);
+                    _isPortsReady = _loggerInteraction.InitPort();
+                }
+                if (!_isPortsReady)
+                {
+                    return base.OnActivateAsync(cancellationToken);
                 }
                 Preferences.LogViewConnectCounter++;
                 // The loggers are initialised off the UI thread, so the tabs appear
