@@ -15,22 +15,22 @@ namespace PeldaVex.LogView.flowIQx2xx
     public void UpdateDataRow(System.Data.DataRow row) {
 
       // Transformer info and Hour counter info
-      if (row.Table.Columns.Contains("r000099") && row["r000099"] != null) { row["r000099"] = clsUtils.flowIQx2xxInfoToString((string)row["r000099"]); }
+      if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099")) { row["r000099"] = clsUtils.flowIQx2xxInfoToString((string)row["r000099"]); }
 
       // Water Info
-      if (row.Table.Columns.Contains("r000458") && row["r000458"] != null) { row["r000458"] = clsUtils.flowIQx2xxWaterInfoBitsToString((string)row["r000458"]); }
+      if (row.Table.Columns.Contains("r000458") && !row.IsNull("r000458")) { row["r000458"] = clsUtils.flowIQx2xxWaterInfoBitsToString((string)row["r000458"]); }
 
       // Configuration config source
-      if (row.Table.Columns.Contains("r000394") && row["r000394"] != null) { row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]); }
+      if (row.Table.Columns.Contains("r000394") && !row.IsNull("r000394")) { row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]); }
 
       // Info bits
-      if (row.Table.Columns.Contains("r000409") && row["r000409"] != null) { row["r000409"] = clsUtils.flowIQx2xxInfoBitsHourCounterToString((string)row["r000409"]); }
+      if (row.Table.Columns.Contains("r000409") && !row.IsNull("r000409")) { row["r000409"] = clsUtils.flowIQx2xxInfoBitsHourCounterToString((string)row["r000409"]); }
 
       // SWD Status of operation
-      if (row.Table.Columns.Contains("r000375") && row["r000375"] != null) { row["r000375"] = clsUtils.flowIQx2xxSWDStatusOfOperationToString((string)row["r000375"]); }
+      if (row.Table.Columns.Contains("r000375") && !row.IsNull("r000375")) { row["r000375"] = clsUtils.flowIQx2xxSWDStatusOfOperationToString((string)row["r000375"]); }
 
       // Interval logger data quality
-      if (row.Table.Columns.Contains("r000338") && row["r000338"] != null) { row["r000338"] = clsUtils.flowIQx2xxIntervalLoggerDataQualityToString((string)row["r000338"]); }
+      if (row.Table.Columns.Contains("r000338") && !row.IsNull("r000338")) { row["r000338"] = clsUtils.flowIQx2xxIntervalLoggerDataQualityToString((string)row["r000338"]); }
     }
 
     /// <summary>
