@@ -151,6 +151,10 @@ namespace PeldaVex.Modules
         public IEnumerable<Assembly> GetAssemblyList(string path)
         {
             var files = Directory.GetFiles(path, "*.dll", SearchOption.AllDirectories);
+            foreach (var assembly in files)
+            {
+                InspectModule(assembly);
+            }
             return files.Select(Assembly.LoadFrom).Distinct();
         }
 
@@ -183,10 +187,14 @@ namespace PeldaVex.Modules
             try
             {
                 var certificate = new X509Certificate2(X509Certificate.CreateFromSignedFile(assembly));
-                certificate.Verify();
+                if (!certificate.Verify())
+                {
+                    throw new CryptographicException("Module signature is not trusted: " + assembly);
+                }
             }
             catch (CryptographicException)
             {
+                throw;
             }
         }
 
