@@ -138,6 +138,7 @@ namespace PeldaVex.Mobile.Common.SfExt
             // Setting an equal DateTime skips the row update. That stops Date and SelectedItem
             // from updating each other in a loop.
             if (((DateTime)newValue).CompareTo(oldValue) == 0) return;
+            (bindable as DateAndTimePicker)?.UpdateColums();
             (bindable as DateAndTimePicker)?.UpdateSelectedRow();
         }
 
