@@ -177,9 +177,10 @@ namespace PeldaVex
 				// return the cleaned id.
 				if (VersionTracking.IsFirstLaunchForCurrentVersion)
 				{
-					// Directory.Move throws if the target already exists, so a pre-existing "abcd"
-					// folder would make this step fail.
-					if (System.IO.Directory.Exists(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), userid)))
+					// Directory.Move throws if the target already exists, so when a "abcd" folder
+					// is already present no move is made.
+					if (System.IO.Directory.Exists(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), userid))
+						&& !System.IO.Directory.Exists(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), cleanUserId)))
 					{
 						System.IO.Directory.Move(System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), userid), System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), cleanUserId));
 					}
