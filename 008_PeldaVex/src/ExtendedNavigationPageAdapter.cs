@@ -19,6 +19,7 @@ namespace PeldaVex
       this.navigationPage = navigationPage;
       // Seeded here because the event handlers only run after the first push or pop.
       currentPage = navigationPage.CurrentPage;
+      _counter = navigationPage.Navigation.NavigationStack.Count;
       navigationPage.Pushed += OnPushed;
       navigationPage.Popped += OnPopped;
       navigationPage.PoppedToRoot += OnPoppedToRoot;
@@ -39,8 +40,7 @@ namespace PeldaVex
     private void OnPopped(object sender, NavigationEventArgs e)
     {
       currentPage = navigationPage.CurrentPage;
-      // Counts pages on the stack; it starts at zero, so before the first push IsRoot stays false
-      // even with a root page showing.
+      // Counts pages on the stack; it starts from the pages already there, including the root page.
       _counter--;
     }
 
