@@ -110,14 +110,9 @@ namespace PeldaVex.ViewModels
         }
 
         /// <summary>
-        /// Both initialization and view attach navigate to the current content, so it can be pushed
-        /// more than once.
+        /// Attaching the view navigates to the current content; initialization does not, so the
+        /// content is pushed once.
         /// </summary>
-        protected override Task OnInitializeAsync(System.Threading.CancellationToken cancellationToken)
-        {
-            return _navigationService.NavigateToViewModelAsync(MainContent, true);
-        }
-
         protected override void OnViewAttached(object view, object context)
         {
             _navigationService.NavigateToViewModelAsync(MainContent, true);
