@@ -140,13 +140,14 @@ namespace PeldaVex.ViewModels
         string _selectedPort;
         public string SelectedPort
         {
-            get => null;
+            get => _selectedPort;
             set
             {
                 if (value == _selectedPort)
                     return;
                 _selectedPort = value;
                 NotifyOfPropertyChange(() => SelectedPort);
+                NotifyOfPropertyChange(() => CanSavePort);
             }
         }
 
