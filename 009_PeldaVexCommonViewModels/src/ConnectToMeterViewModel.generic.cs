@@ -67,7 +67,10 @@ namespace PeldaVex.Common.ViewModels
             // The picker returns this resource text as a marker when there is no port, so the
             // comparison is against the localized string.
             if (comPort == Resources.NoPortsAvailable)
+            {
                 await _dialogService.ShowMessage(Resources.PortNotConfigured, Resources.PleaseGoToSettingsAndConfigureYourSerialport, Resources.OK);
+                CanConnect = true;
+            }
             else
             {
                 // Serial link at 1200 baud with two stop bits; the other numbers are passed as
@@ -139,7 +142,7 @@ namespace PeldaVex.Common.ViewModels
                 finally
                 {
                     // Runs on every path inside the try, including the early return after a failed
-                    // probe; the no-port branch leaves CanConnect false.
+                    // probe; the no-port branch sets CanConnect itself.
                     CanConnect = true;                        
                 }
             }
