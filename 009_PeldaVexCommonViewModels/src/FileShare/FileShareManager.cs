@@ -100,6 +100,7 @@ namespace PeldaVex.Common.ViewModels.FileShare
                 // A fresh manager is used, so its serial number, customer number and times stay at
                 // their defaults for the export.
                 FileShareManager fm = new FileShareManager();
+                fm.m_fileShare = m_fileShare;
                 int cnt = 0;
 
                 switch (fileType)
