@@ -69,6 +69,8 @@ namespace PeldaVex.LogView.Mobile.Controls
                 // The template's root must be a DataGridColumn; any other root becomes null and is
                 // added as a null column.
                 var column = HeaderTemplate.CreateContent() as DataGridColumn;
+                if (column != null)
+                    column.BindingContext = enumerator.Current;
                 this.Columns.Add(column);
             }
         }
