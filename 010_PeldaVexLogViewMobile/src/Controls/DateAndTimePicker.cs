@@ -296,6 +296,7 @@ namespace PeldaVex.LogView.Mobile.Controls
             {
             if (((DateTime) newValue).CompareTo(oldValue) == 0)
                 return;
+            (bindable as DateAndTimePicker)?.UpdateColumns();
             (bindable as DateAndTimePicker)?.UpdateSelectedRow();
             }
 
