@@ -16,7 +16,12 @@ namespace PeldaVex.Mobile.Login
 
             //Reset the signupClicked flag
             GeneralHelpers.SignupClicked = false;
-            
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
             //Pop to root page forgetting about the workflow backstack 
             DropBackstack();
         }
@@ -31,7 +36,7 @@ namespace PeldaVex.Mobile.Login
 
         }
         /// <summary>
-        /// Fire-and-forget from the constructor; the pop may run before this page is shown.
+        /// Fire-and-forget from OnAppearing, once the page is attached to navigation.
         /// </summary>
         private async void DropBackstack()
         {
