@@ -25,7 +25,7 @@ namespace PeldaVex.Mobile.Login.Models
                         app = PublicClientApplicationBuilder.Create(ClientId)
                     .WithParentActivityOrWindow(activity)
                     .WithB2CAuthority(Authority)
-                    .WithLogging(MyLoggingMethod, logLevel: LogLevel.Verbose, enablePiiLogging: true, enableDefaultPlatformLogging: true)
+                    .WithLogging(MyLoggingMethod, logLevel: LogLevel.Verbose, enablePiiLogging: false, enableDefaultPlatformLogging: false)
                     .Build();
                     }
                     return app;
