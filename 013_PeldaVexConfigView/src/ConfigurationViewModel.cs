@@ -297,6 +297,7 @@ namespace PeldaVex.ConfigView
             IsReading = true;
             await InternalReadData();
             IsReading = false;
+            CanReadData = true;
         }
 
         /// <summary>
