@@ -15,8 +15,12 @@ namespace PeldaVex.ConfigView
         {
             _format = format;
             // Keeps only the literal text of the format. Example: "0 kWh" gives " kWh", which is
-            // stripped from input before parsing.
+            // stripped from input before parsing. When that is the culture's decimal separator (the
+            // target date's "00.00" where dates use '.'), the shown value holds it as the decimal
+            // point, so it is left in the input.
             _returnFormat = _format.Replace("0", "").Replace("#", "");
+            if (_returnFormat == System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)
+                _returnFormat = "";
         }
 
         public string FormattedValue
