@@ -61,10 +61,10 @@ namespace PeldaVex.ConfigView
                     for (int i = 0; i < registerValues.Count; i++)
                     {
                         // A device value not found in AllowedItems makes Find return null, and
-                        // reading Description then throws.
+                        // the selection is then left empty.
                         var description = _register.RegisterItems[i].AllowedItems
                                 .Find(x => x.Value == registerValues[i])
-                                .Description;
+                                ?.Description;
                         // Selected and first values are set the same, so HasChanged is false right
                         // after a read.
                         RegisterItems[i].SelectedItem = description;
@@ -89,12 +89,15 @@ namespace PeldaVex.ConfigView
 
         public override void SerializeValue(Dictionary<string, string> values)
         {
-            // Zip pairs by position. Each entry is saved under the item's Id in invariant culture.
+            // Zip pairs by position. Each entry is saved under the item's Id in invariant culture;
+            // an item with no selection (a device value not in AllowedItems) is left out.
             var deviceData = RegisterItems
                 .Select(x => x.SelectedItem)
                 .Zip(_register.RegisterItems,
                 (s, items) =>
-                (items.Id, items.AllowedItems.First(x => s == x.Description).Value))
+                (items.Id, Allowed: items.AllowedItems.Find(x => s == x.Description)))
+                .Where(x => x.Allowed != null)
+                .Select(x => (x.Id, x.Allowed.Value))
                 .ToList();
 
             foreach (var item in deviceData)
