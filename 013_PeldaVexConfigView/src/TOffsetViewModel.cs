@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Metertool.Localization;
 using ZXing.Mobile;
@@ -105,9 +106,12 @@ namespace PeldaVex.ConfigView
             {
                 Regex regex = new Regex(@"\((TOFF[^)]+)\)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
                 var y = Regex.Replace(regex.Match(r.Text).Value, @"[(TOFF): ]?", string.Empty);
-                // Text that is not a number throws here.
-                TOffset = Convert.ToDecimal(y);
-                scanner.Cancel();
+                // Text that is not a number is ignored and scanning goes on.
+                if (decimal.TryParse(y, NumberStyles.Float, CultureInfo.InvariantCulture, out var tOffset))
+                {
+                    TOffset = tOffset;
+                    scanner.Cancel();
+                }
             }
         }
     }
