@@ -85,7 +85,7 @@ namespace PeldaVex.ConfigView
                     return;
                 }
                 // Set returns false when the value is unchanged, so setting the same value again
-                // resets the state to ReadOk.
+                // keeps the state as ValueChanged or ValidationError.
                 if (Set(ref _value, value))
                 {
                     RegisterState = RegisterState.ValueChanged;
@@ -98,7 +98,7 @@ namespace PeldaVex.ConfigView
                 }
                 else
                 {
-                    RegisterState = RegisterState.ReadOk;
+                    RegisterState = Validate() ? RegisterState.ValueChanged : RegisterState.ValidationError;
                 }
             }
         }
