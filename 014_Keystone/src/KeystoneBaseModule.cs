@@ -222,13 +222,14 @@ namespace Keystone
         }
 
         /// <summary>
-        /// This non-throwing form never calls InternalClose, unlike the throwing form, so the port
-        /// stays open after success.
+        /// This non-throwing form closes the port before the status is handled, like the throwing
+        /// form.
         /// </summary>
         public bool GetFlowSignalCondition(out byte numberOfUnits, out byte gain, out ushort maxForward, out ushort maxReverse, out decimal absoluteTime, out string errorMessage, out string stackTraceIfError)
         {
             Open();
             var status = _verifKmpCommands.GetFlowSignalCondition(out numberOfUnits, out gain, out maxForward, out maxReverse, out absoluteTime);
+            InternalClose();
 
             return HandleStatus("GetFlowSignalCondition", status, out errorMessage, out stackTraceIfError);
             
@@ -680,10 +681,15 @@ namespace Keystone
                 // Scales by 10^decimals. For example, 12.34 with 2 decimals becomes 1234.
                 // Convert.ToUInt64 rounds any remaining fraction.
                 ulong v = Convert.ToUInt64(Math.Abs(Value) * (Decimal)(Math.Pow(10, register.NoDecimals())));
+                if (register.Length < 8 && (v >> (8 * register.Length)) != 0)
+                {
+                    InternalClose();
+                    throw new KeystoneException("Value is too large for the register");
+                }
                 var valuebytes = ToByteArray(v, register.Length, true);
                 // This check always holds when Length is 8 or less, because GetRange either
-                // returns exactly Length bytes or throws. High-order bytes that do not fit into
-                // Length are silently dropped.
+                // returns exactly Length bytes or throws. A value that does not fit into Length
+                // is rejected above.
                 if (valuebytes.Count == register.Length)
                 {
                     register.RegisterValue.Clear();
@@ -724,6 +730,8 @@ namespace Keystone
                     ba.CopyTo(b, 0);
                     register.SignExponent = b[0];
                     ulong v = Convert.ToUInt64(Math.Abs(Value) * (Decimal)(Math.Pow(10, register.NoDecimals())));
+                    if (register.Length < 8 && (v >> (8 * register.Length)) != 0)
+                        throw new KeystoneException("Value is too large for the register");
                     var valuebytes = ToByteArray(v, register.Length, true);
                     if (valuebytes.Count == register.Length)
                     {
