@@ -343,7 +343,7 @@ namespace Keystone.Meters
             List<KmpRegister> _values;
 
             GetHistHourData(registerId, timestamp1, timestamp2, out _values, out ack);
-            if (_values.Count > 0)
+            if (_values != null && _values.Count > 0)
             {
                 foreach (KmpRegister _value in _values)
                 {
@@ -382,14 +382,14 @@ namespace Keystone.Meters
                 throw new KeystoneException("Meter did nok acknowlede request");
             // The register id of the first returned record is checked against the request as an
             // extra guard on top of the echo check.
-            if (_valuesYear.First().RegisterId != 186)
+            if (_valuesYear.Count > 0 && _valuesYear.First().RegisterId != 186)
                 throw new KeystoneException("Meter sent the wrong register back");
 
             List<KmpRegister> _valuesHourMinute;
             GetHistHourData(187, timestamp1, timestamp2, out _valuesHourMinute, out _ack);
             if (!_ack)
                 throw new KeystoneException("Meter did nok acknowlede request");
-            if (_valuesHourMinute.First().RegisterId != 187)
+            if (_valuesHourMinute.Count > 0 && _valuesHourMinute.First().RegisterId != 187)
                 throw new KeystoneException("Meter sent the wrong register back");
 
             // Records are paired by position, so the two lists must be the same length. If the
@@ -958,9 +958,12 @@ namespace Keystone.Meters
                     List<Byte> _packetData;
                     Status commandStatus = _pressureMeterCommands.GetPressureEvents(fromRecord, _tmp, dataPointer, out _dataLenght, out controlCode, out _nextDataPointer, out _packetCount, out _packetData);
 
-                    // A non-Ack status returns at once, without the InternalClose further down.
+                    // A non-Ack status closes the port and returns at once.
                     if (commandStatus != Status.Ack)
+                    {
+                        InternalClose();
                         return false;
+                    }
 
                     // The packet payload is appended only for codes that carry data. Error codes
                     // set flags instead.
@@ -1094,10 +1097,12 @@ namespace Keystone.Meters
                 }
                 return _fResult;
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                // Any exception, including a bad date, returns false with no error message, and
-                // the port is not closed here.
+                // Any exception, including a bad date, returns false with its message, and the
+                // port is closed here.
+                InternalClose();
+                errorMessage = e.Message;
                 return false;
             }
         }
