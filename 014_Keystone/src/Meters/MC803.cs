@@ -32,7 +32,8 @@ namespace Keystone.Meters
         public void WriteEeprom(UInt16 Password, UInt16 StartAddress, List<byte> EepromValues)
         {
             Open();
-
+            try
+            {
             // Ceiling division into frames of 64 bytes. For example 130 bytes give 3 frames: 64,
             // 64 and 2. An empty list gives one frame whose GetRange(0,0) is empty.
             int totalFrames = 1 + (EepromValues.Count - 1) / 64;
@@ -55,8 +56,11 @@ namespace Keystone.Meters
                     HandleStatus("WriteEeprom", st2);
                 }
             }
-
-            InternalClose();
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
         public new void GetRegister(MC803Registers registerId, out KmpRegister register)
@@ -107,12 +111,19 @@ namespace Keystone.Meters
             RawRegisterValue.Add(0x00);
             RawRegisterValue.AddRange(new List<byte>() { 0x00, 0x00, 0x00, 0x00 });
 
-            // Open is not inside a try block, so a communication exception here reaches the caller
-            // and the port is not closed.
+            // There is no catch block, so a communication exception here reaches the caller; the
+            // port is still closed.
+            bool Status;
             Open();
-            var retunvall = _generalKmpCommands.PutRegister(VariableID, RAMAddress, RawRegisterValue);
-            bool Status = HandleStatus("ResetDataLogger", retunvall, out ErrorMessage, out StackTraceIfError);
-            InternalClose();
+            try
+            {
+                var retunvall = _generalKmpCommands.PutRegister(VariableID, RAMAddress, RawRegisterValue);
+                Status = HandleStatus("ResetDataLogger", retunvall, out ErrorMessage, out StackTraceIfError);
+            }
+            finally
+            {
+                InternalClose();
+            }
             return Status;
         }
 
