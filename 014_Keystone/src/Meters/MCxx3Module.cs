@@ -484,10 +484,16 @@ namespace Keystone.Meters
         public void FilePrepareDownload(uint sessionId, uint partyId, byte filetype, uint fileSize, ushort blockSize, out byte statusFilePrepareDownload)
         {
 
-            Open();
-            Status status = _fileDownloadKmp.FilePrepareDownload(sessionId, partyId, filetype, fileSize, blockSize, out statusFilePrepareDownload);
-            HandleStatus("FilePrepareDownload", status);
-            InternalClose();
+            try
+            {
+                Open();
+                Status status = _fileDownloadKmp.FilePrepareDownload(sessionId, partyId, filetype, fileSize, blockSize, out statusFilePrepareDownload);
+                HandleStatus("FilePrepareDownload", status);
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
 
@@ -548,10 +554,16 @@ namespace Keystone.Meters
 
             // Failures are reported only through HandleStatus. There is no pause as in the
             // error-returning overload.
-            Open();
-            Status status = _fileDownloadKmp.FileWrite(sessionId, blockId, filedata, out statusFileWrite);
-            HandleStatus("FileWrite", status);
-            InternalClose();
+            try
+            {
+                Open();
+                Status status = _fileDownloadKmp.FileWrite(sessionId, blockId, filedata, out statusFileWrite);
+                HandleStatus("FileWrite", status);
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
 
@@ -609,10 +621,16 @@ namespace Keystone.Meters
         public void VerifyData(uint sessionId, List<ushort> missingBlocks, out byte statusVerifyData, out ushort totalMissing)
         {
 
-            Open();
-            Status status = _fileDownloadKmp.VerifyData(sessionId, missingBlocks, out statusVerifyData, out totalMissing);
-            HandleStatus("VerifyData", status);
-            InternalClose();
+            try
+            {
+                Open();
+                Status status = _fileDownloadKmp.VerifyData(sessionId, missingBlocks, out statusVerifyData, out totalMissing);
+                HandleStatus("VerifyData", status);
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
 
@@ -666,10 +684,16 @@ namespace Keystone.Meters
         /// <param name="statusFileExecute"></param>
         public void FileExecute(uint sessionId, uint partyId, byte filetype, out byte statusFileExecute)
         {
-            Open();
-            Status status = _fileDownloadKmp.ExecuteProgramming(sessionId, partyId, filetype, new List<byte>(), out statusFileExecute);
-            HandleStatus("FileExecute", status);
-            InternalClose();
+            try
+            {
+                Open();
+                Status status = _fileDownloadKmp.ExecuteProgramming(sessionId, partyId, filetype, new List<byte>(), out statusFileExecute);
+                HandleStatus("FileExecute", status);
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
 
@@ -719,10 +743,16 @@ namespace Keystone.Meters
         /// <param name="statusFileDownloadAbort"></param>
         public void FileDownloadAbort(uint sessionId, out byte statusFileDownloadAbort)
         {
-            Open();
-            Status status = _fileDownloadKmp.DownloadAbort(sessionId, out statusFileDownloadAbort);
-            HandleStatus("FileDownloadAbort", status);
-            InternalClose();
+            try
+            {
+                Open();
+                Status status = _fileDownloadKmp.DownloadAbort(sessionId, out statusFileDownloadAbort);
+                HandleStatus("FileDownloadAbort", status);
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
         /// <summary>
@@ -739,32 +769,38 @@ namespace Keystone.Meters
             timeout = 0;
             baudRates = new List<int>();
 
-            Open();
-            Status KMPStatus;
-            List<byte> returnValue;
-            KMPStatus = _fileDownloadKmp.SwitchBaudRate(newBaud, out returnValue);
-            if(KMPStatus == Status.Ack)
+            try
             {
-                // Reply layout: byte 0 is info, bytes 1-4 the selected baud, 5-6 the switch time,
-                // 7-8 the timeout, 9 the number of supported rates, then 4 bytes per rate from
-                // offset 10.
-                info = returnValue[0];
-                selectedBaud = returnValue.ToInt(1, true);
-                switchTime = returnValue.ToUShort(5, true);
-                timeout = returnValue.ToUShort(7, true);
-
-                // With a count of 2 the rates are read from offsets 10-13 and 14-17. The reply
-                // must hold 10 + 4 × count bytes.
-                for(int i=0;i < returnValue[9];i++)
+                Open();
+                Status KMPStatus;
+                List<byte> returnValue;
+                KMPStatus = _fileDownloadKmp.SwitchBaudRate(newBaud, out returnValue);
+                if(KMPStatus == Status.Ack)
                 {
-                    baudRates.Add(returnValue.ToInt(10 + (4*i), true));
+                    // Reply layout: byte 0 is info, bytes 1-4 the selected baud, 5-6 the switch time,
+                    // 7-8 the timeout, 9 the number of supported rates, then 4 bytes per rate from
+                    // offset 10.
+                    info = returnValue[0];
+                    selectedBaud = returnValue.ToInt(1, true);
+                    switchTime = returnValue.ToUShort(5, true);
+                    timeout = returnValue.ToUShort(7, true);
+
+                    // With a count of 2 the rates are read from offsets 10-13 and 14-17. The reply
+                    // must hold 10 + 4 × count bytes.
+                    for(int i=0;i < returnValue[9];i++)
+                    {
+                        baudRates.Add(returnValue.ToInt(10 + (4*i), true));
+                    }
+
+
+
                 }
-
-
-
+                HandleStatus("SwitchBaudRate", KMPStatus);
             }
-            HandleStatus("SwitchBaudRate", KMPStatus);
-            InternalClose();
+            finally
+            {
+                InternalClose();
+            }
             // The new speed is applied only after the port is closed, so the next Open uses it.
             // The sleep waits switchTime milliseconds before any later call opens the line.
             if(info == 0)
