@@ -50,6 +50,8 @@ namespace Keystone.Meters
         {
             Open();
 
+            try
+            {
             // Splits the data into 64-byte pages, rounding up. Example: 150 bytes gives 1 + 149/64
             // = 3 pages of 64, 64 and 22 bytes. An empty list gives 1 + (-1)/64 = 1 page, because
             // integer division truncates toward zero.
@@ -70,7 +72,7 @@ namespace Keystone.Meters
                         EepromValues.GetRange(i*64, 64));
                     // This overload of HandleStatus returns nothing, so errors are reported only
                     // through whatever it does itself. If it throws, the pages after this one are
-                    // not written and InternalClose is skipped.
+                    // not written.
                     HandleStatus("WriteEeprom", status);
 
                     PageSize -= 64;
@@ -86,7 +88,11 @@ namespace Keystone.Meters
                 }
             }
 
-            InternalClose();
+            }
+            finally
+            {
+                InternalClose();
+            }
         }
 
         /// <summary>
@@ -113,12 +119,17 @@ namespace Keystone.Meters
 
             RegisterValue.AddRange(new List<byte>() { 0x00, 0x00, 0x00, 0x00 });
 
+            bool retVal;
             Open();
-
-            Status status = _generalKmpCommands.PutRegister(Password, RegisterId, RegisterValue);
-            bool retVal = HandleStatus("ResetDataLogger", status, out ErrorMessage, out StackTraceIfError);
-
-            InternalClose();
+            try
+            {
+                Status status = _generalKmpCommands.PutRegister(Password, RegisterId, RegisterValue);
+                retVal = HandleStatus("ResetDataLogger", status, out ErrorMessage, out StackTraceIfError);
+            }
+            finally
+            {
+                InternalClose();
+            }
 
             return retVal;
         }
