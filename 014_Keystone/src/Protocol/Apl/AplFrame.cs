@@ -112,7 +112,8 @@ namespace Keystone.Protocol.Apl
         }
 
         /// <summary>
-        /// Returns false only for an empty input. Parameters are appended to any already present,
+        /// Returns false for an empty input, or for a single byte whose command is in the
+        /// sub-command list. Parameters are appended to any already present,
         /// not replaced.
         /// </summary>
         public bool ToFrame(List<byte> bytes)
@@ -124,9 +125,10 @@ namespace Keystone.Protocol.Apl
 
             if (_commandsWithSubId.Contains(bytes[0]))
             {
+                // Needs at least two bytes whenever the first is in the sub-command list.
+                if (bytes.Count < 2)
+                    return false;
                 _command = bytes[0];
-                // Assumes at least two bytes whenever the first is in the sub-command list. A
-                // single byte throws here.
                 _subCommand = bytes[1];
                 if (bytes.Count > 2)
                     Parameters.AddRange(bytes.GetRange(2, bytes.Count - 2));
