@@ -46,7 +46,7 @@ namespace Keystone.Protocol.Apl {
                             new KmpRegister(responseAplFrame.Parameters.ToUShort(l),
                                 responseAplFrame.Parameters[l + 2],
                                 responseAplFrame.Parameters[l + 3], responseAplFrame.Parameters[l + 4],
-                                responseAplFrame.Parameters.GetRange(responseAplFrame.Parameters[l + 3] + k,
+                                responseAplFrame.Parameters.GetRange(j1 == 0 ? l + 5 : responseAplFrame.Parameters[l + 3] + k,
                                     responseAplFrame.Parameters[l + 3]), true));
                         i = (j + responseAplFrame.Parameters[l + 3]);
                         if (j1 > 0) {
