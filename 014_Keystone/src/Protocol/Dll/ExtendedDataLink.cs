@@ -97,10 +97,9 @@ namespace Keystone.Protocol.Dll
                 errorsInFrame = true;
             }
 
-            // A mismatch is flagged, but the receive sequence advances anyway so that later frames
-            // can fall back in line.
-            if (frame.Response[6] != context.GetReceiveSequence()) {
-                Logger.Info("Frame received out of sequence. Expected: {0} Got: {1}", context.GetReceiveSequence(), frame.Response[6]);
+            // The meter echoes the request's sequence byte; a reply with another one is flagged.
+            if (frame.Response[6] != frame.Request[6]) {
+                Logger.Info("Frame received out of sequence. Expected: {0} Got: {1}", frame.Request[6], frame.Response[6]);
                 frame.FrameError |= FrameError.SequenceNumber;
                 errorsInFrame = true;
             }
