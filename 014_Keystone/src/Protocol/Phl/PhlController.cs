@@ -185,18 +185,19 @@ namespace Keystone.Protocol.Phl
                 //Once the timeout timer have elapsed
                 OnError?.Invoke(_frameInFlight);
             }
-            // Called outside the lock, unlike the call in ReceiveFromSerial.
-            internalSend();
+            // Called after the lock above is released, under the lock again like the call in
+            // ReceiveFromSerial.
+            lock (_locker) internalSend();
         }
 
         /// <summary>
-        /// Thread-safe to enqueue, but internalSend itself is not under the lock, so two calls at
-        /// once can race on _canSend.
+        /// Thread-safe to enqueue, and internalSend runs under the lock, so two calls at once
+        /// cannot race on _canSend.
         /// </summary>
         public void Send(KmpFrame frame)
         {
             _sendingQueueF.Enqueue(frame);
-            internalSend();
+            lock (_locker) internalSend();
         }
 
         private void internalSend()
