@@ -93,9 +93,9 @@ namespace Keystone.Protocol.Phl
                 {
                     SerialInputBuffer.Add(_serialBuffer[i]);
                 }
-                // Invoked without a null check, so this throws if no handler is attached; the
-                // general catch below logs it and rethrows.
-                SerialDataReceived.Invoke();
+                // Invoked only when a handler is attached; otherwise the data stays in the
+                // buffer and reading continues.
+                SerialDataReceived?.Invoke();
                 DoRead();
             }
             catch (IOException ex)
