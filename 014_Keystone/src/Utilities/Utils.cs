@@ -22,7 +22,7 @@ namespace Keystone.Utilities
             // BitConverter follows the platform byte order, so on a little-endian host b[0] is the
             // least significant byte.
             byte[] b = BitConverter.GetBytes(p);
-            if (p < 0) //Specifically constructed for getting KamMap-Data
+            if (unchecked((long)p) < 0) //Specifically constructed for getting KamMap-Data
                 b = RemoveLeadingFF(b, minLength);
             else //Specifically constructed for getting KamMap-Data
                 b = RemoveLeadingZero(b, minLength);
