@@ -278,9 +278,9 @@ namespace Keystone.Ports.Android
                         if (m_buffer.Serial.WriteBuffer.Length < 1)
                             continue;
 
-                        // The write is not awaited, so the bytes are consumed from the buffer
-                        // right away, before the stream finishes sending them.
-                        bluetoothSocket.OutputStream.WriteAsync(m_buffer.Serial.WriteBuffer.Array, m_buffer.Serial.WriteBuffer.Start, m_buffer.Serial.WriteBuffer.ReadLength, writeCancel.Token);
+                        // The write is waited on, so the bytes are consumed from the buffer
+                        // only after the stream finishes sending them.
+                        bluetoothSocket.OutputStream.WriteAsync(m_buffer.Serial.WriteBuffer.Array, m_buffer.Serial.WriteBuffer.Start, m_buffer.Serial.WriteBuffer.ReadLength, writeCancel.Token).Wait();
                         m_buffer.Serial.WriteBufferConsume(m_buffer.Serial.WriteBuffer.ReadLength);
                     }
 
@@ -328,6 +328,7 @@ namespace Keystone.Ports.Android
             }
             catch (Exception)
             {
+                m_isRunning = false;
             }
         }
 
@@ -475,7 +476,8 @@ namespace Keystone.Ports.Android
                     }
                     else if (_bondDevice != null)
                     {
-                        _bondDevice.CreateBond();
+                        if (!_bondDevice.CreateBond())
+                            return false;
                         // Waits without a timeout, so this only returns once a bond state
                         // broadcast for _bondDevice arrives.
                         _bondEvent.WaitOne();
