@@ -11,7 +11,7 @@ namespace PeldaVex.LogView.MC402
 
         public void UpdateDataRow(DataRow row)
         {
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
                 row["r000099"] = clsUtils.InfoCodeToString((string)row["r000099"]);
             }
