@@ -23,26 +23,26 @@ namespace PeldaVex.LogView.MC403
         /// </summary>
         public void UpdateDataRow(DataRow row)
         {
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
                 row["r000099"] = clsUtils.MC403InfoCodeToString((string)row["r000099"]);
             }
-            if (row.Table.Columns.Contains("r000369") && row["r000369"] != null)
+            if (row.Table.Columns.Contains("r000369") && !row.IsNull("r000369"))
             {
                 row["r000369"] = clsUtils.MC403InfoBitCodeToString((string)row["r000369"]);
             }
 
-            if (row.Table.Columns.Contains("r000394") && row["r000394"] != null)
+            if (row.Table.Columns.Contains("r000394") && !row.IsNull("r000394"))
             {
                 row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]);
             }
 
-            if (row.Table.Columns.Contains("r000375") && row["r000375"] != null)
+            if (row.Table.Columns.Contains("r000375") && !row.IsNull("r000375"))
             {
                 row["r000375"] = clsUtils.MC403SWDStatusOfOperation((string)row["r000375"]);
             }
 
-            if (row.Table.Columns.Contains("r000338") && row["r000338"] != null)
+            if (row.Table.Columns.Contains("r000338") && !row.IsNull("r000338"))
             {
                 row["r000338"] = clsUtils.MC403IntervalLoggerDataQuality((string)row["r000338"]);
             }
