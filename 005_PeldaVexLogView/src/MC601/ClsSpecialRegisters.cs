@@ -9,12 +9,12 @@ namespace PeldaVex.LogView.MC601
     {
         public void UpdateDataRow(DataRow row)
         {
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
                 row["r000099"] = clsUtils.InfoCodeToString((string)row["r000099"]);
             }
 
-            if (row.Table.Columns.Contains("r000200") && row["r000200"] != null)
+            if (row.Table.Columns.Contains("r000200") && !row.IsNull("r000200"))
             {
                 row["r000200"] = clsUtils.LogQOSCodeToString((string)row["r000200"]);
             }
