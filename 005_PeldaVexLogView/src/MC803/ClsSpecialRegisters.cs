@@ -21,34 +21,34 @@ namespace PeldaVex.LogView.MC803
         /// </summary>
         public void UpdateDataRow(DataRow row)
         {
-            if (row.Table.Columns.Contains("r000099") && row["r000099"] != null)
+            if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099"))
             {
-                // The cast to string fails if the cell holds DBNull or a value of another type, so
-                // the column is expected to hold text.
+                // The cast to string fails if the cell holds a value of another type, so the column
+                // is expected to hold text; DBNull is skipped by the check.
                 row["r000099"] = clsUtils.MC803InfoCodeToString((string)row["r000099"]);
             }
 
-            if (row.Table.Columns.Contains("r000369") && row["r000369"] != null)
+            if (row.Table.Columns.Contains("r000369") && !row.IsNull("r000369"))
             {
                 row["r000369"] = clsUtils.MC803InfoBitCodeToString((string)row["r000369"]);
             }
 
-            if (row.Table.Columns.Contains("r000394") && row["r000394"] != null)
+            if (row.Table.Columns.Contains("r000394") && !row.IsNull("r000394"))
             {
                 row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]);
             }
 
-            if (row.Table.Columns.Contains("r000375") && row["r000375"] != null)
+            if (row.Table.Columns.Contains("r000375") && !row.IsNull("r000375"))
             {
                 row["r000375"] = clsUtils.MC803SWDStatusOfOperation((string)row["r000375"]);
             }
 
-            if (row.Table.Columns.Contains("r000338") && row["r000338"] != null)
+            if (row.Table.Columns.Contains("r000338") && !row.IsNull("r000338"))
             {
                 row["r000338"] = clsUtils.MC803IntervalLoggerDataQuality((string)row["r000338"]);
             }
 
-            if (row.Table.Columns.Contains("r000618") && row["r000618"] != null)
+            if (row.Table.Columns.Contains("r000618") && !row.IsNull("r000618"))
             {
                 row["r000618"] = clsUtils.MC803PTTypeToString((string)row["r000618"]);
             }
