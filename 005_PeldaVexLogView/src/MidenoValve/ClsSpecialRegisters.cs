@@ -8,25 +8,25 @@ namespace PeldaVex.LogView.MidenoValve
     public void UpdateDataRow(System.Data.DataRow row) {
 
       // Transformer code
-      if (row.Table.Columns.Contains("r000099") && row["r000099"] != null) { row["r000099"] = clsUtils.ValveInfoCodeToString((string)row["r000099"]); }
+      if (row.Table.Columns.Contains("r000099") && !row.IsNull("r000099")) { row["r000099"] = clsUtils.ValveInfoCodeToString((string)row["r000099"]); }
 
       // Info bits
-      if (row.Table.Columns.Contains("r000409") && row["r000409"] != null) { row["r000409"] = clsUtils.ValveInfoBitsHourCounterToString((string)row["r000409"]); }
+      if (row.Table.Columns.Contains("r000409") && !row.IsNull("r000409")) { row["r000409"] = clsUtils.ValveInfoBitsHourCounterToString((string)row["r000409"]); }
 
       // Last Configuration Source
-      if (row.Table.Columns.Contains("r000394") && row["r000394"] != null) { row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]); }
+      if (row.Table.Columns.Contains("r000394") && !row.IsNull("r000394")) { row["r000394"] = clsUtils.LastConfigurationSourceToString((string)row["r000394"]); }
 
       // Error code
-      if (row.Table.Columns.Contains("r000557") && row["r000557"] != null) { row["r000557"] = clsUtils.ValveErrorCodeToString((string)row["r000557"]); }
+      if (row.Table.Columns.Contains("r000557") && !row.IsNull("r000557")) { row["r000557"] = clsUtils.ValveErrorCodeToString((string)row["r000557"]); }
 
       // Step mode
-      if (row.Table.Columns.Contains("r000535") && row["r000535"] != null) { row["r000535"] = clsUtils.ValveModeToString((string)row["r000535"]); }
+      if (row.Table.Columns.Contains("r000535") && !row.IsNull("r000535")) { row["r000535"] = clsUtils.ValveModeToString((string)row["r000535"]); }
 
       // Valve status
-      if (row.Table.Columns.Contains("r000536") && row["r000536"] != null) { row["r000536"] = clsUtils.ValveStatusToString((string)row["r000536"]); }
+      if (row.Table.Columns.Contains("r000536") && !row.IsNull("r000536")) { row["r000536"] = clsUtils.ValveStatusToString((string)row["r000536"]); }
 
       // Interval logger data quality
-      if (row.Table.Columns.Contains("r000338") && row["r000338"] != null) { row["r000338"] = clsUtils.ValveIntervalLoggerDataQuality((string)row["r000338"]); }
+      if (row.Table.Columns.Contains("r000338") && !row.IsNull("r000338")) { row["r000338"] = clsUtils.ValveIntervalLoggerDataQuality((string)row["r000338"]); }
     }
 
     /// <summary>
