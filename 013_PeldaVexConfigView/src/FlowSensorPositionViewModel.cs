@@ -82,8 +82,10 @@ namespace PeldaVex.ConfigView
             if (returnValue)
             {
                 var newDecimal = ((List<decimal>)registerValue)[0];
-                // First throws if the device value is not among the allowed values.
-                var item = RegisterItems.First(x => x.Value == newDecimal);
+                // A device value not among the allowed values leaves nothing selected.
+                var item = RegisterItems.FirstOrDefault(x => x.Value == newDecimal);
+                if (item == null)
+                    return returnValue;
                 item.Selected = true;
                 Description = item.Name;
                 SelectedIndex = RegisterItems.IndexOf(item);
@@ -113,6 +115,9 @@ namespace PeldaVex.ConfigView
         /// </summary>
         public override void SerializeValue(Dictionary<string, string> values)
         {
+            // Nothing selected (a device value not among the allowed values): no entry is saved.
+            if (SelectedIndex < 0)
+                return;
             var item = RegisterItems[SelectedIndex];
             var registerItem = _register.RegisterItems.First();
             switch (registerItem)
