@@ -94,6 +94,20 @@ namespace PeldaVex.Tests.ConfigViewLayer
             Assert.Equal(8760m, Meter(1004));
         }
 
+        /// <summary>The measuring unit (271) or flow sensor position (270) holds a value its tab does not offer: the read still ends without an error.</summary>
+        [Theory]
+        [InlineData((ushort)271)]
+        [InlineData((ushort)270)]
+        public async Task AValueItsTabDoesNotOfferIsReadWithoutAnError(ushort register)
+        {
+            _port.Meter.Registers[register] = MeterRegister.FromNumber(register, 51, 1, 0, 5);
+
+            var screen = await Screen();
+
+            Assert.Empty(_dialogs.Messages);
+            Assert.All(screen.Items, tab => Assert.Equal(RegisterState.ReadOk, tab.RegisterState));
+        }
+
         /// <summary>
         /// The MULTICAL 601 keeps its target date in EEPROM. The write password is the checksum of
         /// the serial number, and stays 0 until UpdatePassword has read it.

@@ -17,6 +17,7 @@ using PeldaVex.Views;
 using Syncfusion.SfChart.XForms;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfPicker.XForms;
+using Unity;
 using Xamarin.Forms;
 using Xunit;
 using Res = Metertool.Localization.Resources;
@@ -262,6 +263,16 @@ namespace PeldaVex.Tests.Jobs
             await ShownPages.Until(() => !(bool)logger.BindingContext.GetType().GetProperty("IsReading").GetValue(logger.BindingContext), () => "The reading did not end.");
             var row = Assert.Single(await Rows(logger));
             Assert.Equal(109.75m, row.Single(c => c.Key.StartsWith(Translation("r000068"))).Value);
+
+            await HostApp.Back();
+            await HostApp.Back();
+            await DetailPages.OnTop<DeviceView>(main);
+            var log = new ActivityLog(null);
+            log.SetupLog(new PeldaVex.Common.LogView());
+            log.ChangePath(SignedIn.UserId);
+            var session = log.GetActivities().Where(a => a.SerialNumber == "66012345").OrderBy(a => a.ActivityDate).Last();
+            var saved = Assert.Single(log.LoadLogEntries(session));
+            Assert.Equal(("IntervalLogger", 109.75m), (saved.Type, saved.Data.Tables["Register"].Rows[0]["r000068"]));
         }
 
         [Fact]
@@ -278,6 +289,23 @@ namespace PeldaVex.Tests.Jobs
             var rows = await Rows(histogram);
             Assert.Equal(new object[] { 0m, 0.01m, 0.5m }, new[] { rows[0][Res.Minimum], rows[0][Res.Maximum], rows[0][Res.Volume] });
             Assert.Equal(new object[] { 4m, 10m, 0.5m }, new[] { rows[11][Res.Minimum], rows[11][Res.Maximum], rows[11][Res.Volume] });
+        }
+
+        /// <summary>With the meter silent, Read asks to reconnect it; once the meter answers again, Read is enabled again.</summary>
+        [Fact]
+        public async Task HistogramReadWithTheMeterSilentAsksToReconnectAndLeavesReadEnabled()
+        {
+            ClsFeatures.SetLoggerFeatures(new List<EnumLoggerName> { EnumLoggerName.Histogram });
+            var (_, main, tasks) = await MeterScreen();
+            var histogram = await Open<ContentPage>(main, tasks, EnumLoggerName.Histogram);
+            var eye = (SimulatedMeterPort)HostApp.Container.Resolve<INativeSerial>("Usb");
+            eye.Fault = ReplyFault.Silent;
+
+            await ShownPages.Tap(histogram, Res.Read);
+            await ShownPages.Until(() => _alerts.Contains(Res.Message, Res.PleaseReconnectTheMeterBeforeReadingIt), () => "Read did not ask to reconnect the meter.");
+            eye.Fault = ReplyFault.None;
+
+            await ShownPages.Until(() => ShownPages.Descendants(histogram).OfType<Button>().Single(b => b.Text == Res.Read).IsEnabled, () => "Read stayed disabled.");
         }
 
         private static string Translation(string register) => Res.ResourceManager.GetString(register);
