@@ -6,8 +6,9 @@ using Xamarin.Forms;
 namespace PeldaVex.LogView.Mobile.IntervalLogger
 {
     /// <summary>
-    /// The named elements that InitializeComponent (Tabbed.2) sets, and the two row templates it
-    /// uses that no other piece holds: the Y axis 2 register row and the table column header.
+    /// The named elements that InitializeComponent (Tabbed.InitializeComponent.cs) sets, and the
+    /// two row templates it uses that no other piece holds: the Y axis 2 register row and the
+    /// table column header.
     /// </summary>
     public partial class Tabbed
     {
