@@ -4,9 +4,10 @@ using Xamarin.Forms;
 namespace PeldaVex.LogView.Mobile.StandardLogger
 {
     /// <summary>
-    /// The named elements that InitializeComponent (Tabbed.2) sets, and the template loaders it
-    /// names, each handing on to the piece that builds it: the Y axis 1 series (Tabbed.3), the Y
-    /// axis 2 series and register row (Tabbed.4), the switch rows and column header (Tabbed.5).
+    /// The named elements that InitializeComponent (Tabbed.InitializeComponent.cs) sets, and the
+    /// template loaders it names, each handing on to the piece that builds it: the Y axis 1 series
+    /// (Tabbed.YAxis1Series.cs), the Y axis 2 series and register row (Tabbed.TemplateLoaders.cs),
+    /// the switch rows and column header (Tabbed.RowTemplates.cs).
     /// </summary>
     public partial class Tabbed
     {
