@@ -17,7 +17,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
         private SfChartExt Chart1;
         private SfDataGridExt Grid1;
 
-        private sealed partial class v
+        private sealed partial class MarkedLineSeriesTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
@@ -28,10 +28,10 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
         private object LoadFastSeriesTemplate() => CreateMarkedLineSeries();
         private object LoadBarTemplate() => CreateColumnSeries();
         private object LoadPointTemplate() => CreateHiddenLineSeries();
-        private object LoadFastSeriesTemplate2() => new v { parentValues = ParentValues, root = this }.LoadDataTemplate();
-        private object LoadBarTemplate2() => new x { parentValues = ParentValues, root = this }.LoadDataTemplate();
-        private object LoadPointTemplate2() => new y { parentValues = ParentValues, root = this }.LoadDataTemplate();
-        private object LoadRegisterTemplate() => new z { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadFastSeriesTemplate2() => new MarkedLineSeriesTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadBarTemplate2() => new ColumnSeriesTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadPointTemplate2() => new ThinLineSeriesTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
+        private object LoadRegisterTemplate() => new RegisterSelectionTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
         private object LoadY1EmptyViewTemplate() => LoadDataTemplate1();
         private object LoadY1RegisterTemplate() => LoadDataTemplate2();
         private object LoadY2EmptyViewTemplate() => LoadDataTemplate1();

@@ -37,7 +37,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             throw new KeyNotFoundException("StaticResource not found for key " + key);
         }
 
-        private sealed partial class v
+        private sealed partial class MarkedLineSeriesTemplate
         {
             internal object LoadDataTemplate()
             {
@@ -71,7 +71,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
         }
 
-        private sealed class x
+        private sealed class ColumnSeriesTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
@@ -90,7 +90,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
         }
 
-        private sealed class y
+        private sealed class ThinLineSeriesTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
@@ -111,7 +111,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
         }
 
-        private sealed class z
+        private sealed class RegisterSelectionTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
@@ -134,7 +134,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
         }
 
-        private sealed class aa
+        private sealed class NoReadoutTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
@@ -148,7 +148,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             }
         }
 
-        private sealed partial class ab
+        private sealed partial class RegisterItemTemplate
         {
             internal object[] parentValues;
             internal Tabbed root;
