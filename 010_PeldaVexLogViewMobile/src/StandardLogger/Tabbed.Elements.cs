@@ -32,10 +32,10 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
         private object LoadBarTemplate2() => new ColumnSeriesTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
         private object LoadPointTemplate2() => new ThinLineSeriesTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
         private object LoadRegisterTemplate() => new RegisterSelectionTemplate { parentValues = ParentValues, root = this }.LoadDataTemplate();
-        private object LoadY1EmptyViewTemplate() => LoadDataTemplate1();
-        private object LoadY1RegisterTemplate() => LoadDataTemplate2();
-        private object LoadY2EmptyViewTemplate() => LoadDataTemplate1();
-        private object LoadY2RegisterTemplate() => LoadDataTemplate();
-        private object LoadGridHeaderTemplate() => LoadDataTemplate3();
+        private object LoadY1EmptyViewTemplate() => CreateNoReadoutLabel();
+        private object LoadY1RegisterTemplate() => CreateY1RegisterToggle();
+        private object LoadY2EmptyViewTemplate() => CreateNoReadoutLabel();
+        private object LoadY2RegisterTemplate() => CreateY2RegisterToggle();
+        private object LoadGridHeaderTemplate() => CreateGridHeaderColumn();
     }
 }

@@ -5,7 +5,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
 {
     public partial class Tabbed : global::Xamarin.Forms.TabbedPage
     {
-        internal object LoadDataTemplate()
+        internal object CreateY2RegisterToggle()
         {
             var layout = new StackLayout
             {
@@ -16,7 +16,8 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             // event sends the change to ToggleGraphRegister.
             toggle.SetBinding(Switch.IsToggledProperty, new Binding("Selected"));
             // The last argument is passed as the string 'false' here and 'true' in
-            // LoadDataTemplate2, and that is the only difference between the two switch templates.
+            // CreateY1RegisterToggle, and that is the only difference between the two switch
+            // templates.
             toggle.SetValue(global::Caliburn.Micro.Xamarin.Forms.Message.AttachProperty, "[Event Toggled] = [Action ToggleGraphRegister($dataContext, $this.IsToggled, 'false')]");
             layout.Children.Add(toggle);
             var label = new Label();
@@ -29,7 +30,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
         /// Shows only a fixed hint text and has no bindings, so it does not depend on the item it
         /// is used for.
         /// </summary>
-        internal object LoadDataTemplate1()
+        internal object CreateNoReadoutLabel()
         {
             var label = new Label
             {
@@ -38,7 +39,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             return label;
         }
 
-        internal object LoadDataTemplate2()
+        internal object CreateY1RegisterToggle()
         {
             var layout = new StackLayout
             {
@@ -54,7 +55,7 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
             return layout;
         }
 
-        internal object LoadDataTemplate3()
+        internal object CreateGridHeaderColumn()
         {
             var column = new global::Syncfusion.SfDataGrid.XForms.GridTextColumn
             {
