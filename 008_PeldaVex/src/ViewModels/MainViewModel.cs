@@ -122,7 +122,7 @@ namespace PeldaVex.ViewModels
         /// MainContent is replaced only, with no navigation. Set already raises the change, so the
         /// extra notify raises it twice.
         /// </summary>
-        private void CC(PropertyChangedBase propertyChangedBase)
+        private void SetMainContent(PropertyChangedBase propertyChangedBase)
         {
             MainContent = propertyChangedBase;
             NotifyOfPropertyChange(() => MainContent);    // "notify" view to update its data
@@ -130,7 +130,7 @@ namespace PeldaVex.ViewModels
 
         public void ConnectAgain()
         {
-            CC(_connectToMeterViewModel);
+            SetMainContent(_connectToMeterViewModel);
         }
 
         public object MainContent
