@@ -118,8 +118,8 @@ namespace PeldaVex.ViewModels
                 Application.Current.Properties["IOPort"] = m_nativeSerial.GetPortNames()[0];
                 m_nativeSerial.PortName = m_nativeSerial.GetPortNames()[0];
 
-                MC603 keb = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
-                keb.StayOpen = true;
+                MC603 meter = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
+                meter.StayOpen = true;
 
                 await Task.Run(() =>
                 {
@@ -128,7 +128,7 @@ namespace PeldaVex.ViewModels
                         KmpRegister kmpRegister;
                         RegisterViewModel registerModel = Registers.FirstOrDefault(rvm => rvm.Name == registerId.ToString().Replace("RID_", ""));
                         string devDescription, errorMessage;
-                        if (keb.GetRegister(registerId, out kmpRegister, out devDescription, out errorMessage))
+                        if (meter.GetRegister(registerId, out kmpRegister, out devDescription, out errorMessage))
                         {
                             try
                             {
@@ -150,7 +150,7 @@ namespace PeldaVex.ViewModels
                         }
                     }
                     CanWriteToMeter = true;
-                    keb.Close();
+                    meter.Close();
                 });
             }
             catch (Exception)
@@ -164,8 +164,8 @@ namespace PeldaVex.ViewModels
             try
             {
                 CanRefresh = false;
-                MC603 keb = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
-                keb.StayOpen = true;
+                MC603 meter = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
+                meter.StayOpen = true;
                 await Task.Run(() =>
                 {
                     MC603Registers registerId;
@@ -173,12 +173,12 @@ namespace PeldaVex.ViewModels
                     {
                         registerId = RegisterIds.FirstOrDefault(x => x.ToString().Replace("RID_", "") == register.Name);
                         KmpRegister currentRegister = new KmpRegister((ushort)registerId);
-                        bool successfullConévert = false;
+                        bool converted = false;
                         decimal dvalue = 0;
                         switch (currentRegister.RegisterType)
                         {
                             case RegisterType.Decimal:
-                                successfullConévert = decimal.TryParse((string)register.Value, out dvalue);
+                                converted = decimal.TryParse((string)register.Value, out dvalue);
                                 break;
                             case RegisterType.String:
                                 break;
@@ -191,7 +191,7 @@ namespace PeldaVex.ViewModels
                         }
 
                         string devDescription = null, errorMessage = null;
-                        if (successfullConévert && keb.UpdateRegister(m_password, (ushort)registerId, dvalue, out devDescription, out errorMessage))
+                        if (converted && meter.UpdateRegister(m_password, (ushort)registerId, dvalue, out devDescription, out errorMessage))
                         {
                             register.Status = "Green";
                         }
@@ -201,7 +201,7 @@ namespace PeldaVex.ViewModels
                         }
                     }
                     CanWriteToMeter = false;
-                    keb.Close();
+                    meter.Close();
                 });
             }
             catch (Exception)
@@ -221,13 +221,13 @@ namespace PeldaVex.ViewModels
             {
                 if (rvm.IsDirty && rvm.IsEmpty)
                 {
-                    MC603 keb = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
+                    MC603 meter = new MC603((string)Application.Current.Properties["IOPort"], 1200, 1, 4000, m_nativeSerial, StopBits.Two, null);
                     await Task.Run(() =>
                     {
                         KmpRegister kmpRegister;
                         MC603Registers registerId = RegisterIds.FirstOrDefault(x => x.ToString().Replace("RID_", "") == rvm.Name);
                         string devDescription, errorMessage;
-                        if (keb.GetRegister(registerId, out kmpRegister, out devDescription, out errorMessage))
+                        if (meter.GetRegister(registerId, out kmpRegister, out devDescription, out errorMessage))
                         {
                             try
                             {
