@@ -109,9 +109,9 @@ namespace PeldaVex
 					_unityContainer.RegisterType<MainViewModel>(TypeLifetime.Singleton);
 					_unityContainer.RegisterType<MainView>(TypeLifetime.Singleton);
 				}
-				catch (Exception eeee)
+				catch (Exception ex)
 				{
-					Crashes.TrackError(eeee);
+					Crashes.TrackError(ex);
 				}
 			}
 			catch (Exception ep)
