@@ -56,14 +56,14 @@ namespace Keystone.Meters
             // = 3 pages of 64, 64 and 22 bytes. An empty list gives 1 + (-1)/64 = 1 page, because
             // integer division truncates toward zero.
             int PageCount = 1 + (EepromValues.Count - 1) / 64;
-            // Despite its name, this holds the bytes still to be written. Each full page takes 64
-            // off it, and whatever is left becomes the length of the last, shorter page.
-            int PageSize = EepromValues.Count;
+            // The bytes still to be written. Each full page takes 64 off it, and whatever is left
+            // becomes the length of the last, shorter page.
+            int bytesLeft = EepromValues.Count;
             for (int i = 0; i < PageCount; i++)
             {
                 // When the count is an exact multiple of 64, every page goes through this branch.
                 // Example: 128 bytes gives two full pages and no short one.
-                if (PageSize >= 64)
+                if (bytesLeft >= 64)
                 {
                     // Each page goes to StartAddress + i*64. The sum is cast to ushort, so it
                     // wraps past 0xFFFF rather than failing.
@@ -75,15 +75,15 @@ namespace Keystone.Meters
                     // not written.
                     HandleStatus("WriteEeprom", status);
 
-                    PageSize -= 64;
+                    bytesLeft -= 64;
                 }
                 else
                 {
-                    // With an empty list, PageSize is 0 here, so this sends a single zero-length
+                    // With an empty list, bytesLeft is 0 here, so this sends a single zero-length
                     // write to StartAddress.
                     Status status = _generalKmpCommands.WriteEeprom(Password,
                         (ushort) (StartAddress + i*64),
-                        EepromValues.GetRange(i*64, PageSize));
+                        EepromValues.GetRange(i*64, bytesLeft));
                     HandleStatus("WriteEeprom", status);
                 }
             }
