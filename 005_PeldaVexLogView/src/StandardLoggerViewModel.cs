@@ -135,19 +135,19 @@ namespace PeldaVex.LogView
 			_loggerSettings.Progessed += LoggerSettingsProgessed;
 		}
 
-		private void LoggerSettingsProgessed(uint obj)
+		private void LoggerSettingsProgessed(uint progress)
 		{
-			Progress += obj;
+			Progress += progress;
 		}
 
-		private void LoggerSettingsNewGraphData(string arg1, List<DateTime> arg2, List<decimal> arg3)
+		private void LoggerSettingsNewGraphData(string registerName, List<DateTime> dates, List<decimal> values)
 		{
 			// Incoming points are appended to the matching register in all three lists, because
 			// the Y1 and Y2 lists hold separate instances from GraphRegisters. A name with no
 			// match in a list is skipped.
-			GraphRegisters.FirstOrDefault(gr => gr.Name == arg1)?.Values.AddRange(arg2.Zip(arg3, (dr, val) => new DataPoint() { Date = dr, Value = val }));
-			SelectableY1Registers.FirstOrDefault(gr => gr.Name == arg1)?.Values.AddRange(arg2.Zip(arg3, (dr, val) => new DataPoint() { Date = dr, Value = val }));
-			SelectableY2Registers.FirstOrDefault(gr => gr.Name == arg1)?.Values.AddRange(arg2.Zip(arg3, (dr, val) => new DataPoint() { Date = dr, Value = val }));
+			GraphRegisters.FirstOrDefault(gr => gr.Name == registerName)?.Values.AddRange(dates.Zip(values, (dr, val) => new DataPoint() { Date = dr, Value = val }));
+			SelectableY1Registers.FirstOrDefault(gr => gr.Name == registerName)?.Values.AddRange(dates.Zip(values, (dr, val) => new DataPoint() { Date = dr, Value = val }));
+			SelectableY2Registers.FirstOrDefault(gr => gr.Name == registerName)?.Values.AddRange(dates.Zip(values, (dr, val) => new DataPoint() { Date = dr, Value = val }));
 		}
 
 
