@@ -26,14 +26,14 @@ namespace PeldaVex.LogView.Mobile.StandardLogger
 
         private void UpdateGrid()
         {
-            var x = Grid1.ItemsSource;
+            var itemsSource = Grid1.ItemsSource;
             // Detaching the source and refreshing before reattaching makes the grid rebuild its
             // rows from the same collection, so the current records show even though the
             // collection reference is unchanged.
             Grid1.ItemsSource = null;
             Grid1.Refresh();
 
-            Grid1.ItemsSource = x;
+            Grid1.ItemsSource = itemsSource;
             Grid1.Refresh();
             // Subscribed after the source is restored so the handler sits on the view built for
             // it.
