@@ -117,7 +117,7 @@ namespace PeldaVex.LogView
 
                     // Only decimal registers get a chart series; their column values are cast
                     // straight to decimal, so a null cell in the saved data would throw.
-                    if ((int)register.RegisterType == (int)ClsRegister.EnumRegisterType.IsDecimal)
+                    if (register.RegisterType == ClsRegister.EnumRegisterType.IsDecimal)
                     {
                         RegisterGraph graph = new RegisterGraph(register)
                         {
@@ -330,7 +330,7 @@ namespace PeldaVex.LogView
             BindableCollection<RegisterGraph> registers = new BindableCollection<RegisterGraph>();
             foreach (var register in AvailableRegisters)
             {
-                if (register.Selected && (int)register.Register.RegisterType == (int)ClsRegister.EnumRegisterType.IsDecimal)
+                if (register.Selected && register.Register.RegisterType == ClsRegister.EnumRegisterType.IsDecimal)
                     registers.Add(new RegisterGraph(register.Register)
                     {
                         Id = register.Register.Translation + " " + clsUtils.UnitsToString((byte)_loggerDataSet.Tables["RegisterUnit"].Rows[0][register.Register.Name]),
