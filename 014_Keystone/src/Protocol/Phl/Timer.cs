@@ -6,8 +6,8 @@ namespace Keystone.Protocol.Phl
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
-    /// Single-shot timer built on System.Threading.Timer; -1 means infinite, so the timer stays
-    /// disarmed until Start.
+    /// Single-shot timer built on System.Threading.Timer; it is created with Timeout.Infinite, so
+    /// the timer stays disarmed until Start.
     /// </summary>
     [ExcludeFromCodeCoverage]
     internal class Timer : ITimer
@@ -18,14 +18,14 @@ namespace Keystone.Protocol.Phl
 
         public Timer()
         {
-            _timeout = -1;
-            _timerThread = new System.Threading.Timer(OnTimeout, null, -1, -1);
+            _timeout = Timeout.Infinite;
+            _timerThread = new System.Threading.Timer(OnTimeout, null, Timeout.Infinite, Timeout.Infinite);
         }
 
         public Timer(int timeout)
         {
             _timeout = timeout;
-            _timerThread = new System.Threading.Timer(OnTimeout, null, -1, -1); //This will just create a threaded timer with a timeoutfunction.
+            _timerThread = new System.Threading.Timer(OnTimeout, null, Timeout.Infinite, Timeout.Infinite); //This will just create a threaded timer with a timeoutfunction.
         }
 
         public void SetTimeout(int timeout)
@@ -35,20 +35,20 @@ namespace Keystone.Protocol.Phl
 
         public void Start()
         {
-            // A period of -1 makes the timer fire once rather than repeat.
-            _timerThread.Change(_timeout, -1);
+            // A period of Timeout.Infinite makes the timer fire once rather than repeat.
+            _timerThread.Change(_timeout, Timeout.Infinite);
         }
 
         public void Stop()
         {
-            _timerThread.Change(-1, -1);
+            _timerThread.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
         public void Restart()
         {
             // Disarming first cancels the pending due time before a fresh full timeout is set.
-            _timerThread.Change(-1, -1);
-            _timerThread.Change(_timeout, -1);
+            _timerThread.Change(Timeout.Infinite, Timeout.Infinite);
+            _timerThread.Change(_timeout, Timeout.Infinite);
         }
 
         private void OnTimeout(object state)
