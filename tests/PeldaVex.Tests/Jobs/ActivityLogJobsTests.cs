@@ -27,7 +27,7 @@ using StandardTabbed = PeldaVex.LogView.Mobile.StandardLogger.Tabbed;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// J15-J17 from the host's start: the activity log tabs of the signed-in user's main view list,
+    /// From the host's start: the activity log tabs of the signed-in user's main view list,
     /// search and delete the sessions that the app's own ActivityLog stored (StartLog, an entry,
     /// EndLog), and re-open and share the one a daily read from the start stored.
     /// </summary>
@@ -86,8 +86,9 @@ namespace PeldaVex.Tests.Jobs
         }
 
         /// <summary>
-        /// Reads 1-5 March 2024 from the default meter's daily logger with all its registers as the J9 test does, then
-        /// leaves the meter screen, which stores the session. Gives the texts of the meter card and the rows read.
+        /// Reads 1-5 March 2024 from the default meter's daily logger with all its registers as the daily-read test
+        /// does, then leaves the meter screen, which stores the session. Gives the texts of the meter card and the rows
+        /// read.
         /// </summary>
         private static async Task<(MainView Main, DeviceView Device, List<string> Meter, List<Dictionary<string, object>> Rows)> ReadDaily()
         {

@@ -25,7 +25,7 @@ using Res = Metertool.Localization.Resources;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// Reading and writing the meter's configuration (J13, J14) from a signed-in start: the
+    /// Reading and writing the meter's configuration from a signed-in start: the
     /// Configuration tab's connect button over the USB eye (the simulated MULTICAL 603 unless a
     /// test names another meter file), then ConfigurationView's tab views, Read and Write.
     /// </summary>

@@ -21,9 +21,9 @@ using Res = Metertool.Localization.Resources;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// Choosing the optical eye on the Communication page (J7) and connecting to the simulated
-    /// meter with the round button of the LogView and Configuration tabs (J8), from a signed-in
-    /// start. Each test starts with no eye chosen or paired and automatic selection as stored.
+    /// Choosing the optical eye on the Communication page and connecting to the simulated meter
+    /// with the round button of the LogView and Configuration tabs, from a signed-in start. Each
+    /// test starts with no eye chosen or paired and automatic selection as stored.
     /// </summary>
     [Collection("Forms")]
     public class ConnectJobsTests : IDisposable

@@ -17,8 +17,8 @@ using Res = Metertool.Localization.Resources;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// J18-J21 from the host's start: About and the open-source licences, the help desk and
-    /// feedback mails, and the rate-the-app popup.
+    /// From the host's start: About and the open-source licences, the help desk and feedback
+    /// mails, and the rate-the-app popup.
     /// </summary>
     [Collection("Forms")]
     public class InfoJobsTests : IDisposable

@@ -27,7 +27,7 @@ using IntervalTabbed = PeldaVex.LogView.Mobile.IntervalLogger.Tabbed;
 namespace PeldaVex.Tests.Jobs
 {
     /// <summary>
-    /// Reading the loggers (J9-J12) of the default meter, the simulated MULTICAL 603, and of the
+    /// Reading the loggers of the default meter, the simulated MULTICAL 603, and of the
     /// simulated flowIQ 2200, whose logger is protected: from a signed-in start, the LogView tab's
     /// connect button (for the flowIQ the key file from the file picker, its password from the
     /// prompt), then a logger tapped on the meter's screen and read on its own page. Each test
