@@ -1,4 +1,4 @@
-// Stand-in for the meter's side of the optical-eye link: its own KMP framing, so the simulated meter does not borrow 014's.
+// Stand-in for the meter's side of the optical-eye link: its own KMP framing, so the simulated meter does not borrow Keystone's.
 using System.Collections.Generic;
 
 namespace MeterSimulator

@@ -1,4 +1,4 @@
-// Stand-in for the optical eye's serial port (004/018 INativeSerial) with a simulated meter on the other end.
+// Stand-in for the optical eye's serial port (INativeSerial of Keystone.Ports.Android and Keystone.Ports.Android.Usb) with a simulated meter on the other end.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the Android head's BluetoothService (003) and Bluetooth port (018's BluetoothSerialPort): the phone's Bluetooth, with the devices the PELDAVEX_BT_DEVICES setting names.
+// Stand-in for the Android head's BluetoothService (PeldaVex.Droid) and Bluetooth port (Keystone.Ports.Android's BluetoothSerialPort): the phone's Bluetooth, with the devices the PELDAVEX_BT_DEVICES setting names.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,14 +11,14 @@ namespace PeldaVex.Host
 {
     /// <summary>
     /// Bluetooth is on and location and permission are granted. Discovery finds each device the
-    /// setting names (comma-separated) whose name holds one of the names 003 gives the Bluetooth
+    /// setting names (comma-separated) whose name holds one of the names PeldaVex.Droid gives the Bluetooth
     /// port; a device in range can be paired. Each start is a phone with nothing paired.
     /// </summary>
     public class BluetoothService : IBluetoothService
     {
         public const string DevicesSetting = "PELDAVEX_BT_DEVICES";
 
-        /// <summary>The name filter 003 gives the Bluetooth port: the optical eyes' names.</summary>
+        /// <summary>The name filter PeldaVex.Droid gives the Bluetooth port: the optical eyes' names.</summary>
         public static readonly List<string> NameFilter = new List<string> { "K01", "Tes" };
 
         /// <summary>The phone's adapter, shared with the Bluetooth port: devices in range and devices paired.</summary>

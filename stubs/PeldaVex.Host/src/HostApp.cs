@@ -1,4 +1,4 @@
-// Stand-in for the Android head (003): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity (OnCreate, the back key).
+// Stand-in for the Android head (PeldaVex.Droid): its Application (Configure, SelectAssemblies, Caliburn's IoC) and MainActivity (OnCreate, the back key).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,9 +66,9 @@ namespace PeldaVex.Host
         }
 
         /// <summary>
-        /// The back key, as 003's MainActivity hands it (and the toolbar's up button) to
+        /// The back key, as PeldaVex.Droid's MainActivity hands it (and the toolbar's up button) to
         /// App.OnBackPressed; the pop that follows goes through only once App.OnSoftwareBackPressed
-        /// agrees, the check of 003's navigation renderer (see Pages). True when the app was at its
+        /// agrees, the check of PeldaVex.Droid's navigation renderer (see Pages). True when the app was at its
         /// root, where the phone shows its home screen.
         /// </summary>
         public static Task<bool> Back()
@@ -76,7 +76,7 @@ namespace PeldaVex.Host
             return Device.InvokeOnMainThreadAsync(() => IoC.Get<App>().OnBackPressed());
         }
 
-        /// <summary>003's registrations, with stand-ins for the Android ports and Bluetooth.</summary>
+        /// <summary>PeldaVex.Droid's registrations, with stand-ins for the Android ports and Bluetooth.</summary>
         private static IUnityContainer Configure()
         {
             LogManager.GetLog = type => new DebugLog(type);
@@ -99,7 +99,7 @@ namespace PeldaVex.Host
             return unityContainer;
         }
 
-        /// <summary>003's list; the simulated meter's assembly stands where the Android ports' stood.</summary>
+        /// <summary>PeldaVex.Droid's list; the simulated meter's assembly stands where the Android ports' stood.</summary>
         private static IEnumerable<Assembly> SelectAssemblies()
         {
             return new[]
@@ -114,7 +114,7 @@ namespace PeldaVex.Host
             };
         }
 
-        /// <summary>As 003: an error is reported and the caller gets null.</summary>
+        /// <summary>As PeldaVex.Droid: an error is reported and the caller gets null.</summary>
         private static T Try<T>(Func<T> resolve) where T : class
         {
             try

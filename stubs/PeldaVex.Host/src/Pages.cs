@@ -1,4 +1,4 @@
-// Stand-in for the Android head's screen: shows each page that becomes the main page as text; its navigation renderer's pop check (003).
+// Stand-in for the Android head's screen: shows each page that becomes the main page as text; its navigation renderer's pop check (PeldaVex.Droid).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ namespace PeldaVex.Host
         }
 
         /// <summary>
-        /// 003's navigation renderer (ExtendedNavigationPageRenderer.OnPopViewAsync): a pop goes
+        /// PeldaVex.Droid's navigation renderer (ExtendedNavigationPageRenderer.OnPopViewAsync): a pop goes
         /// through only when App.OnSoftwareBackPressed agrees.
         /// </summary>
         private static void CheckPop(object sender, NavigationRequestedEventArgs e)

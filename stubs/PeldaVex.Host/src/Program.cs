@@ -1,4 +1,4 @@
-// Stand-in for the Android head (003): the program's entry point.
+// Stand-in for the Android head (PeldaVex.Droid): the program's entry point.
 using System;
 using Xamarin.Forms;
 

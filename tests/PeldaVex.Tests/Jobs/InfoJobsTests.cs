@@ -179,7 +179,7 @@ namespace PeldaVex.Tests.Jobs
                 var folder = new DirectoryInfo(AppContext.BaseDirectory);
                 while (!File.Exists(Path.Combine(folder.FullName, "PeldaVex.sln")))
                     folder = folder.Parent;
-                return Path.Combine(folder.FullName, "003_PeldaVexDroid", "Assets");
+                return Path.Combine(folder.FullName, "PeldaVex.Droid", "Assets");
             }
         }
 

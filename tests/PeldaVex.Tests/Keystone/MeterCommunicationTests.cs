@@ -10,7 +10,7 @@ using Xunit;
 namespace PeldaVex.Tests.KeystoneLayer
 {
     /// <summary>
-    /// The KMP jobs through 014's LoggerReadout, created as 016 MeterCommunication creates it,
+    /// The KMP jobs through Keystone's LoggerReadout, created as PeldaVex.Common MeterCommunication creates it,
     /// against the simulated MC603.
     /// </summary>
     public class MeterCommunicationTests
