@@ -10,8 +10,8 @@ namespace PeldaVex.ConfigView
         private string _format;
         private string _returnFormat;
 
-        public FormattedVerifyableRegisterViewModel(string name, IItems regisItems, string format, params IValidationRule<decimal>[] validators)
-            : base(name, regisItems, validators)
+        public FormattedVerifyableRegisterViewModel(string name, IItems registerItem, string format, params IValidationRule<decimal>[] validators)
+            : base(name, registerItem, validators)
         {
             _format = format;
             // Keeps only the literal text of the format. Example: "0 kWh" gives " kWh", which is
