@@ -184,10 +184,9 @@ namespace Keystone.Protocol.Phl
                 _port.SerialInputBuffer.Clear();
                 //Once the timeout timer have elapsed
                 OnError?.Invoke(_frameInFlight);
+                // Sent under the same lock, like the call in ReceiveFromSerial.
+                internalSend();
             }
-            // Called after the lock above is released, under the lock again like the call in
-            // ReceiveFromSerial.
-            lock (_locker) internalSend();
         }
 
         /// <summary>
