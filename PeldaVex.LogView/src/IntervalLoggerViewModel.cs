@@ -459,16 +459,8 @@ namespace PeldaVex.LogView
                 // undoes the reading state and returns.
                 if (!int.TryParse(NumberOfReadings, out _numberOfReads)
                     || (_numberOfReads > 1440)
-                    || (_numberOfReads < 1))
-                {
-                    IsReading = false;
-                    CanRead = true;
-                    IsBack = false;
-                    _loggerInteraction.StayOpen = false;
-                    return;
-                }
-
-                if (!int.TryParse(Interval, out _readingInterval)
+                    || (_numberOfReads < 1)
+                    || !int.TryParse(Interval, out _readingInterval)
                     || (_readingInterval > 1440)
                     || (_readingInterval < 1))
                 {
