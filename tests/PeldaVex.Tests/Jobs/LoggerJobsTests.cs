@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -164,11 +165,7 @@ namespace PeldaVex.Tests.Jobs
             await HostApp.Back();
             await HostApp.Back();
             await DetailPages.OnTop<DeviceView>(main);
-            var log = new ActivityLog(null);
-            log.SetupLog(new PeldaVex.Common.LogView());
-            log.ChangePath(SignedIn.UserId);
-            var session = log.GetActivities().Where(a => a.SerialNumber == "71234567").OrderBy(a => a.ActivityDate).Last();
-            var saved = Assert.Single(log.LoadLogEntries(session));
+            var saved = SavedEntry("71234567");
             Assert.Equal((ClsFileExtensionAndDescription.GetDescription(EnumLoggerName.DailyLog), "StandardLogger", 5),
                 (saved.Name, saved.Type, saved.Data.Tables["Register"].Rows.Count));
         }
@@ -267,11 +264,7 @@ namespace PeldaVex.Tests.Jobs
             await HostApp.Back();
             await HostApp.Back();
             await DetailPages.OnTop<DeviceView>(main);
-            var log = new ActivityLog(null);
-            log.SetupLog(new PeldaVex.Common.LogView());
-            log.ChangePath(SignedIn.UserId);
-            var session = log.GetActivities().Where(a => a.SerialNumber == "66012345").OrderBy(a => a.ActivityDate).Last();
-            var saved = Assert.Single(log.LoadLogEntries(session));
+            var saved = SavedEntry("66012345");
             Assert.Equal(("IntervalLogger", 109.75m), (saved.Type, saved.Data.Tables["Register"].Rows[0]["r000068"]));
         }
 
@@ -309,5 +302,15 @@ namespace PeldaVex.Tests.Jobs
         }
 
         private static string Translation(string register) => Res.ResourceManager.GetString(register);
+
+        /// <summary>The single entry of the newest stored LogView session of the meter with this serial number.</summary>
+        private static (string Name, string Type, DateTime Date, DataSet Data) SavedEntry(string serialNo)
+        {
+            var log = new ActivityLog(null);
+            log.SetupLog(new PeldaVex.Common.LogView());
+            log.ChangePath(SignedIn.UserId);
+            var session = log.GetActivities().Where(a => a.SerialNumber == serialNo).OrderBy(a => a.ActivityDate).Last();
+            return Assert.Single(log.LoadLogEntries(session));
+        }
     }
 }
