@@ -149,15 +149,13 @@ namespace Keystone
             using (StreamWriter outputFile = new StreamWriter(_commandPath, true))
             {
                 outputFile.AutoFlush = true;
-                // The stuffed request goes to _commandPath and the trimmed command goes to
-                // _stuffPath, which is the reverse of what the parameter names suggest.
-                outputFile.WriteLine(stuffLine);
+                outputFile.WriteLine(command);
             }
 
             using (StreamWriter outputFile = new StreamWriter(_stuffPath, true))
             {
                 outputFile.AutoFlush = true;
-                outputFile.WriteLine(command);
+                outputFile.WriteLine(stuffLine);
             }         
         }
 

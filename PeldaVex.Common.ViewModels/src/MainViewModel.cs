@@ -14,8 +14,9 @@ namespace PeldaVex.Common.ViewModels {
         private object _mainContent;
         private bool masterListAvailable;
         private bool _canDeleteModules = true;
-        public MainViewModel(ConnectToMeterViewModel connectToMeterViewModel) {
+        public MainViewModel(ConnectToMeterViewModel connectToMeterViewModel, Loader loader) {
             _connectToMeterViewModel = connectToMeterViewModel;
+            _loader = loader;
             _connectToMeterViewModel.Parent = this;
             _connectToMeterViewModel.WorkingDir = @"c:\mtx";
             _connectToMeterViewModel.Comport = "Com8";
@@ -48,7 +49,6 @@ namespace PeldaVex.Common.ViewModels {
         }
 
         public void DeleteModules() {
-            // Throws if _loader was never assigned, since nothing in this class sets it.
             _loader.DeleteModules(@"C:\mtx\modules");
         }
 

@@ -288,9 +288,8 @@ namespace PeldaVex.Common.ViewModels
 
 					int numberOfColumns = current.Headers.Count;
 					// Every column gets the same width: the longest FullHeader plus 5. Example: a
-					// longest header of 12 characters gives a width of 17. Max throws if Headers
-					// is empty.
-					int maxValue = current.Headers.Max(h => h.FullHeader.Length) + 5;
+					// longest header of 12 characters gives a width of 17; with no headers, 5.
+					int maxValue = current.Headers.Select(h => h.FullHeader.Length).DefaultIfEmpty().Max() + 5;
 					// This relationship id links the Sheet entry to its worksheet part.
 					string relationshipId = spreadSheetDocument.WorkbookPart.GetIdOfPart(dataPart);
 
@@ -508,9 +507,13 @@ namespace PeldaVex.Common.ViewModels
 				rdr = new StringReader("");
 			}
 
+			// An empty text (another kind of readout, or a file that could not be read) gives an
+			// empty data set.
+			bool hasText = rdr.Peek() != -1;
 			var xmlReader = XmlReader.Create(rdr);
 			DataSet readDS = new DataSet();
-			readDS.ReadXml(xmlReader, XmlReadMode.Auto);
+			if (hasText)
+				readDS.ReadXml(xmlReader, XmlReadMode.Auto);
 			xmlDS.Merge(readDS);
 
 			return xmlDS;
@@ -661,6 +664,7 @@ namespace PeldaVex.Common.ViewModels
 				using (var zip = new ZipFile(Encoding.GetEncoding(1252)))
 				{
 					zip.Password = password;
+					zip.Encryption = EncryptionAlgorithm.WinZipAes256;
 					zip.AddFile(file, "");
 					zip.Save(ZipPath);
 				}

@@ -362,8 +362,8 @@ namespace PeldaVex.ConfigView
         // throws and the method returns false.
         string calendar = date.Year.ToString().Substring(2, 2) + date.Month.ToString().PadLeft(2, '0') + date.Day.ToString().PadLeft(2, '0');
         string clock = date.Hour.ToString().PadLeft(2, '0') + date.Minute.ToString().PadLeft(2, '0') + date.Second.ToString().PadLeft(2, '0');
-        // The return values of both writes are ignored, so a rejected write still returns true;
-        // only exceptions are reported. Time goes to 1002 and date to 1003, matching GetClock1002.
+        // A write the meter rejects or leaves unanswered throws, so the method returns false.
+        // Time goes to 1002 and date to 1003, matching GetClock1002.
         LoggerReader.UpdateRegister(_pw, 1002, Convert.ToDecimal(clock));
         LoggerReader.UpdateRegister(_pw, 1003, Convert.ToDecimal(calendar));
       }
@@ -382,13 +382,14 @@ namespace PeldaVex.ConfigView
       stackTraceIfError = "";
       try
       {
+        SetBasicAddress(basicAddress);
         // Same packed YYMMDD and HHMMSS forms as register writes, sent as numbers. Example:
         // 2024-03-15 14:25:30 gives 240315 and 142530.
         uint calendar = Convert.ToUInt32(date.Year.ToString().Substring(2, 2) + date.Month.ToString().PadLeft(2, '0') + date.Day.ToString().PadLeft(2, '0'));
         uint clock = Convert.ToUInt32(date.Hour.ToString().PadLeft(2, '0') + date.Minute.ToString().PadLeft(2, '0') + date.Second.ToString().PadLeft(2, '0'));
-        // Errors from the clock command come back through the out parameters, yet the method still
-        // returns true unless an exception is thrown.
-        LoggerReader.SetClock(calendar, clock, out errorMessage, out stackTraceIfError);
+        // Errors from the clock command come back through the out parameters.
+        if (!LoggerReader.SetClock(calendar, clock, out errorMessage, out stackTraceIfError))
+          return false;
       }
       catch (Exception e)
       {

@@ -93,6 +93,9 @@ namespace PeldaVex.Modules
 
                 var manifest = deserializer.Deserialize<Manifest>(new StreamReader(dataStream));
                 var module = manifest.Modules.FirstOrDefault(m => m.MeterTypes.Contains(meterType));
+                // No module lists this meter type: there is nothing to download.
+                if (module == null)
+                    return;
 
               var dir = Path.GetDirectoryName(module.Path);
               var file = Path.GetFileName(module.Path);

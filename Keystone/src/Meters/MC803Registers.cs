@@ -268,11 +268,7 @@ namespace Keystone.Meters
         RID_Module4 = 585,      // uint32 | 0xEF
         RID_InstalledModules = 619,     // uint16 | 0xF0
         RID_SupplyMode = 626,     // uint8 | 0xF1
-        /// <summary>
-        /// Id 219 is also RID_MBusAdrSecModule2 above. Because C# enums allow duplicate values,
-        /// parsing or printing 219 can yield either name.
-        /// </summary>
-        RID_MBusAdrSecModule4 = 219,      // uint8 | 0xF2
+        RID_MBusAdrSecModule4 = 630,      // uint8 | 0xF2
         RID_MBusAdrPriModule4 = 629,      // uint8 | 0xF3
         RID_MBusAdrSecModule3 = 628,      // uint8 | 0xF4
         RID_MBusAdrPriModule3 = 627,      // uint8 | 0xF5

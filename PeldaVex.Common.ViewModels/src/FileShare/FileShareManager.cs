@@ -171,6 +171,7 @@ namespace PeldaVex.Common.ViewModels.FileShare
                             using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile(System.Text.Encoding.GetEncoding(1252)))
                             {
                                 zip.Password = password;
+                                zip.Encryption = Ionic.Zip.EncryptionAlgorithm.WinZipAes256;
                                 zip.AddDirectory(dirToBeCompressed, "");
                                 zip.Save(zipLogFileName);
                             }

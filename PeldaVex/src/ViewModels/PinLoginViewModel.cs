@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Caliburn.Micro;
 using PeldaVex.Mobile.Login.Models;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace PeldaVex.ViewModels
@@ -37,7 +39,12 @@ namespace PeldaVex.ViewModels
 
             if (pinEntries.Count == PinLength)
             {
-                _app.ShowMainView();
+                // The PIN is checked against the hash stored at PIN set-up, as the PIN page does; a
+                // wrong one is cleared for another try.
+                if (PasswordHash.ComparePasswordHashes(Preferences.Get("storedHash", ""), Convert.ToBase64String(PasswordHash.GenerateSaltedHash(Preferences.Get("userId", ""), new string(pinEntries.ToArray())))))
+                    _app.ShowMainView();
+                else
+                    while (pinEntries.Count > 0) DeleteEntry();
             }
 
         }

@@ -108,6 +108,17 @@ namespace PeldaVex.Tests.ConfigViewLayer
             Assert.All(screen.Items, tab => Assert.Equal(RegisterState.ReadOk, tab.RegisterState));
         }
 
+        /// <summary>The clock command (MULTICAL 601, 602, 801 and others) left unanswered: the clock is not reported set.</summary>
+        [Fact]
+        public async Task AClockCommandTheMeterLeavesUnansweredIsNotReportedSet()
+        {
+            await Screen();
+            _port.Fault = ReplyFault.Silent;
+
+            Assert.False(_communication.SetClock(63, new DateTime(2025, 6, 1, 9, 30, 5), DateAndTimeTab.SetClockType.Command09, out var error, out _));
+            Assert.NotEmpty(error);
+        }
+
         /// <summary>
         /// The MULTICAL 601 keeps its target date in EEPROM. The write password is the checksum of
         /// the serial number, and stays 0 until UpdatePassword has read it.

@@ -313,6 +313,7 @@ namespace PeldaVex.Tests.Jobs
                 using var zip = ZipFile.Read(shared);
                 var entry = zip.Entries.Single();
                 Assert.EndsWith(".xlsx", entry.FileName);
+                Assert.Equal(EncryptionAlgorithm.WinZipAes256, entry.Encryption);
                 Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
                 entry.ExtractWithPassword(xlsx, password);
             }
@@ -341,13 +342,33 @@ namespace PeldaVex.Tests.Jobs
             using (var zip = ZipFile.Read(await Shared(page)))
             {
                 var entry = zip.Entries.Single();
-                Assert.Equal((Path.GetFileName(readout), password != null), (entry.FileName, entry.UsesEncryption));
+                Assert.Equal((Path.GetFileName(readout), password != null ? EncryptionAlgorithm.WinZipAes256 : EncryptionAlgorithm.None), (entry.FileName, entry.Encryption));
                 if (password != null)
                     Assert.Throws<BadPasswordException>(() => entry.ExtractWithPassword(new MemoryStream(), "other"));
                 var content = new MemoryStream();
                 entry.ExtractWithPassword(content, password);
                 Assert.Equal(File.ReadAllBytes(readout), content.ToArray());
             }
+        }
+
+        /// <summary>A configuration session holds no logger readout: its sheet has no readings.</summary>
+        [Fact]
+        public async Task ShareAsExcelOfAConfigurationSessionHandsOnASheetWithoutReadings()
+        {
+            Stored(Serial, Early, configuration: "{\"4112\":\"5551234\"}");
+            var (_, main, device) = await SignIn();
+            await Device.InvokeOnMainThreadAsync(() => device.CurrentPage = device.Children[1]);
+            await Listed(device, 1, 1);
+            await Swipe(await EntryView(device, 1, Early), right: false);
+            var page = await DetailPages.OnTop<ShareFileView>(main);
+            await Choose(page, "Excel");
+
+            using var document = SpreadsheetDocument.Open(await Shared(page), false);
+            var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
+            var rows = sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
+                r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
+            Assert.Equal(new[] { Res.CustomerNo, "N/A" }, rows[1]);
+            Assert.DoesNotContain(rows.Keys, row => row > 3);
         }
 
         [Theory]

@@ -69,5 +69,29 @@ namespace PeldaVex.Tests.KeystoneLayer
             Assert.Empty(registers);
             Assert.Contains("failed because: Checksum", error);
         }
+
+        /// <summary>The date and clock registers read decode the same each time, as the MC603 set-up page shows them.</summary>
+        [Fact]
+        public void DateAndClockRegistersDecodeTheSameEachTime()
+        {
+            Assert.True(Reader().GetRegister(new List<ushort> { 1003, 1002 }, out var registers, out string error, out _), error);
+
+            Assert.Equal(new DateTime(2024, 3, 15), registers[0].ConvertToDateTime());
+            foreach (var register in registers)
+                Assert.Equal(register.ConvertToDateTime(), register.ConvertToDateTime());
+        }
+
+        /// <summary>A yyyyMMdd date, a yyMMdd date set as text, and a little-endian value decode as written.</summary>
+        [Fact]
+        public void DatesAndLittleEndianValuesDecodeAsWritten()
+        {
+            var dato2 = new KmpRegister(0, (byte)RegisterUnit.dato2, 4, 0, new List<byte> { 0x01, 0x34, 0xD7, 0xBB });
+            var dato1 = new KmpRegister(0, (byte)RegisterUnit.dato1, 3, 0);
+            dato1.SetDateTimeValue("24/03/15");
+
+            Assert.Equal(new DateTime(2024, 3, 15), dato2.ConvertToDato2());
+            Assert.Equal(new DateTime(2024, 3, 15), dato1.ConvertToDateTime());
+            Assert.Equal(4660m, new KmpRegister(0, (byte)RegisterUnit.m3, 2, 0, new List<byte> { 0x34, 0x12 }, false).ConvertToDecimal());
+        }
     }
 }

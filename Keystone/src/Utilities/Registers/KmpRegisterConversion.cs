@@ -24,8 +24,8 @@ namespace Keystone.Utilities.Registers
             {
                 throw new ArithmeticException("ToDecimal_MoreThan8Bytes");
             }
-            // Zeros are placed in front so the bytes fill 8 slots; this is right for big-endian
-            // input, where the leading bytes are the high ones.
+            // Zeros fill the 8 slots on the high side: in front of big-endian input, after
+            // little-endian input.
             List<byte> tmpList = new List<byte>();
             //Fill in 0's if less than 8 bytes
             for (int i = 0; i < 8 - kmpRegister.RegisterValue.Count; i++)
@@ -35,7 +35,7 @@ namespace Keystone.Utilities.Registers
             //Add actual values
             for (int i = 0; i < kmpRegister.RegisterValue.Count; i++)
             {
-                tmpList.Add(kmpRegister.RegisterValue[i]);
+                tmpList.Insert(kmpRegister.BigEndian ? tmpList.Count : i, kmpRegister.RegisterValue[i]);
             }
             ulong value = ToUInt64(tmpList, kmpRegister.BigEndian);
             int noDecimals = kmpRegister.SignExponent & 63;
@@ -79,9 +79,8 @@ namespace Keystone.Utilities.Registers
                     }
                     break;
                 case 47: //Clock (HHmmss)
-                    List<byte> tmpbyte = kmpRegister.RegisterValue;
-                    // Reverse works on RegisterValue itself, not on a copy, so the register's byte
-                    // order stays reversed after this call.
+                    // A copy is reversed, so the register keeps its bytes.
+                    List<byte> tmpbyte = new List<byte>(kmpRegister.RegisterValue);
                     tmpbyte.Reverse();
                     int i = (BitConverter.ToInt32(tmpbyte.ToArray(), 0));
                     int month = ((i / 10000) % 100);
@@ -92,7 +91,7 @@ namespace Keystone.Utilities.Registers
                     dt = new DateTime().Add(new TimeSpan(month, day, year));
                     break;
                 case 50: //Date3 (MMdd)
-                    List<byte> tmpbyteD3 = kmpRegister.RegisterValue;
+                    List<byte> tmpbyteD3 = new List<byte>(kmpRegister.RegisterValue);
                     tmpbyteD3.Reverse();
                     short m1 = BitConverter.ToInt16(tmpbyteD3.ToArray(), 0);
                     int mo2 = ((m1 / 100) % 100);
@@ -154,9 +153,8 @@ namespace Keystone.Utilities.Registers
             // 35 before DateTime validates them.
             if (register.RegisterValue.Count != 2)
                 throw new ArgumentOutOfRangeException("Register is either too long or too short");
-            List<byte> tmpbyteD3 = register.RegisterValue;
-            // This reverses RegisterValue in place, so the register's bytes stay reversed after
-            // the call.
+            // A copy is reversed, so the register keeps its bytes.
+            List<byte> tmpbyteD3 = new List<byte>(register.RegisterValue);
             tmpbyteD3.Reverse();
             short m1 = BitConverter.ToInt16(tmpbyteD3.ToArray(), 0);
             int mo2 = ((m1 / 100) % 100);
@@ -168,14 +166,14 @@ namespace Keystone.Utilities.Registers
         {
             if (register.RegisterUnit != RegisterUnit.dato2)
                 throw new ArgumentException("Register is not a dato2 register");
-            // Exactly 4 bytes are required; they are reversed in place before being read as a
+            // Exactly 4 bytes are required; a copy of them is reversed before being read as a
             // 32-bit integer.
             if (register.RegisterValue.Count != 4)
                 throw new ArgumentOutOfRangeException("Register is either too long or too short");
-            List<byte> tmpbyteD3 = register.RegisterValue;
+            List<byte> tmpbyteD3 = new List<byte>(register.RegisterValue);
             tmpbyteD3.Reverse();
             int i = (BitConverter.ToInt32(tmpbyteD3.ToArray(), 0));
-            int year = ((i / 1000000) % 1000);
+            int year = ((i / 10000) % 10000);
             int month = ((i / 100) % 100);
             int day = (i % 100);
             return new DateTime(year, month, day);
@@ -210,11 +208,12 @@ namespace Keystone.Utilities.Registers
             {
                 case 48: //Date1 (yyMMdd)
                     dt = DateTime.ParseExact(dateTimeString, RegisterUnitToFormatString(RegisterUnit.dato1), CultureInfo.InvariantCulture);
-                    // The bytes are stored day, month, then year minus 2000; a year outside
-                    // 2000-2255 wraps when cast to byte.
-                    bytes.Add((byte)dt.Day);
-                    bytes.Add((byte)dt.Month);
-                    bytes.Add((byte)(dt.Year - 2000));
+                    // Stored as the number yyMMdd, big-endian, as ConvertToDateTime reads it; for
+                    // example, 2024-03-15 gives 240315.
+                    int yyMMdd = (dt.Year - 2000) * 10000 + dt.Month * 100 + dt.Day;
+                    bytes.Add((byte)(yyMMdd >> 16));
+                    bytes.Add((byte)(yyMMdd >> 8));
+                    bytes.Add((byte)yyMMdd);
                     kmpRegister.RegisterValue = bytes;
                     break;
                 case 47: //Clock (HHmmss)
