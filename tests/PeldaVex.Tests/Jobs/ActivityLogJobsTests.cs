@@ -319,15 +319,21 @@ namespace PeldaVex.Tests.Jobs
             }
             using (var document = SpreadsheetDocument.Open(xlsx, false))
             {
-                var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
-                var rows = sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
-                    r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
+                var rows = SheetRows(document);
                 Assert.Equal(new[] { Res.SerialNumber, Serial }, rows[1]);
                 Assert.Equal(new[] { "Id", "Date", "Energy E1 [kWh]", "Volume V1 [m3]" }, rows[3]);
                 Assert.Equal(read.Select(r => r.Values.Select(v => v is DateTime date ? date.ToOADate().ToString(CultureInfo.InvariantCulture) : ((decimal)v).ToString(CultureInfo.InvariantCulture))),
                     rows.Where(r => r.Key > 3).Select(r => r.Value.Skip(1)));
             }
             Assert.Empty(alerts.All);
+        }
+
+        /// <summary>The texts of the workbook's single sheet, row by row, keyed by row number.</summary>
+        private static Dictionary<uint, string[]> SheetRows(SpreadsheetDocument document)
+        {
+            var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
+            return sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
+                r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
         }
 
         /// <summary>With a password the zip opens only with it.</summary>
@@ -364,9 +370,7 @@ namespace PeldaVex.Tests.Jobs
             await Choose(page, "Excel");
 
             using var document = SpreadsheetDocument.Open(await Shared(page), false);
-            var sheet = (WorksheetPart)document.WorkbookPart.GetPartById(document.WorkbookPart.Workbook.Sheets.Elements<Sheets.Sheet>().Single().Id);
-            var rows = sheet.Worksheet.GetFirstChild<Sheets.SheetData>().Elements<Sheets.Row>().ToDictionary(r => r.RowIndex.Value,
-                r => r.Elements<Sheets.Cell>().Select(c => c.InlineString?.Text?.Text ?? c.CellValue?.Text).ToArray());
+            var rows = SheetRows(document);
             Assert.Equal(new[] { Res.CustomerNo, "N/A" }, rows[1]);
             Assert.DoesNotContain(rows.Keys, row => row > 3);
         }
